@@ -1,0 +1,172 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Data.SqlClient;
+using Microsoft.ApplicationBlocks.Data;
+
+using DevExpress.Web.ASPxCallbackPanel;
+using DevExpress.Web.ASPxClasses;
+using DevExpress.Web.ASPxFormLayout;
+using DevExpress.Web.ASPxMenu;
+using DevExpress.Web.ASPxHiddenField;
+using DevExpress.Web.ASPxNavBar;
+using DevExpress.Web.ASPxTabControl;
+using DevExpress.Web.ASPxTreeView;
+using DevExpress.Web.ASPxUploadControl;
+using DevExpress.Web.ASPxPopupControl;
+
+using DevExpress.Web.ASPxHtmlEditor;
+using DevExpress.Web.ASPxTriggerControls;
+using DevExpress.Web.ASPxEditors;
+using DevExpress.Web.ASPxGridView;
+using DevExpress.Web.ASPxGridView.Export;
+using DevExpress.XtraPrinting;
+using DevExpress.Web.ASPxGridView.Rendering;
+
+using DevExpress.Web.ASPxTreeList;
+
+public partial class Transactions_AjaxLeaveOptions : Base.BasePage
+{
+    DataSet dsLeaveTypes = new DataSet();
+    DataSet dsHolidays = new DataSet();
+    DataSet dsLeaveTypesLOPDays = new DataSet();
+
+    string LeaveFromDate = string.Empty;
+    string LeaveToDate = string.Empty;
+
+    LeaveApplicationEventData objLeaveApplicationEventData = new LeaveApplicationEventData();
+    cls_Common objclsCommon = new cls_Common();
+    int ApplicationYearsetting;
+
+    protected override void Page_Load(object sender, EventArgs e)
+    {
+        base.Page_Load(sender, e);
+        if (!IsPostBack)
+        {
+            Session["sessionLeaveTypes"] = null;
+            string LeaveSource = Request.QueryString["leaveSource"];
+            int EmpId = Convert.ToInt32(Request.QueryString["EmpId"]);
+            ApplicationYearsetting = Convert.ToInt32(Request.QueryString["ApplicationYearsetting"]);
+            DataSet Ds = new DataSet();
+
+            Ds = objLeaveApplicationEventData.GetEmployeeDetails(Convert.ToInt32(EmpId));
+            int Level = Convert.ToInt32(Ds.Tables[0].Rows[0]["LevelId"]);
+
+            if (LeaveSource == "Leave")
+            {
+                LeaveFromDate = Request.QueryString["LeaveFromDate"].ToString();
+                LeaveToDate = Request.QueryString["LeaveToDate"].ToString();
+                LeaveFromDate = objclsCommon.DateConvertion(Session["MDateFormat"].ToString(), LeaveFromDate);
+                LeaveToDate = objclsCommon.DateConvertion(Session["MDateFormat"].ToString(), LeaveToDate);
+                dsLeaveTypes = objLeaveApplicationEventData.GetLeaveTypesOfEmployees(EmpId, LeaveFromDate, LeaveToDate);
+                dsLeaveTypes.Tables[0].TableName = "Details";
+                if (dsLeaveTypes.Tables["Details"].Rows.Count > 0)
+                {
+                    if (dsLeaveTypes.Tables[0].Rows[0][0].ToString() == "0")
+                    {
+                        Response.Clear();
+                        Response.ContentType = "text/xml";
+                        Response.Write("CrossLeavePolicy");
+                    }
+                    else
+                    {
+
+                        Response.Clear();
+                        Response.ContentType = "text/xml";
+                        Response.Write(dsLeaveTypes.GetXml());
+                        Session["sessionLeaveTypes"] = dsLeaveTypes;
+                        dsLeaveTypes.Dispose();
+
+                    }
+
+                }
+                else
+                {
+                    Response.Clear();
+                    Response.ContentType = "text/xml";
+                    Response.Write("Fail");
+                }
+            }
+            if (LeaveSource == "LOP")
+            {
+
+                LeaveFromDate = Request.QueryString["LeaveFromDate"].ToString();
+                LeaveToDate = Request.QueryString["LeaveToDate"].ToString();
+                LeaveFromDate = objclsCommon.DateConvertion(Session["MDateFormat"].ToString(), LeaveFromDate);
+                LeaveToDate = objclsCommon.DateConvertion(Session["MDateFormat"].ToString(), LeaveToDate);
+                
+                dsLeaveTypesLOPDays = objLeaveApplicationEventData.GetLOPLeaveTypeDetails(EmpId, Convert.ToDateTime(LeaveFromDate).ToShortDateString().ToString(), Convert.ToDateTime(LeaveToDate).ToShortDateString().ToString());
+                dsLeaveTypesLOPDays.Tables[0].TableName = "Details";
+                if (dsLeaveTypesLOPDays.Tables["Details"].Rows.Count > 0)
+                {
+                    Response.Clear();
+                    Response.ContentType = "text/xml";
+                    Response.Write(dsLeaveTypesLOPDays.GetXml());
+                    Session["sessionLeaveTypes"] = dsLeaveTypesLOPDays;
+                    dsLeaveTypesLOPDays.Dispose();
+                }
+                else
+                {
+                    Response.Clear();
+                    Response.ContentType = "text/xml";
+                    Response.Write("Fail");
+                }
+            }
+            else if (LeaveSource == "Restricted Holiday")
+            {
+                
+                string filter = "Y";
+                int holidayId = -1;
+
+                string UserGroupName = String.Empty;
+                UserGroupName = Convert.ToString(Session["UserGroupName"]);
+
+                dsHolidays =
+                        objLeaveApplicationEventData.GetRestrictedHoliday(filter, holidayId, UserGroupName, Level, ApplicationYearsetting, Convert.ToInt32(Session["parentLevelId"]), EmpId);
+
+                dsHolidays.Tables[0].TableName = "Details";
+
+                if (dsHolidays.Tables["Details"].Rows.Count > 0)
+                {
+                    Response.Clear();
+                    Response.ContentType = "text/xml";
+                    Response.Write(dsHolidays.GetXml());
+                    Session["sessionLeaveTypes"] = dsHolidays;
+                    dsHolidays.Dispose();
+                }
+                else
+                {
+                    Response.Clear();
+                    Response.ContentType = "text/xml";
+                    Response.Write("Fail");
+                }
+            }
+            else if (LeaveSource == "Encashment")
+            {
+                dsLeaveTypes = objLeaveApplicationEventData.SelectLeavetypeByEncashment(Convert.ToString(EmpId));
+                dsLeaveTypes.Tables[0].TableName = "Details";
+
+                if (dsLeaveTypes.Tables["Details"].Rows.Count > 0)
+                {
+                    Response.Clear();
+                    Response.ContentType = "text/xml";
+                    Response.Write(dsLeaveTypes.GetXml());
+                    Session["sessionLeaveTypes"] = dsLeaveTypes;
+                    dsLeaveTypes.Dispose();
+                }
+                else
+                {
+                    Response.Clear();
+                    Response.ContentType = "text/xml";
+                    Response.Write("Fail");
+                }
+            }
+            Response.End();
+        }
+    }
+}
