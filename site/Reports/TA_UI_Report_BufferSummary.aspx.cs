@@ -11,8 +11,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml.Linq;
-using BusinessAccessLayer;
-using Payroll;
 using System.IO;
 using System.Drawing.Printing;
 using System.Globalization;

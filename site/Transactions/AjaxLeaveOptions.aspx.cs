@@ -7,28 +7,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using Microsoft.ApplicationBlocks.Data;
 
-using DevExpress.Web.ASPxCallbackPanel;
-using DevExpress.Web.ASPxClasses;
-using DevExpress.Web.ASPxFormLayout;
-using DevExpress.Web.ASPxMenu;
-using DevExpress.Web.ASPxHiddenField;
-using DevExpress.Web.ASPxNavBar;
-using DevExpress.Web.ASPxTabControl;
-using DevExpress.Web.ASPxTreeView;
-using DevExpress.Web.ASPxUploadControl;
-using DevExpress.Web.ASPxPopupControl;
 
-using DevExpress.Web.ASPxHtmlEditor;
-using DevExpress.Web.ASPxTriggerControls;
-using DevExpress.Web.ASPxEditors;
-using DevExpress.Web.ASPxGridView;
-using DevExpress.Web.ASPxGridView.Export;
-using DevExpress.XtraPrinting;
-using DevExpress.Web.ASPxGridView.Rendering;
 
-using DevExpress.Web.ASPxTreeList;
 
 public partial class Transactions_AjaxLeaveOptions : Base.BasePage
 {

@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 using Base;
 using System.Data;
 using System.Data.SqlClient;
-using BusinessAccessLayer;
 using System.Web.UI.WebControls;
 using System.Globalization;
 using System.Threading;

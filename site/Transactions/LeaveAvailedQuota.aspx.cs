@@ -11,7 +11,6 @@ using System.Reflection;
 using System.Threading;
 using System.Globalization;
 using Base;
-using BusinessAccessLayer;
 public partial class Transactions_PopUp_LeaveAvailedQuota : Base.BasePage
 {
     string Employee_code_Id = string.Empty;

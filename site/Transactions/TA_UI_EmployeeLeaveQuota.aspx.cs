@@ -13,12 +13,10 @@ using System.Resources;
 using System.Web.SessionState;
 using System.Web.Configuration;
 using System.Web.Profile;
-using BusinessAccessLayer;
 
 
 using System.Data.SqlClient;
 
-using Microsoft.ApplicationBlocks.Data;
 using DevExpress.Web; 
 using Base;
 #endregion

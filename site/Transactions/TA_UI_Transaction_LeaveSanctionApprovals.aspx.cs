@@ -17,8 +17,6 @@ using DevExpress.Web;
 
 using System.Data.SqlClient;
 
-using Microsoft.ApplicationBlocks.Data;
-using BusinessAccessLayer;
 using Base;
 #endregion
 

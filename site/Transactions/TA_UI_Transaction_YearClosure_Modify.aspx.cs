@@ -10,7 +10,6 @@ using System.Data.SqlClient;
 using Base;
 using System.Globalization;
 using System.Threading;
-using BusinessAccessLayer;
 using System.Resources;
 using System.Reflection;
 

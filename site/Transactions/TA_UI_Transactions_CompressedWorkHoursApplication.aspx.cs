@@ -6,7 +6,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data;
 using System.Data.SqlClient;
-using BusinessAccessLayer;
 using Base;
 using System.Resources;
 using System.Globalization;

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Globalization;
-using eTimetrack.DataControl;
 using System.Resources;
 using System.Reflection;
 using System.Threading;

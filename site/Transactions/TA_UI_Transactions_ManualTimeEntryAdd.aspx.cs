@@ -13,7 +13,6 @@ using System.Reflection;
 using System.Threading;
 using System.Globalization;
 using System.Text;
-using BusinessAccessLayer;
 using System.Net.Mail;
 using System.IO;
 

@@ -22,7 +22,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.Profile;
 
-using TimeWatchBusinessLayer;
 
 using DevExpress.Data;
 using DevExpress.Data.Filtering;

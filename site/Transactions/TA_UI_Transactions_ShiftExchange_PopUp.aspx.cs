@@ -6,8 +6,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using BusinessAccessLayer;
-using Support;
 using System.Resources;
 using Base;
 using System.Data.SqlClient;

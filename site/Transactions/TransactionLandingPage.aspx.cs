@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Resources;
-using Microsoft.ApplicationBlocks.Data;
 using System.Net.Mail;
 using System.Web.SessionState;
 using System.Web.Profile;
