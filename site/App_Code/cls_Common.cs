@@ -19,7 +19,7 @@ public class cls_Common
         if (string.IsNullOrEmpty(strDate) || strDate.Trim().Length == 0)
             return string.Empty;
         string datePart = strDate.Trim().Split(' ')[0];
-        DateTime date = DateTime.ParseExact(datePart, strDateFormat.Replace('-', '/'), CultureInfo.InvariantCulture);
+        DateTime date = DateTime.ParseExact(datePart, strDateFormat, CultureInfo.InvariantCulture);
         return date.ToString(strDateFormat.Contains("MMM") ? "dd/MMM/yyyy" : "yyyy/MM/dd", CultureInfo.InvariantCulture);
     }
 

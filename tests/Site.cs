@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+
+namespace TimeAttendance.Tests
+{
+    /// <summary>
+    /// A browser session against the running site: sign in, GET a page, post a Web Forms form back
+    /// (view state and event validation carried over), and the site's own settings for direct calls.
+    /// </summary>
+    public class Site : IDisposable
+    {
+        public static readonly string BaseUrl = Environment.GetEnvironmentVariable("TA_URL") ?? "http://127.0.0.1:8080/";
+        public static readonly string Root = Environment.GetEnvironmentVariable("TA_SITE")
+            ?? Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../site"));
+
+        readonly HttpClient client;
+        public string Url { get; private set; }
+        public string Html { get; private set; }
+        public HttpStatusCode Status { get; private set; }
+
+        static Site()
+        {
+            // Direct calls to App_Code read the connection string of the site's web.config.
+            string cs = XDocument.Load(Path.Combine(Root, "web.config")).Descendants("add")
+                .First(e => (string)e.Attribute("name") == "TimeAttendance").Attribute("connectionString").Value;
+            ConnectionStringSettingsCollection all = ConfigurationManager.ConnectionStrings;
+            if (all["TimeAttendance"] == null)
+            {
+                for (Type t = all.GetType(); t != null; t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                        if (f.FieldType == typeof(bool) && f.Name.ToLower().Contains("readonly"))
+                            f.SetValue(all, false);
+                all.Add(new ConnectionStringSettings("TimeAttendance", cs));
+            }
+        }
+
+        public Site()
+        {
+            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
+            client.BaseAddress = new Uri(BaseUrl);
+            client.Timeout = TimeSpan.FromMinutes(3);
+        }
+
+        /// <summary>Signs in with a seeded login (password ta123) and returns the page it lands on.</summary>
+        public static Site SignIn(string loginId)
+        {
+            Site site = new Site();
+            site.Get("Index.aspx");
+            site.PostBack(new Dictionary<string, string> { { "txtLoginId", loginId }, { "txtPassword", "ta123" }, { "btnLogin", "Sign in" } });
+            if (!site.Url.Contains("TransactionLandingPage.aspx"))
+                throw new InvalidOperationException("Sign-in failed for " + loginId + ": " + site.Text);
+            return site;
+        }
+
+        public string Get(string url)
+        {
+            return Send(new HttpRequestMessage(HttpMethod.Get, url));
+        }
+
+        /// <summary>Posts the current page's form back with its hidden fields and the given fields (control names).</summary>
+        public string PostBack(IDictionary<string, string> fields, string eventTarget = null, string eventArgument = null)
+        {
+            Dictionary<string, string> form = HiddenFields(Html);
+            foreach (KeyValuePair<string, string> f in fields)
+                form[f.Key] = f.Value;
+            if (eventTarget != null)
+            {
+                form["__EVENTTARGET"] = eventTarget;
+                form["__EVENTARGUMENT"] = eventArgument ?? "";
+            }
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Url);
+            request.Content = new FormUrlEncodedContent(form);
+            return Send(request);
+        }
+
+        /// <summary>The raw response of a request (for downloads).</summary>
+        public HttpResponseMessage Raw(string url)
+        {
+            return client.GetAsync(url).Result;
+        }
+
+        string Send(HttpRequestMessage request)
+        {
+            HttpResponseMessage response = client.SendAsync(request).Result;
+            Status = response.StatusCode;
+            Url = response.RequestMessage.RequestUri.ToString();
+            Html = response.Content.ReadAsStringAsync().Result;
+            return Html;
+        }
+
+        public static Dictionary<string, string> HiddenFields(string html)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(html ?? "", "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
+                Match value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (name.Success)
+                    fields[name.Groups[1].Value] = value.Success ? WebUtility.HtmlDecode(value.Groups[1].Value) : "";
+            }
+            return fields;
+        }
+
+        /// <summary>The page as text, tags removed.</summary>
+        public string Text
+        {
+            get { return WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(Html ?? "", "<script.*?</script>|<[^>]+>", " ", RegexOptions.Singleline), @"\s+", " ")); }
+        }
+
+        /// <summary>The mail files the site wrote to its pickup folder.</summary>
+        public static string[] Mails()
+        {
+            string dir = Path.Combine(Root, "App_Data", "mail");
+            return Directory.Exists(dir) ? Directory.GetFiles(dir, "*.eml").Select(File.ReadAllText).ToArray() : new string[0];
+        }
+
+        public void Dispose()
+        {
+            client.Dispose();
+        }
+    }
+}
