@@ -237,7 +237,7 @@ namespace DevExpress.Web
         {
             OnDataBinding(EventArgs.Empty);
             data = ToTable(ResolveData());
-            ViewState["Data"] = data;
+            ViewState["Data"] = TableToXml(data);
             boundThisRequest = true;
             dataSourceAssigned = false;
             if (AutoGenerateColumns && columns.Count == 0 && data != null)
@@ -451,6 +451,7 @@ namespace DevExpress.Web
 
         protected override void CreateChildControls()
         {
+            ChildControlsCreated = true;
             Controls.Clear();
             containers.Clear();
             headerCells.Clear();
@@ -459,7 +460,6 @@ namespace DevExpress.Web
             layoutDirty = false;
             table = new Table { ID = "t", CellSpacing = 0, CssClass = "dxgvTable" };
             table.Attributes["border"] = "1";
-            table.Style["border-collapse"] = "collapse";
             Controls.Add(table);
             List<GridViewColumn> display = DisplayColumns;
             List<GridViewDataColumn> groups = GroupColumns;
@@ -548,8 +548,8 @@ namespace DevExpress.Web
         private void Rebuild()
         {
             LayoutChanged();
-            CreateChildControls();
             ChildControlsCreated = true;
+            CreateChildControls();
         }
 
         // ---- data ----
@@ -609,6 +609,27 @@ namespace DevExpress.Web
                 result.Rows.Add(row);
             }
             return result;
+        }
+
+        // The bound rows travel in view state as DataSet XML with its schema.
+        private static string TableToXml(DataTable table)
+        {
+            if (table == null) return null;
+            if (string.IsNullOrEmpty(table.TableName)) table.TableName = "Rows";
+            using (System.IO.StringWriter writer = new System.IO.StringWriter(CultureInfo.InvariantCulture))
+            {
+                table.WriteXml(writer, XmlWriteMode.WriteSchema);
+                return writer.ToString();
+            }
+        }
+
+        private static DataTable TableFromXml(string xml)
+        {
+            if (xml == null) return null;
+            DataTable table = new DataTable();
+            using (System.IO.StringReader reader = new System.IO.StringReader(xml))
+                table.ReadXml(reader);
+            return table;
         }
 
         internal static string FormatValue(object value)
@@ -693,7 +714,7 @@ namespace DevExpress.Web
                 GridViewDataColumn dataColumn = column as GridViewDataColumn;
                 if (dataColumn != null) dataColumn.GroupIndex = (int)s[4];
             }
-            data = (DataTable)ViewState["Data"];
+            data = TableFromXml((string)ViewState["Data"]);
             LayoutChanged();
         }
 
