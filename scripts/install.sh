@@ -3,4 +3,4 @@
 set -e
 export DEBIAN_FRONTEND=noninteractive
 apt-get update
-apt-get install -y --no-install-recommends mono-complete mono-fastcgi-server4 nginx-light mariadb-server curl
+apt-get install -y --no-install-recommends mono-complete mono-fastcgi-server4 nginx-light mariadb-server fonts-dejavu-core curl

@@ -23,12 +23,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.Profile;
 
 
-using DevExpress.Data;
-using DevExpress.Data.Filtering;
-using DevExpress.Data.Linq;
-using DevExpress.Data.Linq.Helpers;
 using DevExpress.Web;
-using DevExpress.Web.Data;
 
 #endregion
 
