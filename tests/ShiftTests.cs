@@ -17,10 +17,10 @@ namespace TimeAttendance.Tests
         /// <summary>A new Manager-group user of its own (password ta123), so that its selection list is its own.</summary>
         static int NewManager(out string loginId)
         {
-            string code = "S" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            string code = "S" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
             loginId = code.ToLower();
             DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, CompanyId, Level_Id, UserGroup_Id, LoginId, PasswordHash) " +
-                "VALUES (@p0, @p1, 1, 2, 2, @p2, SHA2('ta123', 256))", code, "Shift Tester " + code, loginId);
+                "VALUES (@p0, @p1, 1, 2, 2, @p2, SHA2('ta123', 256))", code, "Shift O'Tester " + code, loginId);
             return Convert.ToInt32(DataAccess.Scalar("SELECT Employee_Id FROM Employee WHERE Employee_Code_Id = @p0", code));
         }
 
@@ -36,15 +36,17 @@ namespace TimeAttendance.Tests
         public void AddingThenRemovingAnEmployeeChangesTheSelectionList(string page)
         {
             string loginId;
+            string otherLogin;
+            int other = NewManager(out otherLogin);
             int me = NewManager(out loginId);
             using (Site site = Site.SignIn(loginId))
             {
                 site.Get(page + "?EmpId=3&Mode=Insert");
-                site.Get(page + "?EmpId=4&Mode=Insert");
-                Assert.Equal(new[] { 3, 4 }, Selection(me));
-                Assert.Equal("Esha Employee", new ShiftAllocationEvendata().SelectEmployeeDetails(me).Tables[0].Rows[0]["EmployeeName"]);
+                site.Get(page + "?EmpId=" + other + "&Mode=Insert");
+                Assert.Equal(new[] { 3, other }, Selection(me));
+                Assert.Equal("Shift O'Tester " + otherLogin.ToUpper(), new ShiftAllocationEvendata().SelectEmployeeDetails(me).Tables[0].Rows[1]["EmployeeName"]);
                 site.Get(page + "?EmpId=3&Mode=Delete");
-                Assert.Equal(new[] { 4 }, Selection(me));
+                Assert.Equal(new[] { other }, Selection(me));
             }
         }
 

@@ -52,7 +52,7 @@ public partial class Transactions_AjaxShiftAllocation : Base.BasePage
             ds = obj.GetEmployee(Empid);
             EmpCode = ds.Tables[0].Rows[0]["Employee_Code_Id"].ToString();
             EmpName = ds.Tables[0].Rows[0]["Employee Name"].ToString();
-            obj.InsertEmpDetails(Empid, EmpCode, EmpName.Replace("'", "''"), loginEmployeeId);
+            obj.InsertEmpDetails(Empid, EmpCode, EmpName, loginEmployeeId);
         }
         catch (Exception e)
         {
