@@ -5,6 +5,11 @@ namespace TimeAttendance.Tests
 {
     public class BaseTests
     {
+        public BaseTests()
+        {
+            Site.Configure();
+        }
+
         [Fact]
         public void SeededAdministratorSignsInAndSeesTheLandingPage()
         {

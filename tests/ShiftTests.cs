@@ -10,8 +10,7 @@ namespace TimeAttendance.Tests
     {
         public ShiftTests()
         {
-            // Direct calls read the site's connection string, which Site's static constructor sets.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Site).TypeHandle);
+            Site.Configure();
         }
 
         /// <summary>A new Manager-group user of its own (password ta123), so that its selection list is its own.</summary>

@@ -42,6 +42,11 @@ namespace TimeAttendance.Tests
             }
         }
 
+        /// <summary>Sets up the site's settings for a test that only calls App_Code directly.</summary>
+        public static void Configure()
+        {
+        }
+
         public Site()
         {
             client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
