@@ -28,6 +28,10 @@ using Base;
 public partial class Transactions_TA_UI_Transactions_View : BasePage, IRequiresSessionState
 {
     #region Variable Declaration
+    protected System.Web.UI.WebControls.SiteMapPath site;
+    protected System.Web.UI.WebControls.Label lbl_Header;
+    protected System.Web.UI.WebControls.LinkButton btnBack;
+    protected ASPxGridView gdLeaveSanctionView;
     Cls_CheckUser objCheckUser = new Cls_CheckUser();
     DataSet ds_Checkuser = new DataSet();
 
@@ -498,7 +502,7 @@ public partial class Transactions_TA_UI_Transactions_View : BasePage, IRequiresS
 
         e.Row.Cells[2].Controls.Add(l3);
 
-        Label lbl1 = (Label)e.Row.Cells[1].FindControl("Label1");
+        Label lbl1 = (Label)gdLeaveSanctionView.FindRowCellTemplateControl(e.VisibleIndex, null, "Label2");
         if (lbl1.Text == "Approved")
         {
             lbl1.Text = rm.GetString("btn_Approved", ci);
