@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Configuration;
+using System.Net.Configuration;
 using System.Net.Mail;
 using System.Web;
 
@@ -84,6 +86,18 @@ public class cls_Common
         message.IsBodyHtml = true;
         using (SmtpClient client = new SmtpClient())
         {
+            // Mono's SmtpClient does not read system.net/mailSettings/smtp itself: apply it here.
+            SmtpSection smtp = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
+            if (smtp != null && string.IsNullOrEmpty(client.Host) && string.IsNullOrEmpty(client.PickupDirectoryLocation))
+            {
+                client.DeliveryMethod = smtp.DeliveryMethod;
+                client.PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
+                if (!string.IsNullOrEmpty(smtp.Network.Host))
+                {
+                    client.Host = smtp.Network.Host;
+                    client.Port = smtp.Network.Port;
+                }
+            }
             if (client.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory && !Path.IsPathRooted(client.PickupDirectoryLocation))
             {
                 client.PickupDirectoryLocation = HttpContext.Current.Server.MapPath("~/" + client.PickupDirectoryLocation);
