@@ -84,6 +84,9 @@ public class cls_Common
     public void SendMail(MailMessage message)
     {
         message.IsBodyHtml = true;
+        // As SmtpClient does on .NET; Mono's pickup-folder delivery would write a mail to nobody.
+        if (message.To.Count == 0 && message.CC.Count == 0 && message.Bcc.Count == 0)
+            throw new InvalidOperationException("A recipient must be specified.");
         using (SmtpClient client = new SmtpClient())
         {
             // Mono's SmtpClient does not read system.net/mailSettings/smtp itself: apply it here.
