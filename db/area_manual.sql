@@ -110,12 +110,11 @@ CREATE TABLE CompensationOff (
 
 -- seed
 
-INSERT INTO Entrance (Entrance_Id, Entrance_Name) VALUES (1, 'Main Gate'), (2, 'Back Gate');
+INSERT INTO Entrance (Entrance_Id, Entrance_Name) VALUES (1, 'Main Gate');
 INSERT INTO Terminal (Reader_Id, Terminal_Name, Entrance_Id, Direction) VALUES
- (1, 'Main Gate In', 1, 'In'), (2, 'Main Gate Out', 1, 'Out'), (3, 'Back Gate In', 2, 'In'), (4, 'Back Gate Out', 2, 'Out');
+ (1, 'Main Gate In', 1, 'In'), (2, 'Main Gate Out', 1, 'Out');
 INSERT INTO PunchType (Reader_Id, PunchType, PunchType_Value, Direction) VALUES
- (1, 'Duty In', 'IN', 'I'), (1, 'Break In', 'BIN', 'I'), (2, 'Duty Out', 'OUT', 'O'), (2, 'Break Out', 'BOUT', 'O'),
- (3, 'Duty In', 'IN', 'I'), (4, 'Duty Out', 'OUT', 'O');
+ (1, 'Duty In', 'IN', 'I'), (1, 'Break In', 'BIN', 'I'), (2, 'Duty Out', 'OUT', 'O'), (2, 'Break Out', 'BOUT', 'O');
 INSERT INTO TransportationRoute (Id, Route_Name) VALUES (1, 'Route 1 - City'), (2, 'Route 2 - Airport');
 
 INSERT INTO ApprovalSettings (CompanyId, ManualEntry) VALUES (1, 1) ON DUPLICATE KEY UPDATE ManualEntry = 1;

@@ -1692,7 +1692,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         }
         if (inOutDateTime != string.Empty)
         {
-            if (dsDateOfJoining.Tables[0].Rows.Count > 0)
+            if (dsDateOfJoining.Tables.Count > 0 && dsDateOfJoining.Tables[0].Rows.Count > 0)
             {
                 dsDateOfJoining.Merge(objEmployee.GetEmployeeDateOfJoining("", sw.ToString(), inOutDateTime, "G"));
             }
@@ -1709,7 +1709,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         }
         if (inOutDateTime != string.Empty)
         {
-            if (dsDateOfJoining.Tables[0].Rows.Count > 0)
+            if (dsEmpRoute.Tables.Count > 0 && dsEmpRoute.Tables[0].Rows.Count > 0)
             {
                 dsEmpRoute.Merge(objShiftExchange.SelectShiftId_Group(outDateValid.Year.ToString(), outDateValid.Month.ToString(), outDateValid.Day.ToString(), sw.ToString()));
             }
@@ -2328,6 +2328,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         DataSet dtSummary = (DataSet)Session["GroupEmployees"];
 
         dtSummary.Tables[0].Rows[intRowIndex].Delete();
+        dtSummary.Tables[0].AcceptChanges();
 
         Session["GroupEmployees"] = dtSummary;
 
