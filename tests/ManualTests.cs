@@ -137,14 +137,16 @@ namespace TimeAttendance.Tests
             Assert.Equal(0, new ManualEntryEventData().CheckManualEntry(code, day.ToString("yyyy/MM/dd"), "08:31", "", ""));
         }
 
-        [Fact]
-        public void GroupEntryStoresOneRowPerPickedEmployeeLeavingOutDuplicates()
+        [Theory]
+        [InlineData("rbtOnDuty", "06:00")]
+        [InlineData("rbtBusLate", "")]
+        public void GroupEntryStoresOneRowPerPickedEmployeeLeavingOutDuplicates(string groupType, string inTime)
         {
             DateTime day = Day(5);
             string code1, code2, code3;
             int[] ids = { NewEmployee(day, out code1), NewEmployee(day, out code2), NewEmployee(day, out code3) };
-            new ManualEntryEventData().InsertManualEntry(code3, DateTime.Today, day.ToString("yyyy/MM/dd"), "06:00", "IN", "", "", "", 1, 0, "Earlier",
-                0, "Pending", DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), 1, "1", 0, 0);
+            new ManualEntryEventData().InsertManualEntry(code3, DateTime.Today, day.ToString("yyyy/MM/dd"), "06:00", "IN", day.ToString("yyyy/MM/dd"), "14:00",
+                "OUT", 1, 2, "Earlier", 0, "Pending", DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), 1, "1", 0, 0);
             using (Site site = Site.SignIn("admin"))
             {
                 site.Get("Transactions/TA_UI_Transactions_ManualTimeEntryGroupSelect.aspx");
@@ -154,14 +156,15 @@ namespace TimeAttendance.Tests
                 site.PostBack(picked);
                 Assert.Contains(code1, site.Html);
                 Assert.Contains(code3, site.Html);
-                Dictionary<string, string> fields = Entry("", day.ToString("dd/MM/yyyy"), "06:00", day.ToString("dd/MM/yyyy"), "14:00");
+                Dictionary<string, string> fields = Entry("", inTime == "" ? "" : day.ToString("dd/MM/yyyy"), inTime, day.ToString("dd/MM/yyyy"), "14:00");
                 fields["EntryType"] = "rbtGroup";
+                fields["GroupEntryType"] = groupType;
                 fields["txt_Reason"] = "Stock count";
                 site.PostBack(fields, "btn_Add");
                 Assert.EndsWith("TA_UI_Transactions_ManualTimeEntry.aspx", site.Url);
             }
-            Assert.Equal(new[] { "Approved|14:00", "Approved|14:00" },
-                ids.Take(2).Select(i => Entries(i).Rows.Cast<DataRow>().Single()).Select(r => r["Status"] + "|" + r["OutTime"]));
+            Assert.Equal(new[] { "Approved|" + inTime + "|14:00", "Approved|" + inTime + "|14:00" },
+                ids.Take(2).Select(i => Entries(i).Rows.Cast<DataRow>().Single()).Select(r => r["Status"] + "|" + r["InTime"] + "|" + r["OutTime"]));
             Assert.Equal("Earlier", Entries(ids[2]).Rows.Cast<DataRow>().Single()["Reason"]);
         }
 
