@@ -10,7 +10,6 @@ using System.Globalization;
 using System.Resources;
 using System.Net.Mail;
 using System.Text;
-using DevExpress.Web;
 public partial class Transactions_TA_UI_Transactions_ManualCompensationEntry_Edit : Base.BasePage
 {
     Email_Triggering ObjEmailTrigger = new Email_Triggering();
