@@ -202,3 +202,23 @@ INSERT INTO Holiday (HolidayName, HolidayDate, IsRestricted, Level_Id) VALUES
  ('Finance Day', MAKEDATE(YEAR(CURDATE()), 1) + INTERVAL 9 MONTH + INTERVAL 9 DAY, 'Y', 3);
 
 INSERT INTO LeaveSettings (CompanyId, DaysForSuccessive, ApprovalCC) VALUES (1, 3, 'hr@example.com');
+
+-- Leave taken this year: esha 2 days casual (approved) and 1 sick (pending) and a restricted holiday; farid 3 earned; olga 1 casual.
+INSERT INTO LeaveApplication (Employee_Id, LeaveType_Id, LeaveSource, Holiday_Id, YearSettings_Id, ApplicationDate, FromDate, ToDate, NumberOfDays, Reason, Status) VALUES
+ (3, 1, 'Leave', NULL, 1, MAKEDATE(YEAR(CURDATE()), 20), MAKEDATE(YEAR(CURDATE()), 32), MAKEDATE(YEAR(CURDATE()), 33), 2, 'Family function', 'Approved'),
+ (3, 2, 'Leave', NULL, 1, MAKEDATE(YEAR(CURDATE()), 60), MAKEDATE(YEAR(CURDATE()), 61), MAKEDATE(YEAR(CURDATE()), 61), 1, 'Fever', 'Pending'),
+ (3, NULL, 'Restricted Holiday', 2, 1, MAKEDATE(YEAR(CURDATE()), 100), MAKEDATE(YEAR(CURDATE()), 1) + INTERVAL 4 MONTH, MAKEDATE(YEAR(CURDATE()), 1) + INTERVAL 4 MONTH, 1, 'Founders Day', 'Approved'),
+ (4, 3, 'Leave', NULL, 1, MAKEDATE(YEAR(CURDATE()), 200), MAKEDATE(YEAR(CURDATE()), 215), MAKEDATE(YEAR(CURDATE()), 217), 3, 'Vacation', 'Approved'),
+ (5, 1, 'Leave', NULL, 1, MAKEDATE(YEAR(CURDATE()), 40), MAKEDATE(YEAR(CURDATE()), 45), MAKEDATE(YEAR(CURDATE()), 45), 1, 'Personal work', 'Approved');
+
+-- Comp-off: esha worked a Saturday (approved), farid one (pending).
+INSERT INTO CompOff (Employee_Id, ApplicationDate, DutyDate, DayWorked, CompOffDays, WorkedHours, Reason, Comp_Status) VALUES
+ (3, MAKEDATE(YEAR(CURDATE()), 70), MAKEDATE(YEAR(CURDATE()), 66), 'Full Day', 1, '08:00', 'Stock count', 'Approved'),
+ (4, MAKEDATE(YEAR(CURDATE()), 150), MAKEDATE(YEAR(CURDATE()), 145), 'Full Day', 1, '08:00', 'Audit', 'Pending');
+
+-- Permissions this month: esha 1:30 (approved), olga 0:45 (pending).
+INSERT INTO Permission (Employee_Id, Permission_AppliedDate, Permission_Date, Permission_FromTime, Permission_ToTime, Permission_Hours, Permission_Reason, Permission_Status) VALUES
+ (3, CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY, CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY,
+  CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY + INTERVAL 16 HOUR, CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY + INTERVAL 17 HOUR + INTERVAL 30 MINUTE, '01:30', 'Bank', 'Approved'),
+ (5, CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY, CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY,
+  CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY + INTERVAL 9 HOUR, CURDATE() - INTERVAL (DAYOFMONTH(CURDATE()) - 1) DAY + INTERVAL 9 HOUR + INTERVAL 45 MINUTE, '00:45', 'Doctor', 'Pending');

@@ -35,6 +35,12 @@ public partial class Transactions_PopUp_EmployeeLeaveQuota : BasePage, IRequires
     private CultureInfo ci;
     private int EmployeeId;
     private Int32 intYearSettingId;
+    #region Controls (the page is served with Src, which adds no control fields)
+    protected HtmlGenericControl htmlEmpLeavePop;
+    protected HtmlLink stylebootstrap, stylefontawesome, styleAdminLTE, stylecustom, stylefonts;
+    protected Label lblbalance, lblLeave, lblLOPLeave, lblOtherDetails, lblRestrictedHoliday, lblRestrictedHolidayData, lblCompOff, lblCompensationOffData;
+    protected GridView grvLeaveQuota, grvLOPLeave;
+    #endregion
 #region "To create profile"
     protected DefaultProfile Profile
     {

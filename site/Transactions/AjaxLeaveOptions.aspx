@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="AjaxLeaveOptions.aspx.cs" Inherits="Transactions_AjaxLeaveOptions" %>
