@@ -123,12 +123,16 @@ namespace TimeAttendance.Tests
             Leave(emp, CL, new DateTime(Year, 2, 20), 1, "Rejected");
             Leave(emp, SL, new DateTime(Year, 4, 1), 1, "Approved");
             Leave(emp, EL, new DateTime(Year, 5, 4), 1, "Forwarded");
+            DataAccess.Execute("INSERT INTO CompOff (Employee_Id, ApplicationDate, DutyDate, CompOffDays, Comp_Status) VALUES (@p0, NOW(), @p1, 1, 'Approved'), " +
+                "(@p0, NOW(), @p1, 1, 'Approved'), (@p0, NOW(), @p1, 1, 'Pending')", emp, new DateTime(Year, 1, 3));
+            Leave(emp, CO, new DateTime(Year, 1, 8), 0.5m, "Approved");
             string q = "&LeaveFromDate=" + D(6, 1) + "&LeaveToDate=" + D(6, 2) + "&ApplicationYear=" + ActiveYear;
             using (Site site = Site.SignIn("manager"))
             {
                 XElement cl = Details(site.Get("Transactions/AjaxRemainingNoOfLeaves.aspx?EmpId=" + emp + "&leaveTypeId=1" + q)).Single();
                 Assert.Equal("2.50", (string)cl.Element("LeavesTaken"));
                 Assert.Equal("1.50", (string)cl.Element("RemainingNoOfLeaves"));
+                Assert.Equal("1.50", (string)Details(site.Get("Transactions/AjaxRemainingNoOfLeaves.aspx?EmpId=" + emp + "&leaveTypeId=5" + q)).Single().Element("RemainingNoOfLeaves"));
                 Assert.Equal("BorrowNotExist", site.Get("Transactions/AjaxRemainingNoOfLeaves.aspx?EmpId=" + emp + "&leaveTypeId=2" + q));
                 Assert.Equal("BorrowExist", site.Get("Transactions/AjaxRemainingNoOfLeaves.aspx?EmpId=" + emp + "&leaveTypeId=3" + q));
                 Assert.Equal("RequiredPeriodNotCompleted", (string)Details(site.Get("Transactions/AjaxRemainingNoOfLeaves.aspx?EmpId=" + newcomer + "&leaveTypeId=3" + q)).Single().Element("RemainingNoOfLeaves"));

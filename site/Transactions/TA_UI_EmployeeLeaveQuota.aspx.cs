@@ -17,7 +17,6 @@ using System.Web.Profile;
 
 using System.Data.SqlClient;
 
-using DevExpress.Web; 
 using Base;
 #endregion
 

@@ -136,11 +136,24 @@ public partial class LeaveApplicationEventData
 
     /// <summary>
     /// The quota, days taken and days left (quota + carried forward - encashed - taken) of one leave type, or all for -1,
-    /// in the year named (the active one for 0). No table when the employee has no quota of it.
+    /// in the year named (the active one for 0). A comp-off type asked for by itself: the approved comp-off credits of the
+    /// year as its quota. No table when the employee has no quota of it.
     /// </summary>
     public DataSet GetRemainingNumberOfLeavesForLeaveApplication(int EmpId, int LeaveTypeId, int YearSettingsId)
     {
-        return LeaveArea.NoTableWhenEmpty(Remaining(EmpId, LeaveTypeId, LeaveArea.YearId(YearSettingsId), false));
+        int year = LeaveArea.YearId(YearSettingsId);
+        if (LeaveTypeId != -1 && DataAccess.Scalar("SELECT 1 FROM LeaveType WHERE LeaveType_Id = @p0 AND IsCompOff = 1", LeaveTypeId) != null)
+            return LeaveArea.NoTableWhenEmpty(DataAccess.Select(
+                "SELECT x.LeaveType_Id, x.LeaveTypeName, x.LeaveTypeCode, CAST(x.Credit AS DECIMAL(6,2)) AS NoOfDays, CAST(0 AS DECIMAL(6,2)) AS EncashedDays, " +
+                "CAST(x.Taken AS DECIMAL(6,2)) AS LeavesTaken, CAST(x.Credit - x.Taken AS DECIMAL(6,2)) AS RemainingNoOfLeaves FROM (" +
+                "SELECT t.LeaveType_Id, t.LeaveTypeName, t.LeaveTypeCode, COALESCE((SELECT SUM(c.CompOffDays) FROM CompOff c WHERE c.Employee_Id = @p0 " +
+                "AND c.Comp_Status = 'Approved' AND c.DutyDate BETWEEN DATE(y.FromDate) AND y.ToDate), 0) AS Credit, " +
+                "COALESCE((SELECT SUM(a.NumberOfDays) FROM LeaveApplication a WHERE a.Employee_Id = @p0 AND a.LeaveType_Id = t.LeaveType_Id " +
+                "AND a.Status IN " + LeaveArea.Taken + " AND a.FromDate BETWEEN DATE(y.FromDate) AND y.ToDate), 0) AS Taken " +
+                "FROM LeaveType t JOIN YearSettings y ON y.YearSettings_Id = @p2 WHERE t.LeaveType_Id = @p1 " +
+                "AND EXISTS (SELECT 1 FROM EmployeeLeavePolicy ep JOIN LeavePolicyDetail d ON d.LeavePolicy_Id = ep.LeavePolicy_Id " +
+                "WHERE ep.Employee_Id = @p0 AND d.LeaveType_Id = t.LeaveType_Id)) x", EmpId, LeaveTypeId, year));
+        return LeaveArea.NoTableWhenEmpty(Remaining(EmpId, LeaveTypeId, year, false));
     }
 
     static DataSet Remaining(int empId, int leaveTypeId, int yearId, bool encashableOnly)
