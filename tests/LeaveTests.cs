@@ -15,8 +15,7 @@ namespace TimeAttendance.Tests
 
         static LeaveTests()
         {
-            // The site's connection string for the direct calls (Site's static constructor reads it).
-            Assert.NotNull(Site.Root);
+            Site.Configure();
         }
 
         /// <summary>A new active employee of Operations (grade Staff) under a leave policy since the start of the year.</summary>
