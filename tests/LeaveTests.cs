@@ -18,12 +18,15 @@ namespace TimeAttendance.Tests
             Site.Configure();
         }
 
-        /// <summary>A new active employee of Operations (grade Staff) under a leave policy since the start of the year.</summary>
+        /// <summary>
+        /// A new employee of Operations (grade Staff) under a leave policy since the start of the year; inactive, so that
+        /// the employee lists other tests read stay as seeded.
+        /// </summary>
         static int NewEmployee(int policyId, int daysOfService = 1000)
         {
             string code = "LV" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, DateOfJoining, CompanyId, Level_Id, Grade_Id, UserGroup_Id) " +
-                "VALUES (@p0, @p1, CURDATE() - INTERVAL @p2 DAY, 1, 2, 2, 3)", code, "Test " + code, daysOfService);
+            DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, DateOfJoining, CompanyId, Level_Id, Grade_Id, UserGroup_Id, IsActive) " +
+                "VALUES (@p0, @p1, CURDATE() - INTERVAL @p2 DAY, 1, 2, 2, 3, 0)", code, "Test " + code, daysOfService);
             int id = Convert.ToInt32(DataAccess.Scalar("SELECT Employee_Id FROM Employee WHERE Employee_Code_Id = @p0", code));
             if (policyId > 0)
                 DataAccess.Execute("INSERT INTO EmployeeLeavePolicy (Employee_Id, LeavePolicy_Id, FromDate) VALUES (@p0, @p1, MAKEDATE(YEAR(CURDATE()), 1))", id, policyId);
