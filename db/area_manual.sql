@@ -1,5 +1,5 @@
 -- Manual area: manual time entries (missed punches) with their status, the punches of approved entries, entrances, terminals
--- and punch types, transportation routes, payroll closure, approval settings, mail templates and compensation-off requests.
+-- and punch types, transportation routes, payroll closure, approval settings, mail templates and comp-off settings.
 
 -- schema
 
@@ -83,29 +83,12 @@ CREATE TABLE Punches (
   ManualTimeEntry_Id INT
 );
 
--- Comp-off settings of a company (its top org level): whether requests are allowed, and the extra minutes of a half day.
+-- Comp-off settings of a company (its top org level): whether requests are allowed, and the worked minutes of a half day.
+-- The comp-off requests themselves are the CompOff rows of area_leave.sql.
 CREATE TABLE CompOffSettings (
   Level_Id INT PRIMARY KEY,
   AllowCompOff BOOLEAN NOT NULL DEFAULT 1,
   HalfDayMins INT NOT NULL DEFAULT 240
-);
-
--- A compensation-off request for extra hours worked on a duty date (FromDate); Level_Id: the company's top org level.
-CREATE TABLE CompensationOff (
-  Compensation_Id INT PRIMARY KEY AUTO_INCREMENT,
-  Employee_Id INT NOT NULL,
-  Process_RecID INT NOT NULL DEFAULT 0,
-  ApplicationDate DATE NOT NULL,
-  FromDate DATE NOT NULL,
-  DayWorked VARCHAR(30),
-  InTime TIME,
-  OutTime TIME,
-  WorkedHours VARCHAR(10),
-  ExtraMins INT NOT NULL DEFAULT 0,
-  OverTimeStatus VARCHAR(30),
-  Level_Id INT NOT NULL,
-  Reason VARCHAR(500),
-  Comp_Status VARCHAR(20) NOT NULL DEFAULT 'Pending'
 );
 
 -- seed
@@ -147,12 +130,6 @@ INSERT IGNORE INTO EmailScripts (TaskName, ScriptText) VALUES
 <tr><td>Extra Worked Hours</td><td><<workedhours>></td></tr><tr><td>Overtime Status</td><td><<overtimestatus>></td></tr><tr><td>Reason</td><td><<reason>></td></tr></table></body></html>');
 
 INSERT INTO CompOffSettings (Level_Id, AllowCompOff, HalfDayMins) VALUES (1, 1, 240);
-
--- Two comp-off requests to edit (CoffId=1 for esha, CoffId=2 for olga), for duty days a week and two weeks back.
-INSERT INTO CompensationOff (Compensation_Id, Employee_Id, Process_RecID, ApplicationDate, FromDate, DayWorked, InTime, OutTime, WorkedHours,
-  ExtraMins, OverTimeStatus, Level_Id, Reason, Comp_Status) VALUES
- (1, 3, 0, CURDATE() - INTERVAL 6 DAY, CURDATE() - INTERVAL 7 DAY, 'Weekly Off', '09:00', '17:30', '08:30', 510, 'Eligible', 1, 'Stock count on the weekly off', 'Pending'),
- (2, 5, 0, CURDATE() - INTERVAL 13 DAY, CURDATE() - INTERVAL 14 DAY, 'Holiday', '10:00', '15:00', '05:00', 300, 'Eligible', 1, 'Audit support', 'Pending');
 
 -- A manual entry of esha waiting for her reporting-to person (manager) two days back.
 INSERT INTO ManualTimeEntry (Employee_Id, ManualTimeEntry_Date, InDate, InTime, InPunchType, InReader_Id, OutDate, OutTime, OutPunchType, OutReader_Id,

@@ -14,8 +14,7 @@ namespace TimeAttendance.Tests
 
         public ManualTests()
         {
-            // Direct calls read the site's connection string, which Site's static constructor sets.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Site).TypeHandle);
+            Site.Configure();
         }
 
         /// <summary>A day of the active (current) year before today, for entries that must lie in the past.</summary>
@@ -25,12 +24,15 @@ namespace TimeAttendance.Tests
             return day.Year == DateTime.Today.Year ? day : new DateTime(DateTime.Today.Year, 1, 1);
         }
 
-        /// <summary>A new employee of Operations reporting to the manager (sanctioned by admin), with a shift on the day.</summary>
+        /// <summary>
+        /// A new employee of Operations reporting to the manager (sanctioned by admin), with a shift on the day; inactive, so that
+        /// the employee lists of other tests stay as seeded.
+        /// </summary>
         static int NewEmployee(DateTime shiftDay, out string code)
         {
             code = "M" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
-            DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, Email, DateOfJoining, CompanyId, Level_Id, ReportingTo, SanctioningAuthority, UserGroup_Id) " +
-                "VALUES (@p0, @p1, @p2, '2020-01-01', 1, 2, 2, 1, 3)", code, "Manual Tester " + code, code.ToLower() + "@example.com");
+            DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, Email, DateOfJoining, CompanyId, Level_Id, ReportingTo, SanctioningAuthority, " +
+                "UserGroup_Id, IsActive) VALUES (@p0, @p1, @p2, '2020-01-01', 1, 2, 2, 1, 3, 0)", code, "Manual Tester " + code, code.ToLower() + "@example.com");
             int id = Convert.ToInt32(DataAccess.Scalar("SELECT Employee_Id FROM Employee WHERE Employee_Code_Id = @p0", code));
             DataAccess.Execute("INSERT INTO ShiftAllocation (Employee_Id, ShiftDate, ShiftId) VALUES (@p0, @p1, 1)", id, shiftDay);
             return id;
@@ -138,34 +140,50 @@ namespace TimeAttendance.Tests
         }
 
         [Theory]
-        [InlineData("rbtOnDuty", "06:00")]
-        [InlineData("rbtBusLate", "")]
-        public void GroupEntryStoresOneRowPerPickedEmployeeLeavingOutDuplicates(string groupType, string inTime)
+        [InlineData("rbtOnDuty", "05:", "20:")]
+        [InlineData("rbtBusLate", "", "21:")]
+        public void GroupEntryStoresOneRowPerPickedEmployeeLeavingOutDuplicates(string groupType, string inHour, string outHour)
         {
+            // The seeded employees E002, E004 and E005 (shifts all year), at a minute of their own; E005 already has that entry.
             DateTime day = Day(5);
-            string code1, code2, code3;
-            int[] ids = { NewEmployee(day, out code1), NewEmployee(day, out code2), NewEmployee(day, out code3) };
-            new ManualEntryEventData().InsertManualEntry(code3, DateTime.Today, day.ToString("yyyy/MM/dd"), "06:00", "IN", day.ToString("yyyy/MM/dd"), "14:00",
-                "OUT", 1, 2, "Earlier", 0, "Pending", DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), 1, "1", 0, 0);
+            string minute = new Random().Next(10, 59).ToString(), inTime = inHour == "" ? "" : inHour + minute, outTime = outHour + minute;
+            new ManualEntryEventData().InsertManualEntry("E005", DateTime.Today, day.ToString("yyyy/MM/dd"), "05:" + minute, "IN", day.ToString("yyyy/MM/dd"),
+                outTime, "OUT", 1, 2, "Earlier", 0, "Pending", DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), 1, "1", 0, 0);
             using (Site site = Site.SignIn("admin"))
             {
                 site.Get("Transactions/TA_UI_Transactions_ManualTimeEntryGroupSelect.aspx");
-                Dictionary<string, string> picked = ids.ToDictionary(
+                Dictionary<string, string> picked = new[] { 2, 4, 5 }.ToDictionary(
                     i => Regex.Match(site.Html, "name=\"(cblEmployees\\$\\d+)\" value=\"" + i + "\"").Groups[1].Value, i => i.ToString());
                 picked["btnAdd"] = "Add";
                 site.PostBack(picked);
-                Assert.Contains(code1, site.Html);
-                Assert.Contains(code3, site.Html);
-                Dictionary<string, string> fields = Entry("", inTime == "" ? "" : day.ToString("dd/MM/yyyy"), inTime, day.ToString("dd/MM/yyyy"), "14:00");
+                Assert.Contains("Olga Operations", site.Html);
+                Dictionary<string, string> fields = Entry("", inTime == "" ? "" : day.ToString("dd/MM/yyyy"), inTime, day.ToString("dd/MM/yyyy"), outTime);
                 fields["EntryType"] = "rbtGroup";
                 fields["GroupEntryType"] = groupType;
-                fields["txt_Reason"] = "Stock count";
+                fields["txt_Reason"] = "Stock count " + minute;
                 site.PostBack(fields, "btn_Add");
                 Assert.EndsWith("TA_UI_Transactions_ManualTimeEntry.aspx", site.Url);
             }
-            Assert.Equal(new[] { "Approved|" + inTime + "|14:00", "Approved|" + inTime + "|14:00" },
-                ids.Take(2).Select(i => Entries(i).Rows.Cast<DataRow>().Single()).Select(r => r["Status"] + "|" + r["InTime"] + "|" + r["OutTime"]));
-            Assert.Equal("Earlier", Entries(ids[2]).Rows.Cast<DataRow>().Single()["Reason"]);
+            Func<int, string[]> stored = id => Entries(id).Rows.Cast<DataRow>().Where(r => Convert.ToString(r["OutTime"]) == outTime)
+                .Select(r => r["Status"] + "|" + r["InTime"] + "|" + r["Reason"]).ToArray();
+            Assert.Equal(new[] { "Approved|" + inTime + "|Stock count " + minute }, stored(2));
+            Assert.Equal(new[] { "Approved|" + inTime + "|Stock count " + minute }, stored(4));
+            Assert.Equal(new[] { "Pending|05:" + minute + "|Earlier" }, stored(5));
+        }
+
+        [Fact]
+        public void GroupEntryLeavesOutEmployeesOnAPermissionThen()
+        {
+            DateTime day = Day(6);
+            string code;
+            int id = NewEmployee(day, out code);
+            DataAccess.Execute("INSERT INTO Permission (Employee_Id, Permission_AppliedDate, Permission_Date, Permission_FromTime, Permission_ToTime, Permission_Hours, " +
+                "Permission_Status) VALUES (@p0, NOW(), @p1, @p2, @p3, '02:00', 'Approved')", id, day, day.AddHours(8), day.AddHours(10));
+            string xml = "<DocumentElement><Table><EmpID>" + id + "</EmpID></Table><Table><EmpID>2</EmpID></Table></DocumentElement>";
+            string date = day.ToString("yyyy/MM/dd");
+            ManualEntryEventData data = new ManualEntryEventData();
+            Assert.Equal(new[] { (long)id }, data.CheckPermissionForManualEntry_Group(date, "09:00", "", "", xml).Tables[0].Rows.Cast<DataRow>().Select(r => (long)r["EmployeeAutoId"]));
+            Assert.Empty(data.CheckPermissionForManualEntry_Group(date, "07:00", date, "17:00", xml).Tables[0].Rows);
         }
 
         [Fact]
@@ -217,10 +235,10 @@ namespace TimeAttendance.Tests
         static int NewCompOff(out string code)
         {
             int employeeId = NewEmployee(Day(1), out code);
-            DataAccess.Execute("INSERT INTO CompensationOff (Employee_Id, ApplicationDate, FromDate, DayWorked, InTime, OutTime, WorkedHours, ExtraMins, " +
-                "OverTimeStatus, Level_Id, Reason) VALUES (@p0, CURDATE(), CURDATE() - INTERVAL 9 DAY, 'Weekly Off', '09:00', '15:00', '06:00', 360, 'Eligible', 1, 'Inventory')",
-                employeeId);
-            return Convert.ToInt32(DataAccess.Scalar("SELECT Compensation_Id FROM CompensationOff WHERE Employee_Id = @p0", employeeId));
+            DataAccess.Execute("INSERT INTO CompOff (Employee_Id, ApplicationDate, DutyDate, DayWorked, InTime, OutTime, WorkedHours, ExtraMins, OverTimeStatus, Reason) " +
+                "VALUES (@p0, CURDATE(), CURDATE() - INTERVAL 9 DAY, 'Full Day', CURDATE() - INTERVAL 9 DAY + INTERVAL 9 HOUR, CURDATE() - INTERVAL 9 DAY + INTERVAL 17 HOUR, " +
+                "'08:00', 0, 'Eligible', 'Inventory')", employeeId);
+            return Convert.ToInt32(DataAccess.Scalar("SELECT Compensation_Id FROM CompOff WHERE Employee_Id = @p0", employeeId));
         }
 
         /// <summary>Opens the comp-off edit page and saves it with the work data its script puts into the hidden fields.</summary>
@@ -246,8 +264,9 @@ namespace TimeAttendance.Tests
                 SaveCompOff(site, compOffId, dutyDate, "Inventory and audit");
                 Assert.Contains("alert('The comp-off request is saved and mailed.')", site.Html);
             }
-            DataRow row = DataAccess.Select("SELECT DATE_FORMAT(FromDate, '%d/%m/%Y') AS FromDate, Reason FROM CompensationOff WHERE Compensation_Id = @p0", compOffId).Tables[0].Rows[0];
-            Assert.Equal(new object[] { dutyDate, "Inventory and audit" }, new[] { row["FromDate"], row["Reason"] });
+            DataRow row = DataAccess.Select("SELECT DATE_FORMAT(DutyDate, '%d/%m/%Y') AS DutyDate, DATE_FORMAT(InTime, '%d/%m/%Y %H:%i') AS InTime, Reason " +
+                "FROM CompOff WHERE Compensation_Id = @p0", compOffId).Tables[0].Rows[0];
+            Assert.Equal(new object[] { dutyDate, dutyDate + " 09:00", "Inventory and audit" }, new[] { row["DutyDate"], row["InTime"], row["Reason"] });
             string mail = MailsOf(code);
             Assert.Contains("Subject: Compensation Off Request - Modify - " + dutyDate, mail);
             Assert.Contains("To: manager@example.com", mail);
@@ -258,13 +277,13 @@ namespace TimeAttendance.Tests
         {
             string code;
             int compOffId = NewCompOff(out code);
-            DataAccess.Execute("UPDATE CompensationOff SET Employee_Id = 3 WHERE Compensation_Id = @p0", compOffId);
+            DataAccess.Execute("UPDATE CompOff SET Employee_Id = 3 WHERE Compensation_Id = @p0", compOffId);
             using (Site site = Site.SignIn("esha"))
             {
                 SaveCompOff(site, compOffId, DateTime.Today.AddDays(-3).ToString("dd/MM/yyyy"), "Changed");
                 Assert.Contains("alert('Past dates are not allowed.')", site.Html);
             }
-            Assert.Equal("Inventory", DataAccess.Scalar("SELECT Reason FROM CompensationOff WHERE Compensation_Id = @p0", compOffId));
+            Assert.Equal("Inventory", DataAccess.Scalar("SELECT Reason FROM CompOff WHERE Compensation_Id = @p0", compOffId));
         }
 
         [Fact]

@@ -120,13 +120,15 @@ public partial class ManualEntryEventData
             ManualEntryData.IdList(ManualEntryData.Ids(strXml, "EmpID")));
     }
 
-    /// <summary>
-    /// The employees of the XML (EmpID) who may not get a group entry on those dates because of a permission. No permission
-    /// data is kept by the manual-entry area, so the list is empty (a table of the column EmployeeAutoId).
-    /// </summary>
+    /// <summary>The employees of the XML (EmpID) on a permission (not rejected) at the in or the out date and time.</summary>
     public DataSet CheckPermissionForManualEntry_Group(string strInDate, string strInTime, string strOutDate, string strOutTime, string strXml)
     {
-        return ManualEntryData.Exclusions("SELECT CAST(Employee_Id AS SIGNED) AS EmployeeAutoId FROM Employee WHERE 1 = 0");
+        return ManualEntryData.Exclusions(
+            "SELECT DISTINCT CAST(p.Employee_Id AS SIGNED) AS EmployeeAutoId FROM Permission p WHERE FIND_IN_SET(p.Employee_Id, @p4) " +
+            "AND p.Permission_Status <> 'Rejected' AND (TIMESTAMP(@p0, @p1) BETWEEN p.Permission_FromTime AND p.Permission_ToTime " +
+            "OR TIMESTAMP(@p2, @p3) BETWEEN p.Permission_FromTime AND p.Permission_ToTime)",
+            ManualEntryData.ToDate(strInDate), ManualEntryData.ToTime(strInTime), ManualEntryData.ToDate(strOutDate), ManualEntryData.ToTime(strOutTime),
+            ManualEntryData.IdList(ManualEntryData.Ids(strXml, "EmpID")));
     }
 
     /// <summary>The entries of every approver (administrators and special rights), as GetManualEntrySanctionDetails lists them.</summary>
