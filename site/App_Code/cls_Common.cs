@@ -1,7 +1,9 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Net.Configuration;
 using System.Net.Mail;
 using System.Web;
 
@@ -84,6 +86,13 @@ public class cls_Common
         message.IsBodyHtml = true;
         using (SmtpClient client = new SmtpClient())
         {
+            // Mono's SmtpClient reads the host of <smtp> but not its delivery method: take the pickup folder from the section.
+            SmtpSection smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+            if (smtp != null && smtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+            {
+                client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                client.PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
+            }
             if (client.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory && !Path.IsPathRooted(client.PickupDirectoryLocation))
             {
                 client.PickupDirectoryLocation = HttpContext.Current.Server.MapPath("~/" + client.PickupDirectoryLocation);

@@ -817,7 +817,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             EmpId = Convert.ToInt32(Session["EmpAutoId"]);
             if (EmpId == SecondLevelAuthorityId)
             {
-                if (Status == "Pending")
+                if (Status == "Pending" || Status == "Forwarded")
                 {
                     message.From = new MailAddress(strEmailIdSanctionAuthority);
                     message.To.Add(new MailAddress(ApplicantEmailId));
@@ -1449,7 +1449,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 {
                     if (Status != "")
                     {
-                        objPermissionEventData.UpdatePermissionApplicationConversation(Permission_Id, Status, 1, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
+                        objPermissionEventData.UpdatePermissionApplicationConversation(Permission_Id, Status, commentsBy, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
                         objPermissionEventData.UpdatePermissionSanction(Permission_Id, Status, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
 
                         objLeaveApplicationEventData.UpdateProcessedDataFlag(Employee_Id, strPunchDate, strPunchDate,0);
@@ -1713,7 +1713,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                             Status = "Approved";
                             PermissionStatus = 2;
                         }
-                        objPermissionEventData.UpdatePermissionApplicationConversation(Permission_Id, Status, PermissionStatus, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
+                        objPermissionEventData.UpdatePermissionApplicationConversation(Permission_Id, Status, commentsBy, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
                         objPermissionEventData.UpdatePermissionSanction(Permission_Id, Status, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
 
                         cls_Common ObjClsCommon1 = new cls_Common();
