@@ -588,7 +588,7 @@ public class Transactions_GetEmailIds : BasePage
         lblEmployeeCode.Text= rm.GetString("email_EmployeeId", ci);
         btn_Go.Text = "&nbsp;&nbsp;" + rm.GetString("btn_Go", ci);
         btn_Ok.Text = "&nbsp;&nbsp;" + rm.GetString("btn_Ok", ci);
-        btn_Back.Text = "&nbsp;&nbsp;" + rm.GetString("btn_Back", ci);
+        btn_Back.Text = rm.GetString("btn_Back", ci);
     }
 
     /// <summary>

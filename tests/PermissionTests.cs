@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TimeAttendance.Tests
+{
+    public class PermissionTests
+    {
+        const string Page = "Transactions/TA_UI_Transactions_PermissionBulkSanction_Angler.aspx";
+        const string Field = "ctl00$BodyContentPH$";
+
+        // Direct calls read the connection string that Site's static constructor sets up.
+        static PermissionTests()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Site).TypeHandle);
+        }
+
+        // A permission of today for the employee, with a reason no other test uses; returns its id.
+        static int NewPermission(int employeeId, string status, string reason)
+        {
+            return Convert.ToInt32(DataAccess.Scalar(
+                "INSERT INTO Permission (Employee_Id, Permission_AppliedDate, Permission_Date, Permission_FromTime, Permission_ToTime, " +
+                "Permission_Hours, Permission_Reason, Permission_Status) VALUES (@p0, NOW(), CURDATE(), CURDATE() + INTERVAL 14 HOUR, " +
+                "CURDATE() + INTERVAL 15 HOUR, '01:00', @p1, @p2); SELECT LAST_INSERT_ID();", employeeId, reason, status));
+        }
+
+        static string StatusOf(int permissionId)
+        {
+            return Convert.ToString(DataAccess.Scalar("SELECT Permission_Status FROM Permission WHERE Permission_Id = @p0", permissionId));
+        }
+
+        static string Tag()
+        {
+            return "T" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        static string[] MailsAbout(string tag)
+        {
+            return Site.Mails().Where(m => m.Contains(tag)).ToArray();
+        }
+
+        static void Act(Site site, string ids, string remarks, string button, string cc = "")
+        {
+            site.PostBack(new Dictionary<string, string> { { Field + "hdnSelectRow", ids }, { Field + "txtRemarks", remarks }, { Field + "txtApprovalCC", cc } },
+                Field + button);
+        }
+
+        [Fact]
+        public void SanctioningAuthorityApprovesTwoSelectedPendingPermissionsAndMailsEachApplicant()
+        {
+            string tag = Tag();
+            int esha = NewPermission(3, "Pending", "Doctor " + tag), olga = NewPermission(5, "Pending", "School " + tag);
+            DataAccess.Execute("INSERT INTO ProcessedData (Employee_Id, ProcessDate, IsProcessed) VALUES (3, CURDATE(), 1) ON DUPLICATE KEY UPDATE IsProcessed = 1");
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Page + "?LevelId=1&Status=Pending");
+                Assert.Contains("Doctor " + tag, site.Text);
+                Assert.Contains("School " + tag, site.Text);
+                Act(site, esha + "," + olga, "Fine by me", "btnApprove");
+                Assert.Contains("alert('Permission Application saved')", site.Html);
+            }
+            // A pending item approved by its sanctioning authority moves on as the code has it: to Forwarded.
+            Assert.Equal("Forwarded", StatusOf(esha));
+            Assert.Equal("Forwarded", StatusOf(olga));
+            Assert.Equal("2", Convert.ToString(DataAccess.Scalar("SELECT CommentsBy FROM PermissionConversation WHERE Permission_Id = @p0 AND Comments = 'Fine by me'", esha)));
+            Assert.Equal(0, Convert.ToInt32(DataAccess.Scalar("SELECT IsProcessed FROM ProcessedData WHERE Employee_Id = 3 AND ProcessDate = CURDATE()")));
+            string[] mails = MailsAbout(tag);
+            Assert.Equal(2, mails.Length);
+            Assert.Single(mails, m => m.Contains("To: esha@example.com") && m.Contains("From: admin@example.com") && m.Contains("Doctor " + tag));
+            Assert.Single(mails, m => m.Contains("To: olga@example.com") && m.Contains("From: admin@example.com") && m.Contains("School " + tag));
+        }
+
+        [Fact]
+        public void ApprovingAForwardedPermissionApprovesItAndCopiesTheApprovalGroup()
+        {
+            string tag = Tag();
+            int farid = NewPermission(4, "Forwarded", "Train " + tag);
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Page + "?LevelId=1&Status=Forwarded");
+                Act(site, farid.ToString(), "Approved", "btnApprove");
+            }
+            Assert.Equal("Approved", StatusOf(farid));
+            Assert.Equal(1, Convert.ToInt32(DataAccess.Scalar("SELECT SanctionedBy FROM Permission WHERE Permission_Id = @p0", farid)));
+            string mail = Assert.Single(MailsAbout(tag));
+            Assert.Contains("To: farid@example.com", mail);
+            Assert.Matches("Cc: .*payroll@example.com", mail);
+        }
+
+        [Fact]
+        public void ReportingToApproverForwardsAPermissionToTheSanctioningAuthority()
+        {
+            string tag = Tag();
+            int olga = NewPermission(5, "Pending", "Dentist " + tag);
+            using (Site site = Site.SignIn("manager"))
+            {
+                site.Get(Page + "?LevelId=2&Status=Pending");
+                Assert.Contains("Dentist " + tag, site.Text);
+                Assert.Contains(Field + "btnForward", site.Html);
+                Assert.DoesNotContain(Field + "btnApprove", site.Html);
+                Act(site, olga.ToString(), "Please approve", "btnForward", "hr@example.com");
+                Assert.Contains("alert('Permission Application saved')", site.Html);
+            }
+            Assert.Equal("Forwarded", StatusOf(olga));
+            Assert.Equal(2, Convert.ToInt32(DataAccess.Scalar("SELECT ForwardedBy FROM Permission WHERE Permission_Id = @p0", olga)));
+            string mail = Assert.Single(MailsAbout(tag));
+            Assert.Contains("From: manager@example.com", mail);
+            Assert.Contains("To: admin@example.com", mail);
+            Assert.Matches("Cc: .*hr@example.com", mail);
+            Assert.Matches("Cc: .*olga@example.com", mail);
+            Assert.Contains("Click here for approval", mail);
+        }
+
+        [Theory]
+        [InlineData("", "Remarks is required")]
+        [InlineData("Nothing ticked", null)]
+        public void ApprovingWithNothingSelectedChangesNothing(string remarks, string message)
+        {
+            string tag = Tag();
+            int esha = NewPermission(3, "Pending", "Errand " + tag);
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Page + "?LevelId=1&Status=Pending");
+                Act(site, "", remarks, "btnApprove");
+                Assert.DoesNotContain("Permission Application saved", site.Html);
+                if (message != null) Assert.Contains("alert('" + message + "')", site.Html);
+                Assert.Contains("Errand " + tag, site.Text);
+            }
+            Assert.Equal("Pending", StatusOf(esha));
+            Assert.Empty(MailsAbout(tag));
+        }
+
+        [Fact]
+        public void ApproverListsOnlyThePermissionsOfTheEmployeesHeApproves()
+        {
+            string tag = Tag();
+            int olga = NewPermission(5, "Pending", "Own " + tag), farid = NewPermission(4, "Pending", "Other " + tag);
+            System.Data.DataTable list = new PermissionEventData_Angler().GetPermissionSanctionDetails(2, null, "Pending",
+                DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "", "", "", "Manager", 2);
+            List<int> ids = list.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["Permission_Id"])).ToList();
+            Assert.Contains(olga, ids);
+            Assert.DoesNotContain(farid, ids);
+        }
+
+        [Fact]
+        public void EmployeeWithoutTheSanctionRightIsSentToTheLandingPage()
+        {
+            using (Site site = Site.SignIn("esha"))
+            {
+                site.Get(Page + "?LevelId=2&Status=Pending");
+                Assert.Contains("TransactionLandingPage.aspx", site.Url);
+            }
+        }
+
+        // The name of the row check box of the picker's grid row that shows the text.
+        static string RowBox(string html, string text)
+        {
+            string row = Regex.Split(html, "<tr").First(r => r.Contains(">" + text + "<"));
+            return Regex.Match(row, "name=\"(grv_Employee\\$ctl\\d+\\$deletethis)\"").Groups[1].Value;
+        }
+
+        [Fact]
+        public void PickerListsTheEmployeesOfTheLevelAndWritesTheChosenAddressesToTheCcBox()
+        {
+            using (Site site = Site.SignIn("manager"))
+            {
+                const string level = "TA_uc_OrgLevel_Filter1$ddlOrgLevel";
+                site.Get("Transactions/GetEmailIds.aspx?MailType=CC");
+                site.PostBack(new Dictionary<string, string> { { level, "2" } }, "btn_Go");
+                Assert.Contains("esha@example.com", site.Text);
+                Assert.Contains("olga@example.com", site.Text);
+                Assert.DoesNotContain("farid@example.com", site.Text);
+                string esha = RowBox(site.Html, "E003"), olga = RowBox(site.Html, "E005");
+                site.PostBack(new Dictionary<string, string> { { level, "2" }, { esha, "on" } }, esha);
+                Dictionary<string, string> ticked = new Dictionary<string, string> { { level, "2" }, { esha, "on" }, { olga, "on" } };
+                site.PostBack(ticked, olga);
+                site.PostBack(ticked, "btnAddCC");
+                site.PostBack(ticked, "btn_Ok");
+                Assert.Contains("getElementById('ctl00_BodyContentPH_txtApprovalCC').value='esha@example.com;olga@example.com'", site.Html);
+                Assert.Contains("$('#myModal').modal('hide')", site.Html);
+            }
+        }
+
+        [Theory]
+        [InlineData("TO", "ann@example.com;", "getElementById('ctl00_BodyContentPH_txtApprovalTO').value='ann@example.com'")]
+        [InlineData("CC", "ann@example.com;not-an-address", "alert('Invalid mail address -  not-an-address')")]
+        public void PickerChecksTheAddressesBeforeWritingThem(string mailType, string addresses, string expected)
+        {
+            using (Site site = Site.SignIn("manager"))
+            {
+                site.Get("Transactions/GetEmailIds.aspx?MailType=" + mailType);
+                site.PostBack(new Dictionary<string, string> { { "txtAddCC", addresses } }, "btn_Ok");
+                Assert.Contains(expected, site.Html);
+                Assert.Equal(mailType == "TO", site.Html.Contains("modal('hide')"));
+            }
+        }
+    }
+}
