@@ -11,10 +11,9 @@ namespace TimeAttendance.Tests
         const string Page = "Transactions/TA_UI_Transactions_PermissionBulkSanction_Angler.aspx";
         const string Field = "ctl00$BodyContentPH$";
 
-        // Direct calls read the connection string that Site's static constructor sets up.
         static PermissionTests()
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Site).TypeHandle);
+            Site.Configure();
         }
 
         // A permission of today for the employee, with a reason no other test uses; returns its id.
