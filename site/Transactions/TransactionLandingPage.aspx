@@ -9,7 +9,7 @@
     <ul>
       <li><a href="TA_UI_Transactions_View.aspx">Leave sanction</a></li>
       <li><a href="TA_UI_Transactions_LeavePermission.aspx">Permissions</a></li>
-      <li><a href="TA_UI_Transactions_PermissionBulkSanction_Angler.aspx">Permission sanction</a></li>
+      <li><a href="TA_UI_Transactions_PermissionBulkSanction_Angler.aspx?LevelId=1&amp;Status=Pending">Permission sanction</a></li>
       <li><a href="TA_UI_Transactions_LeaveImport.aspx">Leave import</a></li>
       <li><a href="TA_UI_Transaction_EncashmentModify.aspx">Encashment modify</a></li>
     </ul>
