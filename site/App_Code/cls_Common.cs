@@ -1,8 +1,8 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using System.Configuration;
 using System.Net.Configuration;
 using System.Net.Mail;
 using System.Web;
@@ -89,17 +89,12 @@ public class cls_Common
             throw new InvalidOperationException("A recipient must be specified.");
         using (SmtpClient client = new SmtpClient())
         {
-            // Mono's SmtpClient does not read system.net/mailSettings/smtp itself: apply it here.
-            SmtpSection smtp = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
-            if (smtp != null && string.IsNullOrEmpty(client.Host) && string.IsNullOrEmpty(client.PickupDirectoryLocation))
+            // Mono's SmtpClient reads the host of <smtp> but not its delivery method: take the pickup folder from the section.
+            SmtpSection smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+            if (smtp != null && smtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
             {
-                client.DeliveryMethod = smtp.DeliveryMethod;
+                client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
                 client.PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
-                if (!string.IsNullOrEmpty(smtp.Network.Host))
-                {
-                    client.Host = smtp.Network.Host;
-                    client.Port = smtp.Network.Port;
-                }
             }
             if (client.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory && !Path.IsPathRooted(client.PickupDirectoryLocation))
             {
