@@ -30,7 +30,7 @@ CREATE TABLE TransportationRoute (
   Route_Name VARCHAR(50) NOT NULL
 );
 
--- Attendance up to the latest closure date is processed: entries of those dates can no longer change status.
+-- Payroll closed up to the latest closure date: no manual entry for those dates (SuperAdmin and special rights excepted).
 CREATE TABLE PayrollClosure (
   PayrollClosure_Id INT PRIMARY KEY AUTO_INCREMENT,
   ClosureDate DATE NOT NULL
@@ -42,9 +42,9 @@ CREATE TABLE IF NOT EXISTS ApprovalSettings (
 );
 ALTER TABLE ApprovalSettings ADD COLUMN IF NOT EXISTS ManualEntry BOOLEAN NOT NULL DEFAULT 1;
 
--- Mail templates (HTML with <<placeholders>>) by task name.
+-- Mail templates (HTML with <<placeholders>>) by task (as in area_permission.sql).
 CREATE TABLE IF NOT EXISTS EmailScripts (
-  TaskName VARCHAR(100) PRIMARY KEY,
+  Task VARCHAR(100) PRIMARY KEY,
   ScriptText TEXT NOT NULL
 );
 
@@ -102,7 +102,7 @@ INSERT INTO TransportationRoute (Id, Route_Name) VALUES (1, 'Route 1 - City'), (
 
 INSERT INTO ApprovalSettings (CompanyId, ManualEntry) VALUES (1, 1) ON DUPLICATE KEY UPDATE ManualEntry = 1;
 
-INSERT IGNORE INTO EmailScripts (TaskName, ScriptText) VALUES
+INSERT IGNORE INTO EmailScripts (Task, ScriptText) VALUES
  ('ManualTimeEntryMail', '<html><body dir="<<ltr_rtl>>"><h3><<lblManulaTimeEntryApplicationform>></h3><table>
 <tr><td><<lblemployeeid>></td><td><<employeeid>></td></tr><tr><td><<lblemployeename>></td><td><<employeename>></td></tr>
 <tr><td><<lblapplicationdate>></td><td><<applicationdate>></td></tr>

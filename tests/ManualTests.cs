@@ -230,6 +230,12 @@ namespace TimeAttendance.Tests
             data.UpdateManualTimeEntrySanction_Group("Rejected", "Wrong day", 2, xml.ToString());
             Assert.Equal(new[] { "Rejected", "Pending" }, Entries(id).Rows.Cast<DataRow>().Select(r => (string)r["Status"]));
             Assert.Equal(0, Punches(id));
+
+            // Once the day's attendance is processed the status stays.
+            DataAccess.Execute("INSERT INTO ProcessedData (Employee_Id, ProcessDate, IsProcessed) VALUES (@p0, @p1, 1)", id, day);
+            result = data.UpdateManualTimeEntrySanction_Group("Approved", "Again", 2, xml.ToString()).Tables[0].Rows[0];
+            Assert.Equal(new object[] { 0, 1 }, new[] { result["UpdateCount"], result["ProcessedDataCount"] });
+            Assert.Equal("Rejected", Entries(id).Rows[0]["Status"]);
         }
 
         static int NewCompOff(out string code)

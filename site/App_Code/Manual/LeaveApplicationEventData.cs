@@ -6,7 +6,7 @@ public partial class LeaveApplicationEventData
     /// <summary>The mail template (ScriptText) of the task; no row when there is none.</summary>
     public DataTable GetEmailScripts(string strTaskName)
     {
-        return DataAccess.Select("SELECT TaskName, ScriptText FROM EmailScripts WHERE TaskName = @p0", strTaskName).Tables[0];
+        return DataAccess.Select("SELECT Task, ScriptText FROM EmailScripts WHERE Task = @p0", strTaskName).Tables[0];
     }
 
     /// <summary>

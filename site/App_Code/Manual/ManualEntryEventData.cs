@@ -179,7 +179,7 @@ public partial class ManualEntryEventData
 
     /// <summary>
     /// Gives the entries of the XML (column ManualTimeEntry_Id) the status and remarks, as sanctioned by the employee; an entry
-    /// dated on or before the last payroll closure is processed and keeps its status. One row: UpdateCount, ProcessedDataCount.
+    /// of a day whose attendance is processed (ProcessedData) keeps its status. One row: UpdateCount, ProcessedDataCount.
     /// </summary>
     public DataSet UpdateManualTimeEntrySanction_Group(string strStatus, string strRemarks, int intEmpAutoId, string strXml)
     {
@@ -187,7 +187,8 @@ public partial class ManualEntryEventData
         foreach (long id in ManualEntryData.Ids(strXml, "ManualTimeEntry_Id"))
         {
             int isProcessed = Convert.ToInt32(DataAccess.Scalar(
-                "SELECT COUNT(*) FROM ManualTimeEntry WHERE ManualTimeEntry_Id = @p0 AND COALESCE(InDate, OutDate) <= (SELECT MAX(ClosureDate) FROM PayrollClosure)", id));
+                "SELECT COUNT(*) FROM ManualTimeEntry m JOIN ProcessedData p ON p.Employee_Id = m.Employee_Id AND p.ProcessDate = COALESCE(m.InDate, m.OutDate) " +
+                "WHERE m.ManualTimeEntry_Id = @p0 AND p.IsProcessed = 1", id));
             if (isProcessed > 0)
             {
                 processed++;
