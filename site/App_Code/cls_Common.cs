@@ -1,7 +1,9 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Net.Configuration;
 using System.Net.Mail;
 using System.Web;
 
@@ -82,8 +84,18 @@ public class cls_Common
     public void SendMail(MailMessage message)
     {
         message.IsBodyHtml = true;
+        // As SmtpClient does on .NET; Mono's pickup-folder delivery would write a mail to nobody.
+        if (message.To.Count == 0 && message.CC.Count == 0 && message.Bcc.Count == 0)
+            throw new InvalidOperationException("A recipient must be specified.");
         using (SmtpClient client = new SmtpClient())
         {
+            // Mono's SmtpClient reads the host of <smtp> but not its delivery method: take the pickup folder from the section.
+            SmtpSection smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+            if (smtp != null && smtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+            {
+                client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                client.PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
+            }
             if (client.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory && !Path.IsPathRooted(client.PickupDirectoryLocation))
             {
                 client.PickupDirectoryLocation = HttpContext.Current.Server.MapPath("~/" + client.PickupDirectoryLocation);
