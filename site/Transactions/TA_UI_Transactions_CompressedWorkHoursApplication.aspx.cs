@@ -147,7 +147,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
         {
             try
             {
-                string dateFormat = Convert.ToString(Session["IDateFormat"]);
+                string dateFormat = Convert.ToString(Session["MDateFormat"]);
                 DateTime startDate = DateTime.ParseExact(txtStartDate.Text.Trim(), dateFormat, System.Globalization.CultureInfo.InvariantCulture);
                 DateTime endDate = DateTime.ParseExact(txtEndDate.Text.Trim(), dateFormat, System.Globalization.CultureInfo.InvariantCulture);
 

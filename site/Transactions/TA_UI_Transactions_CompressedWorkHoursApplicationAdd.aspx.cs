@@ -408,7 +408,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                 DateTime.Parse(appDate),
                 strFromDate,
                 strToDate,
-                txt_Reason.Text.Trim().Replace("'", "''"),
+                txt_Reason.Text.Trim(),
                 strManualTimeEntryStatus,
                 gintUserId,
                 yearSettingId,
@@ -449,7 +449,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                             txt_FromDate.Text.Trim(), txt_ToDate.Text.Trim(),
                             lbl_EntryDate.Text,
                             strEmployeeName, strEmployeeCodeId,
-                            txt_Reason.Text.Trim().Replace("'", "''"), strlevelName,
+                            txt_Reason.Text.Trim(), strlevelName,
                             Convert.ToString(Session["CWHStatus"]));
                     }
                 }
