@@ -124,7 +124,7 @@ namespace TimeAttendance.Tests
             using (Site site = Site.SignIn("esha"))
             {
                 Apply(site, null, monday, reason);
-                Assert.Contains("alert('Mannual compressed work hours entry added'); location.replace('TA_UI_Transactions_CompressedWorkHoursApplication.aspx')", site.Html);
+                Assert.Contains("alert('Compressed work hours application saved'); location.replace('TA_UI_Transactions_CompressedWorkHoursApplication.aspx')", site.Html);
 
                 // No licence of the approval modules: the application is approved at once.
                 site.Get(ListPage);
@@ -137,6 +137,20 @@ namespace TimeAttendance.Tests
                 Assert.NotNull(Row(site, reason));
                 site.PostBack(new Dictionary<string, string> { { "txtStartDate", Dmy(monday.AddDays(4)) }, { "txtEndDate", Dmy(monday.AddDays(30)) } }, "btn_Search");
                 Assert.Null(Row(site, reason));
+            }
+        }
+
+        [Fact]
+        public void AdministratorAppliesForAnEmployeeWhoseManagerIsMailed()
+        {
+            string reason = "Course " + Guid.NewGuid().ToString("N");
+            using (Site site = Site.SignIn("admin"))
+                Apply(site, "E004", Monday(9), reason);
+            Assert.Contains(Site.Mails(), m => m.Contains(reason) && m.Contains("To: admin@example.com") && m.Contains("E004 - Farid Finance | Approved"));
+            using (Site site = Site.SignIn("farid"))
+            {
+                site.Get(ListPage);
+                Assert.Contains("Approved", Row(site, reason));
             }
         }
 
@@ -234,7 +248,7 @@ namespace TimeAttendance.Tests
                 else
                 {
                     Assert.EndsWith("/" + ApprovalPage, site.Url);
-                    Assert.Contains("alert('Thereisnorecord');", site.Html);
+                    Assert.Contains("alert('There is no record');", site.Html);
                 }
             }
         }

@@ -382,8 +382,10 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                 ViewState["YearSettings_Id"] = Convert.ToString(drYear["YearSettings_Id"]);
             }
 
-            // Determine status for the logged-in user
-            int empAutoId = Convert.ToInt32(Session["EmpAutoId"]);
+            // The applicant: the signed-in self-service user, or the employee of the code entered
+            DataSet dsApplicant = objCommon.getEmployeeAutoId(txt_EmployeeId.Text.Trim());
+            int empAutoId = Convert.ToString(Session["IndividualUsers"]) == "True" || dsApplicant.Tables[0].Rows.Count == 0
+                ? Convert.ToInt32(Session["EmpAutoId"]) : Convert.ToInt32(dsApplicant.Tables[0].Rows[0]["Employee_Id"]);
             strManualTimeEntryStatus = ResolveApprovalStatus(empAutoId);
 
             if (string.IsNullOrEmpty(strManualTimeEntryStatus))
