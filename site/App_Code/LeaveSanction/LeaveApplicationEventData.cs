@@ -8,13 +8,6 @@ public partial class LeaveApplicationEventData
 {
     static readonly CultureInfo EnUs = CultureInfo.GetCultureInfo("en-US");
 
-    /// <summary>The user group name (GroupName) of an employee.</summary>
-    public DataSet GetEmployeeGroupName(int employeeId)
-    {
-        return DataAccess.Select("SELECT g.UserGroupName AS GroupName FROM Employee e JOIN UserGroup g ON g.UserGroup_Id = e.UserGroup_Id WHERE e.Employee_Id = @p0",
-            employeeId);
-    }
-
     /// <summary>
     /// Every employee's leave applications (SuperAdmin or special rights). The dates are text ("M/d/yyyy" or "yyyy/MM/dd");
     /// the other filters are as in GetLeaveSanctionDetails.
