@@ -37,7 +37,7 @@ CREATE TABLE CompressedWorkHoursStatusHistory (
 
 -- Whether a company's modules need approval (1) or are approved at once (0); other areas add their own module columns.
 CREATE TABLE IF NOT EXISTS ApprovalSettings (
-  Company_Id INT PRIMARY KEY
+  CompanyId INT PRIMARY KEY
 );
 ALTER TABLE ApprovalSettings ADD COLUMN IF NOT EXISTS CompressedWorkHours BOOLEAN NOT NULL DEFAULT 1;
 
@@ -49,7 +49,7 @@ CREATE TABLE CompressedWorkHoursConfig (
 
 -- Mail templates by name; placeholders like <<employeename>> are filled by the pages.
 CREATE TABLE IF NOT EXISTS EmailScripts (
-  ScriptName VARCHAR(100) PRIMARY KEY,
+  Task VARCHAR(100) PRIMARY KEY,
   ScriptText TEXT NOT NULL
 );
 
@@ -85,11 +85,11 @@ CREATE TABLE SMSLog (
 
 -- seed
 
-INSERT INTO ApprovalSettings (Company_Id, CompressedWorkHours) VALUES (1, 1) ON DUPLICATE KEY UPDATE CompressedWorkHours = 1;
+INSERT INTO ApprovalSettings (CompanyId, CompressedWorkHours) VALUES (1, 1) ON DUPLICATE KEY UPDATE CompressedWorkHours = 1;
 
 INSERT INTO CompressedWorkHoursConfig VALUES (1, 9.5);
 
-INSERT INTO EmailScripts (ScriptName, ScriptText) VALUES
+INSERT INTO EmailScripts (Task, ScriptText) VALUES
  ('CompressedWorkHoursMail', '<html dir="<<ltr_rtl>>"><body><h3><<lblCompressedWorkHoursSanctionForm>></h3><table>
 <tr><td><<lblemployeeid>></td><td><<employeeid>></td></tr><tr><td><<lblemployeename>></td><td><<employeename>></td></tr>
 <tr><td><<lblapplicationdate>></td><td><<applicationdate>></td></tr><tr><td><<lblCompressedWorkHours>></td><td><<CompressedWorkHours>></td></tr>

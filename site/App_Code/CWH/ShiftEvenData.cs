@@ -4,12 +4,6 @@ using System.Data;
 /// <summary>Members of the shift business class that the compressed work hours pages call.</summary>
 public partial class ShiftEvenData
 {
-    /// <summary>The approval settings of a company: one bool column per module (1: approval required); no row: not defined.</summary>
-    public DataSet SelectApprovalSettings(int companyId)
-    {
-        return DataAccess.Select("SELECT * FROM ApprovalSettings WHERE Company_Id = @p0", companyId);
-    }
-
     /// <summary>
     /// The status an application entered by the signed-in employee for the applicant starts in: "Approved" when the
     /// signed-in employee is the applicant's sanctioning authority (or, with approval based on reporting only, the

@@ -38,7 +38,8 @@ public partial class LeaveApplicationEventData
     public DataSet GetEmployeeDetails(int EmpId)
     {
         return DataAccess.Select(
-            "SELECT e.Employee_Id, e.Employee_Code_Id, e.EmployeeName, e.EmployeeName AS Employee_FirstName, '' AS Employee_LastName, " +
+            "SELECT e.Employee_Id, e.Employee_Code_Id, e.EmployeeName, SUBSTRING_INDEX(e.EmployeeName, ' ', 1) AS Employee_FirstName, " +
+            "TRIM(SUBSTRING(e.EmployeeName, CHAR_LENGTH(SUBSTRING_INDEX(e.EmployeeName, ' ', 1)) + 1)) AS Employee_LastName, " +
             "e.Level_Id AS LevelId, o.LevelName AS levelName, e.CompanyId, e.Email AS EmailId, e.MobileNo AS Mobile_Number, e.DateOfJoining, " +
             "r.Email AS ReportingToEmailID, s.Email AS ApprovalAuthorityEmailID " +
             "FROM Employee e JOIN OrgLevel o ON o.Level_Id = e.Level_Id LEFT JOIN Employee r ON r.Employee_Id = e.ReportingTo " +
