@@ -23,6 +23,7 @@ using NPOI.SS.Util;
 using NPOI.Util;
 using DevExpress.Web;
 using NPOI.XSSF.UserModel;
+using BorderStyle = NPOI.SS.UserModel.BorderStyle;
 
 public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, System.Web.SessionState.IRequiresSessionState
 {
@@ -967,7 +968,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             lnktbnexcel.Visible = true;
             lnbtnClear.Visible = true;
             lblmanual.Visible = true;
-            lnkbtnCSV.Visible = false;
+            lnkbtnCSV.Visible = true;
             lnkbtnCollapse.Visible = true;
             lnkbtnExpand.Visible = true;
 
@@ -1337,7 +1338,6 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                     // SL.No and Employee
                     row = ws.CreateRow(rowIndex);
                     row.CreateCell(0).SetCellValue(slno + 1);
-                    ws.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(rowIndex, rowIndex, 0, 0));
                     row.CreateCell(1).SetCellValue(Convert.ToString(DR["EMPLOYEEName"]));
                     ws.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(rowIndex, rowIndex, 1, 4));
                     row.CreateCell(5).SetCellValue(Convert.ToString(DR["EMPLOYEEID"]));
