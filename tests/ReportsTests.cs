@@ -310,7 +310,7 @@ namespace TimeAttendance.Tests
         }
 
         [Fact]
-        public void BufferSummaryGridAndExcelThenExcelExportWritesTheLeftData()
+        public void BufferSummaryGridItsXlsxAndExcelThenExcelExportWritesTheLeftData()
         {
             using (Site site = Site.SignIn("admin"))
             {
@@ -318,6 +318,10 @@ namespace TimeAttendance.Tests
                 site.PostBack(BufferFilters(), P + "lnkbtnGrid");
                 Assert.Contains("Total_BufferHoursInMins", site.Html.Replace("Buffer Used (min)", "Total_BufferHoursInMins"));
                 Assert.Contains("Olga Operations", site.Text);
+                HttpResponseMessage grid = PostRaw(site, BufferFilters(), P + "lnktbnexcel");
+                Assert.Contains("DetailedAttendanceReport-", FileName(grid));
+                ISheet sheet = new XSSFWorkbook(new MemoryStream(grid.Content.ReadAsByteArrayAsync().Result)).GetSheetAt(0);
+                Assert.Contains(Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(r => r != null), r => r.Cells.Any(c => c.ToString() == "Olga Operations"));
 
                 HttpResponseMessage response = PostRaw(site, BufferFilters(), P + "btn_Export");
                 string body = response.Content.ReadAsStringAsync().Result;
@@ -330,6 +334,26 @@ namespace TimeAttendance.Tests
                 Assert.Contains("filename=BufferSummaryReport-", FileName(export));
                 Assert.Contains("BufferSummary Report From - 01/12/2026 To 31/12/2026", exported);
                 Assert.Contains("Olga Operations", exported);
+            }
+        }
+
+        [Fact]
+        public void BufferSummarySchedulerSavesTheFiltersAndReopensWithThem()
+        {
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Buffer + "?Source=Email");
+                Dictionary<string, string> filters = BufferFilters();
+                foreach (string hidden in new[] { "DateFilter", "txtFromDate", "txtToDate" })
+                    filters.Remove(P + hidden);
+                filters[P + "ddlGender"] = "M";
+                filters[P + "txtEmpId"] = "E002";
+                site.PostBack(filters, P + "btnSave");
+                Assert.Contains("@empId=E002,", site.Html);
+                Assert.Contains(",@Gender=M", site.Html);
+                site.Get(Buffer + "?Source=Email");
+                Assert.Matches("value=\"E002\"[^>]*txtEmpId", site.Html);
+                Assert.Matches("<option selected=\"selected\" value=\"M\"", site.Html);
             }
         }
 

@@ -154,7 +154,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 ddlEmpCatagory.SelectedValue = Convert.ToString(sSplitVarStartdate[8]);
                 ddlEmpType.SelectedValue = Convert.ToString(sSplitVarStartdate[9]);
                 ddlDesignation.SelectedValue = Convert.ToString(sSplitVarStartdate[11]);
-                ddlGender.SelectedValue = Convert.ToString(sSplitVarStartdate[12]);
+                ddlGender.SelectedValue = Convert.ToString(sSplitVarStartdate[13]);
                 Session["EMailParentId"] = Convert.ToString(sSplitVarStartdate[10]);
             }
 
