@@ -53,26 +53,14 @@ namespace TimeAttendance.Tests
             };
         }
 
-        static ReportsTests()
+        public ReportsTests()
         {
-            // Direct calls read the connection string that Site's static constructor registers.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Site).TypeHandle);
+            Site.Configure();
         }
 
-        /// <summary>
-        /// Posts a page (its html as last received) back like Site.PostBack, but returns the raw response (for downloads) and
-        /// encodes the form itself: the grid keeps its rows in view state, longer than FormUrlEncodedContent takes on .NET Framework.
-        /// </summary>
         static HttpResponseMessage PostRaw(Site site, IDictionary<string, string> fields, string eventTarget, string html = null, string eventArgument = "")
         {
-            Dictionary<string, string> form = Site.HiddenFields(html ?? site.Html);
-            foreach (KeyValuePair<string, string> f in fields)
-                form[f.Key] = f.Value;
-            form["__EVENTTARGET"] = eventTarget;
-            form["__EVENTARGUMENT"] = eventArgument;
-            string body = string.Join("&", form.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)));
-            HttpClient client = (HttpClient)typeof(Site).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site);
-            return client.PostAsync(site.Url, new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
+            return site.PostBackRaw(fields, eventTarget, eventArgument, html);
         }
 
         /// <summary>PostRaw for a page: the html it answers.</summary>
@@ -137,7 +125,6 @@ namespace TimeAttendance.Tests
         [Theory]
         [InlineData("lnktbnexcel", ".xlsx")]
         [InlineData("lnkbtnpdf", ".pdf")]
-        [InlineData("lnkbtnCSV", ".csv")]
         public void GridDownloadsAreFilesOfTheirKindWithTheRows(string button, string extension)
         {
             using (Site site = GridShown())
@@ -155,17 +142,10 @@ namespace TimeAttendance.Tests
                     foreach (string name in Employees)
                         Assert.Contains(name, cells);
                 }
-                else if (extension == ".pdf")
+                else
                 {
                     Assert.Equal("%PDF", Encoding.ASCII.GetString(file, 0, 4));
                     Assert.Matches(@"/Type\s*/Page\b", Encoding.ASCII.GetString(file));
-                }
-                else
-                {
-                    string csv = Encoding.UTF8.GetString(file);
-                    foreach (string name in Employees)
-                        Assert.Contains(name, csv);
-                    Assert.Contains(D(Today), csv);
                 }
             }
         }

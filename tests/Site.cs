@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
@@ -73,7 +74,16 @@ namespace TimeAttendance.Tests
         /// <summary>Posts the current page's form back with its hidden fields and the given fields (control names).</summary>
         public string PostBack(IDictionary<string, string> fields, string eventTarget = null, string eventArgument = null)
         {
-            Dictionary<string, string> form = HiddenFields(Html);
+            return Read(PostBackRaw(fields, eventTarget, eventArgument));
+        }
+
+        /// <summary>
+        /// The raw response of a post back (for downloads) of a page's form (the current page unless html is given).
+        /// The form is encoded here: a grid's view state is longer than FormUrlEncodedContent takes on .NET Framework.
+        /// </summary>
+        public HttpResponseMessage PostBackRaw(IDictionary<string, string> fields, string eventTarget = null, string eventArgument = null, string html = null)
+        {
+            Dictionary<string, string> form = HiddenFields(html ?? Html);
             foreach (KeyValuePair<string, string> f in fields)
                 form[f.Key] = f.Value;
             if (eventTarget != null)
@@ -81,9 +91,8 @@ namespace TimeAttendance.Tests
                 form["__EVENTTARGET"] = eventTarget;
                 form["__EVENTARGUMENT"] = eventArgument ?? "";
             }
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Url);
-            request.Content = new FormUrlEncodedContent(form);
-            return Send(request);
+            string body = string.Join("&", form.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)));
+            return client.PostAsync(Url, new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
         }
 
         /// <summary>The raw response of a request (for downloads).</summary>
@@ -94,7 +103,11 @@ namespace TimeAttendance.Tests
 
         string Send(HttpRequestMessage request)
         {
-            HttpResponseMessage response = client.SendAsync(request).Result;
+            return Read(client.SendAsync(request).Result);
+        }
+
+        string Read(HttpResponseMessage response)
+        {
             Status = response.StatusCode;
             Url = response.RequestMessage.RequestUri.ToString();
             Html = response.Content.ReadAsStringAsync().Result;

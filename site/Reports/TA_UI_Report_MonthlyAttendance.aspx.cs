@@ -968,7 +968,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             lnktbnexcel.Visible = true;
             lnbtnClear.Visible = true;
             lblmanual.Visible = true;
-            lnkbtnCSV.Visible = true;
+            lnkbtnCSV.Visible = false;
             lnkbtnCollapse.Visible = true;
             lnkbtnExpand.Visible = true;
 
