@@ -7,11 +7,11 @@
     <h2>Transactions</h2>
     <h3>Leave</h3>
     <ul>
-      <li><a href="TA_UI_Transactions_View.aspx">Leave sanction</a></li>
+      <li><a href="TA_UI_Transactions_View.aspx?LevelId=1&amp;Status=Pending">Leave sanction</a></li>
       <li><a href="TA_UI_Transactions_LeavePermission.aspx">Permissions</a></li>
       <li><a href="TA_UI_Transactions_PermissionBulkSanction_Angler.aspx?LevelId=1&amp;Status=Pending">Permission sanction</a></li>
       <li><a href="TA_UI_Transactions_LeaveImport.aspx">Leave import</a></li>
-      <li><a href="TA_UI_Transaction_EncashmentModify.aspx">Encashment modify</a></li>
+      <li><a href="TA_UI_Transaction_EncashmentModify.aspx?EmployeeId=3&amp;LeaveTypeId=3&amp;LeaveTypeName=Earned%20Leave&amp;EmployeeCodeId=E003&amp;EmployeeName=Esha%20Employee&amp;NoOfDays=3&amp;EncashmentId=1&amp;Reason=Encashment%20of%20earned%20leave">Encashment modify</a></li>
     </ul>
     <h3>Compressed work hours</h3>
     <ul>

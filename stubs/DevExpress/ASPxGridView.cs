@@ -158,7 +158,19 @@ namespace DevExpress.Web
         public string DataSourceID
         {
             get { return (string)ViewState["DataSourceID"] ?? string.Empty; }
-            set { ViewState["DataSourceID"] = value; boundThisRequest = false; }
+            set
+            {
+                // Unhooking the data source control empties the grid until it is bound again.
+                bool unhooked = string.IsNullOrEmpty(value) && DataSourceID.Length > 0 && !dataSourceAssigned;
+                ViewState["DataSourceID"] = value;
+                boundThisRequest = false;
+                if (unhooked)
+                {
+                    data = null;
+                    ViewState["Data"] = null;
+                    Rebuild();
+                }
+            }
         }
 
         [DefaultValue("")]
