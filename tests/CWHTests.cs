@@ -137,6 +137,8 @@ namespace TimeAttendance.Tests
                 Assert.NotNull(Row(site, reason));
                 site.PostBack(new Dictionary<string, string> { { "txtStartDate", Dmy(monday.AddDays(4)) }, { "txtEndDate", Dmy(monday.AddDays(30)) } }, "btn_Search");
                 Assert.Null(Row(site, reason));
+                site.PostBack(new Dictionary<string, string> { { "txtStartDate", "01/01/2000" }, { "txtEndDate", "02/01/2000" } }, "btn_Search");
+                Assert.Contains("No data to display", site.Text);
             }
         }
 

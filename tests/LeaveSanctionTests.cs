@@ -95,6 +95,7 @@ namespace TimeAttendance.Tests
                 site.PostBack(new Dictionary<string, string> { { "txtPermissionStartDate", "10/05/" + Year }, { "txtPermissionEndDate", "01/05/" + Year } }, "btn_Search");
                 Assert.Contains("alert('The from date should be earlier than or the same as the to date')", site.Html);
                 Assert.DoesNotContain("Dentist", site.Text);
+                Assert.Contains("No data to display", site.Text);
 
                 site.PostBack(new Dictionary<string, string> { { "txt_EmpName", code }, { "txtPermissionStartDate", "01/05/" + Year }, { "txtPermissionEndDate", "10/05/" + Year } }, "btn_Search");
                 Assert.Contains("Leaver " + code, site.Text);

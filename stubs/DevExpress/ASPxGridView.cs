@@ -519,9 +519,14 @@ namespace DevExpress.Web
             }
             if (PageRows().Count() == 0)
             {
-                TableRow empty = new TableRow { CssClass = "dxgvEmptyDataRow" };
-                empty.Cells.Add(new TableCell { ColumnSpan = Math.Max(1, display.Count), Text = "No data to display" });
+                // Set after the row joins the table, so that the view state of a row that stood there before does not win.
+                TableRow empty = new TableRow();
                 table.Rows.Add(empty);
+                TableCell cell = new TableCell();
+                empty.Cells.Add(cell);
+                empty.CssClass = "dxgvEmptyDataRow";
+                cell.ColumnSpan = Math.Max(1, display.Count);
+                cell.Text = "No data to display";
             }
         }
 
