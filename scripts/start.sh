@@ -17,7 +17,7 @@ if ! mysqladmin ping >/dev/null 2>&1; then
 fi
 if ! mysql -e "USE \`$DB\`" 2>/dev/null; then
   mysql -e "CREATE DATABASE \`$DB\`; CREATE USER IF NOT EXISTS 'ta'@'127.0.0.1' IDENTIFIED BY 'ta'; GRANT ALL ON \`$DB\`.* TO 'ta'@'127.0.0.1';"
-  cat "$ROOT"/db/schema.sql "$ROOT"/db/seed.sql $(ls "$ROOT"/db/area_*.sql 2>/dev/null) | mysql "$DB"
+  cat "$ROOT"/db/schema.sql "$ROOT"/db/seed.sql | mysql "$DB"
 fi
 
 export MONO_IOMAP=all
