@@ -11,4 +11,7 @@ rm -rf site/App_Data/mail
 bash scripts/stop.sh
 bash scripts/start.sh
 trap 'bash "$ROOT/scripts/stop.sh"' EXIT
-TA_SITE="$ROOT/site" dotnet test tests/TimeAttendance.Tests.csproj -nologo
+set -o pipefail
+TA_SITE="$ROOT/site" dotnet test tests/TimeAttendance.Tests.csproj -nologo | tee "$ROOT/.run/test.log"
+# The closing line in the plain form: "N passed, N failed".
+sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\2 passed, \1 failed/p' "$ROOT/.run/test.log" | tail -1
