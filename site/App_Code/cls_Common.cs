@@ -93,12 +93,9 @@ public class cls_Common
             SmtpSection smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
             if (smtp != null && smtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
             {
+                string folder = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
                 client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
-                client.PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
-            }
-            if (client.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory && !Path.IsPathRooted(client.PickupDirectoryLocation))
-            {
-                client.PickupDirectoryLocation = HttpContext.Current.Server.MapPath("~/" + client.PickupDirectoryLocation);
+                client.PickupDirectoryLocation = Path.IsPathRooted(folder) ? folder : HttpContext.Current.Server.MapPath("~/" + folder);
                 Directory.CreateDirectory(client.PickupDirectoryLocation);
             }
             client.Send(message);

@@ -32,7 +32,7 @@ public class CompressedWorkHoursApplicationEventData
         object employeeId = DataAccess.Scalar("SELECT Employee_Id FROM Employee WHERE Employee_Code_Id = @p0", employeeCodeId);
         if (employeeId == null)
             return 0;
-        DateTime from = ParseDate(fromDate), to = ParseDate(toDate);
+        DateTime from = LeaveArea.ToDate(fromDate), to = LeaveArea.ToDate(toDate);
         int existing = Convert.ToInt32(DataAccess.Scalar(
             "SELECT COUNT(*) FROM CompressedWorkHoursApplication WHERE Employee_Id = @p0 AND IsDeleted = 0 AND Status <> 'Rejected' " +
             "AND FromDate <= @p2 AND ToDate >= @p1", employeeId, from, to));
@@ -89,7 +89,7 @@ public class CompressedWorkHoursApplicationEventData
     public DataTable GetCWHSanctionDetailsForSuperAdmin(int empAutoId, string levelId, string status, string employeeId, string employeeName,
         int categoryId, int typeId, string fromDate, string toDate, string swipeCard, string userGroupName, short parentLevelId)
     {
-        return SelectSanction(null, levelId, status, employeeId, employeeName, categoryId, typeId, ParseDate(fromDate), ParseDate(toDate), swipeCard);
+        return SelectSanction(null, levelId, status, employeeId, employeeName, categoryId, typeId, LeaveArea.ToDate(fromDate), LeaveArea.ToDate(toDate), swipeCard);
     }
 
     /// <summary>As GetCWHSanctionDetailsForSuperAdmin, for the employees who report to the approver or whom the approver sanctions.</summary>
@@ -197,14 +197,5 @@ public class CompressedWorkHoursApplicationEventData
         if (Blank(text) == null || !DateTime.TryParseExact(text.Trim(), format, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
             return null;
         return date;
-    }
-
-    // A date as cls_Common.DateConvertion gives it ("yyyy/MM/dd" or "dd/MMM/yyyy") or as the pages build it ("M/d/yyyy").
-    static DateTime ParseDate(string text)
-    {
-        DateTime date;
-        if (DateTime.TryParseExact(text, new[] { "yyyy/MM/dd", "dd/MMM/yyyy", "M/d/yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
-            return date;
-        return DateTime.Parse(text, CultureInfo.GetCultureInfo("en-US"));
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Globalization;
 
-/// <summary>Helpers of the leave business classes: the dates the pages pass as text, and the year settings they name.</summary>
+/// <summary>Helpers of the leave business classes: the dates the pages pass as text (the compressed work hours read them too), and the year settings they name.</summary>
 public static class LeaveArea
 {
     static readonly string[] Formats = { "yyyy/MM/dd", "dd/MMM/yyyy", "yyyy-MM-dd", "M/d/yyyy", "M/d/yyyy h:mm:ss tt", "yyyy/MM/dd HH:mm:ss" };
