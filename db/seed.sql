@@ -149,11 +149,13 @@ INSERT INTO Permission (Employee_Id, Permission_AppliedDate, Permission_Date, Pe
 -- Built on the leave tables of the leave area (LeaveApplication, Permission, LeaveEncashment, LeaveQuota).
 
 -- The leave applications and permissions to sanction and list are those of the leave and permission areas.
--- esha encashed 3 days of earned leave this year (also counted in her quota's EncashedDays).
+-- esha encashed 3 days and olga 2 days of earned leave this year (also counted in their quotas' EncashedDays).
 INSERT INTO LeaveEncashment (Employee_Id, LeaveType_Id, YearSettings_Id, ApplicationDate, NoOfDays, Reason, Status)
- SELECT 3, 3, y.YearSettings_Id, NOW(), 3, 'Encashment of earned leave', 'Approved' FROM YearSettings y WHERE y.IsActive = 1;
-UPDATE LeaveQuota q JOIN YearSettings y ON y.YearSettings_Id = q.YearSettings_Id AND y.IsActive = 1
- SET q.EncashedDays = q.EncashedDays + 3 WHERE q.Employee_Id = 3 AND q.LeaveType_Id = 3;
+ SELECT e.Employee_Id, 3, y.YearSettings_Id, NOW(), e.Days, 'Encashment of earned leave', 'Approved'
+ FROM YearSettings y JOIN (SELECT 3 AS Employee_Id, 3 AS Days UNION ALL SELECT 5, 2) e WHERE y.IsActive = 1;
+UPDATE LeaveQuota q JOIN YearSettings y ON y.YearSettings_Id = q.YearSettings_Id AND y.IsActive = 1 JOIN LeaveEncashment le
+ ON le.Employee_Id = q.Employee_Id AND le.LeaveType_Id = q.LeaveType_Id AND le.YearSettings_Id = q.YearSettings_Id
+ SET q.EncashedDays = q.EncashedDays + le.NoOfDays;
 
 -- Manual area: manual time entries (missed punches) with their status, the punches of approved entries, entrances, terminals
 -- and punch types, transportation routes, payroll closure, approval settings, mail templates and comp-off settings.

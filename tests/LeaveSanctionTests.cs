@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace TimeAttendance.Tests
@@ -135,22 +136,24 @@ namespace TimeAttendance.Tests
         const string Header = "Sl.no,Employee_Code_Id,FromDate,ToDate,LeaveType,NumberOfDays,Reason\r\n";
 
         [Fact]
-        public void ImportStoresTheValidRowAndAnswersTheUnknownEmployee()
+        public void ImportStoresNothingOfAFileWithAnUnknownEmployeeAndAllOfTheCorrectedFile()
         {
-            string code;
+            string code, other;
             int id = NewEmployee(2, 3, 2, out code);
-            string html = Upload("leave.csv", Header + "1," + code + ",02/02/" + Year + ",03/02/" + Year + ",CL,2,Trip\r\n2,NOBODY" + code + ",02/02/" + Year + ",03/02/" + Year + ",CL,2,Trip\r\n");
+            int otherId = NewEmployee(2, 3, 2, out other);
+            string good = "1," + code + ",02/02/" + Year + ",03/02/" + Year + ",CL,2,Trip\r\n";
+            string html = Upload("leave.csv", Header + good + "2,NOBODY" + code + ",02/02/" + Year + ",03/02/" + Year + ",CL,2,Trip\r\n");
             Assert.Contains("Leave data is not imported Successfully. Invalid data found", html);
             Assert.Contains("NOBODY" + code, html);
             Assert.Contains("Unknown employee", html);
+            Assert.Equal(0L, Convert.ToInt64(DataAccess.Scalar("SELECT COUNT(*) FROM LeaveApplication WHERE Employee_Id = @p0", id)));
+
+            Assert.Contains("alert('Leave data imported successfully')", Upload("leave.csv", Header + good + "2," + other + ",02/02/" + Year + ",02/02/" + Year + ",Sick Leave,1,Fever\r\n"));
             DataRow stored = DataAccess.Select("SELECT * FROM LeaveApplication WHERE Employee_Id = @p0", id).Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(new DateTime(Year, 2, 2), stored["FromDate"]);
             Assert.Equal(2m, stored["NumberOfDays"]);
             Assert.Equal("Approved", stored["Status"]);
-
-            string other;
-            NewEmployee(2, 3, 2, out other);
-            Assert.Contains("alert('Leave data imported successfully')", Upload("leave.csv", Header + "1," + other + ",02/02/" + Year + ",02/02/" + Year + ",Sick Leave,1,Fever\r\n"));
+            Assert.Equal(1L, Convert.ToInt64(DataAccess.Scalar("SELECT COUNT(*) FROM LeaveApplication WHERE Employee_Id = @p0", otherId)));
         }
 
         [Theory]
@@ -192,34 +195,44 @@ namespace TimeAttendance.Tests
             }
         }
 
+        /// <summary>From the landing page to the encashment list, then the Modify link of the encashment given.</summary>
+        static void OpenEncashment(Site site, int encashmentId)
+        {
+            site.Get("Transactions/TransactionLandingPage.aspx");
+            site.Get("Transactions/" + Regex.Match(site.Html, "href=\"(TA_UI_Transaction_Encashment.aspx)\"").Groups[1].Value);
+            site.Get("Transactions/" + WebUtility.HtmlDecode(Regex.Match(site.Html, "href='([^']*EncashmentId=" + encashmentId + "&[^']*)'").Groups[1].Value));
+        }
+
         [Fact]
-        public void EncashmentEditWithinTheRemainingLeavesIsStoredAndMovesTheBalance()
+        public void EncashmentEditFromTheListIsStoredAndMovesTheBalance()
         {
             string code;
             int id = NewEmployee(2, 3, 2, out code);
             DataAccess.Execute("INSERT INTO LeaveQuota (Employee_Id, LeaveType_Id, YearSettings_Id, NoOfDays, EncashedDays) SELECT @p0, 3, YearSettings_Id, 10, 3 FROM YearSettings WHERE IsActive = 1", id);
             DataAccess.Execute("INSERT INTO LeaveEncashment (Employee_Id, LeaveType_Id, YearSettings_Id, ApplicationDate, NoOfDays, Reason) SELECT @p0, 3, YearSettings_Id, NOW(), 3, 'Old' FROM YearSettings WHERE IsActive = 1", id);
             int encashmentId = Convert.ToInt32(DataAccess.Scalar("SELECT Encashment_Id FROM LeaveEncashment WHERE Employee_Id = @p0", id));
-            string url = "Transactions/TA_UI_Transaction_EncashmentModify.aspx?EmployeeId=" + id + "&LeaveTypeId=3&LeaveTypeName=Earned%20Leave&EmployeeCodeId=" + code +
-                "&EmployeeName=Leaver&NoOfDays=3&EncashmentId=" + encashmentId + "&Reason=Old";
             using (Site site = Site.SignIn("admin"))
             {
-                site.Get(url);
+                OpenEncashment(site, encashmentId);
                 Assert.Contains("Remaining days 10", site.Text);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "11" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('The number of days applied should not be more than the remaining leaves')", site.Html);
-                site.Get(url);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "0" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('The number of days applied should be greater than zero')", site.Html);
-                site.Get(url);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('Encashment application updated successfully')", site.Html);
+                Assert.Contains("location.replace('TA_UI_Transaction_Encashment.aspx')", site.Html);
+
+                OpenEncashment(site, encashmentId);
+                Assert.Contains("Remaining days 10", site.Text);
+                Assert.Contains("value=\"5\"", site.Html);
+                site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "4" }, { "txtReason", "Less" } }, "btn_Save");
+                site.Get("Transactions/TA_UI_Transaction_Encashment.aspx");
+                Assert.Contains(code + " Leaver " + code + " Earned Leave 4.00 Less Modify", site.Text);
             }
-            DataRow encashment = DataAccess.Select("SELECT NoOfDays, Reason FROM LeaveEncashment WHERE Encashment_Id = @p0", encashmentId).Tables[0].Rows[0];
-            Assert.Equal(5m, encashment["NoOfDays"]);
-            Assert.Equal("More", encashment["Reason"]);
-            Assert.Equal(5m, DataAccess.Scalar("SELECT EncashedDays FROM LeaveQuota WHERE Employee_Id = @p0 AND LeaveType_Id = 3", id));
-            Assert.Equal(5d, Convert.ToDouble(new LeaveApplicationEventData().GetRemainingNumberOfLeave(id.ToString(), 3).Tables[0].Rows[0]["RemainingNoOfLeaves"]));
+            Assert.Equal(4m, DataAccess.Scalar("SELECT NoOfDays FROM LeaveEncashment WHERE Encashment_Id = @p0", encashmentId));
+            Assert.Equal(4m, DataAccess.Scalar("SELECT EncashedDays FROM LeaveQuota WHERE Employee_Id = @p0 AND LeaveType_Id = 3", id));
+            Assert.Equal(6d, Convert.ToDouble(new LeaveApplicationEventData().GetRemainingNumberOfLeave(id.ToString(), 3).Tables[0].Rows[0]["RemainingNoOfLeaves"]));
         }
     }
 }

@@ -11,7 +11,7 @@
       <li><a href="TA_UI_Transactions_LeavePermission.aspx">Permissions</a></li>
       <li><a href="TA_UI_Transactions_PermissionBulkSanction_Angler.aspx?LevelId=1&amp;Status=Pending">Permission sanction</a></li>
       <li><a href="TA_UI_Transactions_LeaveImport.aspx">Leave import</a></li>
-      <li><a href="TA_UI_Transaction_EncashmentModify.aspx?EmployeeId=3&amp;LeaveTypeId=3&amp;LeaveTypeName=Earned%20Leave&amp;EmployeeCodeId=E003&amp;EmployeeName=Esha%20Employee&amp;NoOfDays=3&amp;EncashmentId=1&amp;Reason=Encashment%20of%20earned%20leave">Encashment modify</a></li>
+      <li><a href="TA_UI_Transaction_Encashment.aspx">Encashments</a></li>
     </ul>
     <h3>Compressed work hours</h3>
     <ul>
@@ -21,9 +21,11 @@
     </ul>
     <h3>Manual entries</h3>
     <ul>
-      <li><a href="TA_UI_Transactions_ManualTimeEntryList.aspx">Manual time entries</a></li>
+      <li><a href="TA_UI_Transactions_ManualTimeEntryList.aspx">Manual entries</a></li>
+      <li><a href="TA_UI_Transactions_ManualTimeEntry.aspx">Manual time entries</a></li>
       <li><a href="TA_UI_Transactions_ManualTimeEntryAdd.aspx">Add a manual time entry</a></li>
       <li><a href="TA_UI_Transactions_ManualTimeEntryAdd.aspx?fl=1">Add a group manual time entry</a></li>
+      <li><a href="TA_UI_Transactions_ManualCompensationEntry.aspx">Comp-off requests</a></li>
     </ul>
     <h3>Year closure and data</h3>
     <ul>

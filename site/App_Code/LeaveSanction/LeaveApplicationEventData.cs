@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -82,10 +83,10 @@ public partial class LeaveApplicationEventData
 
     /// <summary>
     /// Imports leave applications from the XML of the import page (rows dtLeave: Sl.no, Employee_Code_Id, FromDate, ToDate
-    /// (dd/MM/yyyy, yyyy-MM-dd or dd-MMM-yyyy), LeaveType (code or name), NumberOfDays, Reason). Each valid row is stored as
-    /// an approved leave application sanctioned by the importer; blank lines are skipped. A row is invalid when the employee
-    /// is unknown or inactive (or, for an importer other than SuperAdmin, neither the importer nor reporting to or sanctioned
-    /// by the importer), the leave type is unknown, a date is not valid or To is before From, the dates fall outside one year
+    /// (dd/MM/yyyy, yyyy-MM-dd or dd-MMM-yyyy), LeaveType (code or name), NumberOfDays, Reason). Every row is checked first;
+    /// only when all are valid is each stored as an approved leave application sanctioned by the importer; blank lines are
+    /// skipped. A row is invalid when the employee is unknown or inactive (or, for an importer other than SuperAdmin, neither
+    /// the importer nor reporting to or sanctioned by the importer), the leave type is unknown, a date is not valid or To is before From, the dates fall outside one year
     /// setting, the days are not a number above zero and at most the days of the period, or the employee already has leave
     /// on these dates. Answer: the invalid rows (table InvalidRows with Employee_Id, Employee_Code_Id, ... and Error) when
     /// there are any, else one table Message whose Message starts with "Msg:" when rows were stored.
@@ -97,7 +98,7 @@ public partial class LeaveApplicationEventData
         DataTable invalid = new DataTable("InvalidRows");
         foreach (string c in new[] { "Sl.no", "Employee_Id", "Employee_Code_Id", "FromDate", "ToDate", "LeaveType", "NumberOfDays", "Reason", "Error" })
             invalid.Columns.Add(c);
-        int stored = 0;
+        List<object[]> valid = new List<object[]>();
         DataTable rows = input.Tables.Contains("dtLeave") ? input.Tables["dtLeave"] : new DataTable();
         foreach (DataRow dr in rows.Rows)
         {
@@ -106,11 +107,12 @@ public partial class LeaveApplicationEventData
             if (code + from + to + type + days + reason == "")
                 continue;
             object employeeId = null;
-            string error = ImportError(importerId, userGroupName, code, from, to, type, days, reason, out employeeId);
+            object[] leave;
+            string error = ImportError(importerId, userGroupName, code, from, to, type, days, reason, out employeeId, out leave);
             if (error != null)
                 invalid.Rows.Add(Field(dr, "Sl.no"), employeeId, code, from, to, type, days, reason, error);
             else
-                stored++;
+                valid.Add(leave);
         }
         DataSet result = new DataSet();
         if (invalid.Rows.Count > 0)
@@ -118,9 +120,13 @@ public partial class LeaveApplicationEventData
             result.Tables.Add(invalid);
             return result;
         }
+        foreach (object[] leave in valid)
+            DataAccess.Execute(
+                "INSERT INTO LeaveApplication (Employee_Id, LeaveType_Id, LeaveSource, YearSettings_Id, ApplicationDate, FromDate, ToDate, NumberOfDays, " +
+                "Reason, Status, SanctionedBy, SanctionDate) VALUES (@p0, @p1, @p2, @p3, NOW(), @p4, @p5, @p6, @p7, 'Approved', @p8, NOW())", leave);
         DataTable message = result.Tables.Add("Message");
         message.Columns.Add("Message");
-        message.Rows.Add(stored > 0 ? "Msg: " + stored + " leave application(s) imported." : "No leave data found in the file.");
+        message.Rows.Add(valid.Count > 0 ? "Msg: " + valid.Count + " leave application(s) imported." : "No leave data found in the file.");
         return result;
     }
 
@@ -129,10 +135,11 @@ public partial class LeaveApplicationEventData
         return dr.Table.Columns.Contains(column) ? Convert.ToString(dr[column]).Trim() : "";
     }
 
-    /// <summary>Checks one import row and stores it when valid; the reason it is invalid, else null.</summary>
+    /// <summary>Checks one import row; the reason it is invalid, else null with the values of the row to store in leave.</summary>
     static string ImportError(long importerId, string userGroupName, string code, string from, string to, string type, string days,
-        string reason, out object employeeId)
+        string reason, out object employeeId, out object[] leave)
     {
+        leave = null;
         employeeId = DataAccess.Scalar("SELECT Employee_Id FROM Employee WHERE Employee_Code_Id = @p0 AND IsActive = 1", code);
         if (employeeId == null)
             return "Unknown employee";
@@ -161,11 +168,8 @@ public partial class LeaveApplicationEventData
             employeeId, fromDate, toDate)) > 0)
             return "Leave already applied for these dates";
         DataRow leaveType = dsType.Tables[0].Rows[0];
-        DataAccess.Execute(
-            "INSERT INTO LeaveApplication (Employee_Id, LeaveType_Id, LeaveSource, YearSettings_Id, ApplicationDate, FromDate, ToDate, NumberOfDays, " +
-            "Reason, Status, SanctionedBy, SanctionDate) VALUES (@p0, @p1, @p2, @p3, NOW(), @p4, @p5, @p6, @p7, 'Approved', @p8, NOW())",
-            employeeId, leaveType["LeaveType_Id"], Convert.ToBoolean(leaveType["IsLOP"]) ? "LOP" : "Leave", yearId, fromDate, toDate, numberOfDays,
-            reason, importerId);
+        leave = new object[] { employeeId, leaveType["LeaveType_Id"], Convert.ToBoolean(leaveType["IsLOP"]) ? "LOP" : "Leave", yearId, fromDate, toDate,
+            numberOfDays, reason, importerId };
         return null;
     }
 }
