@@ -41,6 +41,7 @@ public partial class Index : System.Web.UI.Page
         Session["SiteMapProvider"] = "TimeAttendanceSiteMap";
         Session["HostServerURL"] = Request.Url.GetLeftPart(UriPartial.Authority) + Request.ApplicationPath.TrimEnd('/') + "/";
         Session["GridCSS"] = "~/Styles/Grid.css";
+        Session["SelectAllStatus"] = false;
         // No licence is installed: the package and edition stay empty.
         Session["packageID"] = "";
         Session["Demo"] = "";

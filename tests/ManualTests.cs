@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -59,6 +61,18 @@ namespace TimeAttendance.Tests
                 { "hdn_OutPunchType", "OUT" }, { "txt_Reason", "Forgot the card's punch" }, { "ddlRouteName", "0" }, { "ddl_Reason", "" } };
         }
 
+        /// <summary>Whether a row of the list page holds every one of the texts.</summary>
+        static bool Listed(string html, params string[] texts)
+        {
+            return Regex.Matches(html, "<tr.*?</tr>", RegexOptions.Singleline).Cast<Match>().Any(r => texts.All(WebUtility.HtmlDecode(r.Value).Contains));
+        }
+
+        /// <summary>A date and time as the manual time entry list shows it.</summary>
+        static string Shown(DateTime day, string time)
+        {
+            return day.ToString("yyyy-MM-dd") + " - " + DateTime.ParseExact(time, "HH:mm", CultureInfo.InvariantCulture).ToString("hh:mm tt", CultureInfo.InvariantCulture);
+        }
+
         static string MailsOf(string code)
         {
             return string.Join("\n", Site.Mails().Where(m => m.Contains(code)));
@@ -75,6 +89,9 @@ namespace TimeAttendance.Tests
                 site.Get(AddPage);
                 site.PostBack(Entry(code, day.ToString("dd/MM/yyyy"), "09:10", day.ToString("dd/MM/yyyy"), "18:20"), "btn_Add");
                 Assert.Contains("alert('The manual time entry is saved.')", site.Html);
+                Assert.Contains("location.replace('TA_UI_Transactions_ManualTimeEntry.aspx')", site.Html);
+                site.Get("Transactions/TA_UI_Transactions_ManualTimeEntry.aspx");
+                Assert.True(Listed(site.Html, code, "Manual Tester " + code, Shown(day, "09:10"), Shown(day, "18:20"), "IN / OUT", "Approved"));
             }
             DataRow row = Entries(id).Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { day.ToString("dd/MM/yyyy"), "09:10", "18:20", "Approved", "Forgot the card's punch", 1 },
@@ -163,6 +180,7 @@ namespace TimeAttendance.Tests
                 fields["txt_Reason"] = "Stock count " + minute;
                 site.PostBack(fields, "btn_Add");
                 Assert.EndsWith("TA_UI_Transactions_ManualTimeEntry.aspx", site.Url);
+                Assert.True(Listed(site.Html, "E004", "Farid Finance", Shown(day, outTime), "Approved"));
             }
             Func<int, string[]> stored = id => Entries(id).Rows.Cast<DataRow>().Where(r => Convert.ToString(r["OutTime"]) == outTime)
                 .Select(r => r["Status"] + "|" + r["InTime"] + "|" + r["Reason"]).ToArray();
@@ -247,10 +265,15 @@ namespace TimeAttendance.Tests
             return Convert.ToInt32(DataAccess.Scalar("SELECT Compensation_Id FROM CompOff WHERE Employee_Id = @p0", employeeId));
         }
 
-        /// <summary>Opens the comp-off edit page and saves it with the work data its script puts into the hidden fields.</summary>
+        /// <summary>
+        /// Opens the comp-off edit page from the landing page's comp-off list and saves it with the work data its script puts
+        /// into the hidden fields.
+        /// </summary>
         static void SaveCompOff(Site site, int compOffId, string dutyDate, string reason)
         {
-            site.Get("Transactions/TA_UI_Transactions_ManualCompensationEntry_Edit.aspx?CoffId=" + compOffId);
+            site.Get("Transactions/TransactionLandingPage.aspx");
+            site.Get("Transactions/" + Regex.Match(site.Html, "href=\"(TA_UI_Transactions_ManualCompensationEntry.aspx)\"").Groups[1].Value);
+            site.Get("Transactions/" + Regex.Match(site.Html, "href=\"(TA_UI_Transactions_ManualCompensationEntry_Edit.aspx\\?CoffId=" + compOffId + ")\"").Groups[1].Value);
             Dictionary<string, string> work = Regex.Matches(Regex.Match(site.Html, "var compOffWork = ([^;]*);").Groups[1].Value, "(\\w+):'([^']*)'")
                 .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
             site.PostBack(new Dictionary<string, string> {
@@ -269,6 +292,9 @@ namespace TimeAttendance.Tests
             {
                 SaveCompOff(site, compOffId, dutyDate, "Inventory and audit");
                 Assert.Contains("alert('The comp-off request is saved and mailed.')", site.Html);
+                Assert.Contains("location.replace('TA_UI_Transactions_ManualCompensationEntry.aspx')", site.Html);
+                site.Get("Transactions/TA_UI_Transactions_ManualCompensationEntry.aspx");
+                Assert.True(Listed(site.Html, code, dutyDate, "Inventory and audit"));
             }
             DataRow row = DataAccess.Select("SELECT DATE_FORMAT(DutyDate, '%d/%m/%Y') AS DutyDate, DATE_FORMAT(InTime, '%d/%m/%Y %H:%i') AS InTime, Reason " +
                 "FROM CompOff WHERE Compensation_Id = @p0", compOffId).Tables[0].Rows[0];

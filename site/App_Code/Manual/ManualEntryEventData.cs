@@ -159,7 +159,7 @@ public partial class ManualEntryEventData
             "SELECT m.ManualTimeEntry_Id, o.LevelName AS name, e.Employee_Code_Id, e.EmployeeName AS Employee_FirstName, m.ManualTimeEntry_Date, " +
             "IFNULL(CONCAT(DATE_FORMAT(m.InDate, '%Y-%m-%d'), ' - ', TIME_FORMAT(m.InTime, '%h:%i %p')), '') AS InDateTime, " +
             "IFNULL(CONCAT(DATE_FORMAT(m.OutDate, '%Y-%m-%d'), ' - ', TIME_FORMAT(m.OutTime, '%h:%i %p')), '') AS OutDateTime, " +
-            "m.Status AS ManualTimeEntry_Status, m.Reason AS ManualTimeEntry_Reason, 0 AS SelectedRecords " +
+            "m.Status AS ManualTimeEntry_Status, m.Reason AS ManualTimeEntry_Reason, CONCAT_WS(' / ', m.InPunchType, m.OutPunchType) AS PunchType, 0 AS SelectedRecords " +
             "FROM ManualTimeEntry m JOIN Employee e ON e.Employee_Id = m.Employee_Id JOIN OrgLevel o ON o.Level_Id = e.Level_Id " +
             "WHERE (@p0 IS NULL OR FIND_IN_SET(e.Level_Id, @p0)) AND (@p1 = 'All' OR m.Status = @p1) " +
             "AND e.Employee_Code_Id LIKE CONCAT('%', @p2, '%') AND e.EmployeeName LIKE CONCAT('%', @p3, '%') " +
