@@ -112,7 +112,7 @@ namespace TimeAttendance.Tests
             using (Site site = Site.SignIn("esha"))
             {
                 site.Get("Transactions/TA_UI_Transaction_YearClosure_Modify.aspx");
-                Assert.Contains("Year closure modify", site.Text);
+                Assert.Contains("Modify year closure", site.Text);
                 Assert.DoesNotContain("ddlEmpCatagory", site.Html);
                 Assert.DoesNotContain("ddlEmpType", site.Html);
                 Assert.DoesNotContain("ddlOrgLevel", site.Html);
