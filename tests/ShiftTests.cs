@@ -103,6 +103,9 @@ namespace TimeAttendance.Tests
                 Assert.Matches(new Regex("<select name=\"ddlEmpCatagory\"[^>]*>\\s*<option value=\"0\" title=\"Select\">Select</option>\\s*<option value=\"2\" title=\"Contract\">Contract</option>\\s*<option value=\"1\" title=\"Permanent\">"), site.Html);
                 Assert.Matches(new Regex("<select name=\"ddlEmpType\"[^>]*>\\s*<option value=\"0\" title=\"Select\">Select</option>\\s*<option value=\"1\" title=\"Full Time\">Full Time</option>\\s*<option value=\"2\" title=\"Part Time\">"), site.Html);
                 Assert.Contains("ddlOrgLevel", site.Html);
+                // A level chosen on the filter leaves the next page listing the user's own level and those under it.
+                site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { "TA_uc_OrgLevel_Filter1$ddlOrgLevel", "2" } });
+                Assert.Contains("<option value=\"3\">Finance</option>", site.Get("Transactions/TA_UI_Transaction_YearClosure_Modify.aspx"));
             }
         }
 
