@@ -130,6 +130,7 @@ namespace TimeAttendance.Tests
                 site.Get(ListPage);
                 Assert.Contains(Dmy(monday) + " " + Dmy(monday.AddDays(3)) + " Approved", Row(site, reason));
                 Assert.Contains(Site.Mails(), m => m.Contains(reason) && m.Contains("To: manager@example.com") && m.Contains("E003 - Esha Employee | Approved"));
+                Assert.Contains(Site.Mails(), m => m.Contains(reason) && m.Contains(">" + Dmy(monday) + "<") && m.Contains(">" + Dmy(monday.AddDays(3)) + "<"));
 
                 // Search by dates: from the 28th of the month before to the last day, then after the period.
                 site.PostBack(new Dictionary<string, string> { { "txtStartDate", "28/" + monday.AddMonths(-1).ToString("MM/yyyy", CultureInfo.InvariantCulture) },

@@ -515,7 +515,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
             {
                 try
                 {
-                    DateTime ApplicationDateTime = DateTime.Parse(ApplicationDate);
+                    DateTime ApplicationDateTime = DateTime.ParseExact(ApplicationDate, gstrDateFormat, null);
                     if (gstrDateFormat == "dd-MMM-yyyy" || gstrDateFormat == "dd/MM/yyyy" || gstrDateFormat == "MM/dd/yyyy")
                     {
                         ApplicationDate = ApplicationDateTime.ToString(gstrDateFormat);
@@ -531,7 +531,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
             {
                 try
                 {
-                    DateTime FromDateTime = DateTime.Parse(FromDate);
+                    DateTime FromDateTime = DateTime.ParseExact(FromDate, gstrDateFormat, null);
                     if (gstrDateFormat == "dd-MMM-yyyy" || gstrDateFormat == "dd/MM/yyyy" || gstrDateFormat == "MM/dd/yyyy")
                     {
                         FromDate = FromDateTime.ToString(gstrDateFormat);
@@ -547,7 +547,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
             {
                 try
                 {
-                    DateTime ToDateTime = DateTime.Parse(ToDate);
+                    DateTime ToDateTime = DateTime.ParseExact(ToDate, gstrDateFormat, null);
                     if (gstrDateFormat == "dd-MMM-yyyy" || gstrDateFormat == "dd/MM/yyyy" || gstrDateFormat == "MM/dd/yyyy")
                     {
                         ToDate = ToDateTime.ToString(gstrDateFormat);
