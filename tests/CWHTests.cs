@@ -252,6 +252,9 @@ namespace TimeAttendance.Tests
                 {
                     Assert.EndsWith("/" + ApprovalPage, site.Url);
                     Assert.Contains("alert('There is no record');", site.Html);
+                    // A From date with the To date left empty: no bound after it.
+                    Assert.Contains("alert('There is no record');", site.PostBack(new Dictionary<string, string> { { "TA_UC_Organisation$ddlOrgLevel", "1" },
+                        { "txtEmployeeId", employeeId }, { "ddlStatus", status }, { "ddlEmpCatagory", "0" }, { "ddlEmpType", "0" }, { "txtFromDate", "01/01/2000" } }, "btn_View"));
                 }
             }
         }

@@ -84,12 +84,13 @@ public class CompressedWorkHoursApplicationEventData
     /// <summary>
     /// Applications for the approval of an administrator: every employee of the levels and the levels under them (a
     /// comma-separated list, or null for all), by status ("All" or "-Select Status-" for every status), code, name, category, type (0: any), swipe card
-    /// and a period the application overlaps.
+    /// and a period the application overlaps (an empty date: no bound on that side).
     /// </summary>
     public DataTable GetCWHSanctionDetailsForSuperAdmin(int empAutoId, string levelId, string status, string employeeId, string employeeName,
         int categoryId, int typeId, string fromDate, string toDate, string swipeCard, string userGroupName, short parentLevelId)
     {
-        return SelectSanction(null, levelId, status, employeeId, employeeName, categoryId, typeId, LeaveArea.ToDate(fromDate), LeaveArea.ToDate(toDate), swipeCard);
+        return SelectSanction(null, levelId, status, employeeId, employeeName, categoryId, typeId,
+            fromDate == "" ? DateTime.MinValue : LeaveArea.ToDate(fromDate), toDate == "" ? DateTime.MaxValue : LeaveArea.ToDate(toDate), swipeCard);
     }
 
     /// <summary>As GetCWHSanctionDetailsForSuperAdmin, for the employees who report to the approver or whom the approver sanctions.</summary>
