@@ -286,6 +286,10 @@ namespace TimeAttendance.Tests
                 foreach (string name in Employees)
                     Assert.Contains(name, site.Text);
                 Assert.Contains(Today.ToString("MMM-yy", System.Globalization.CultureInfo.InvariantCulture), site.Text);
+                // A browser gets the month validators' script: View does not post an empty month.
+                Assert.Contains("document.getElementById ('ctl00_BodyContentPH_reqFromDate'), document.getElementById ('ctl00_BodyContentPH_reqToDate')",
+                    ((HttpClient)typeof(Site).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site)).SendAsync(new HttpRequestMessage(HttpMethod.Get, Buffer)
+                    { Headers = { { "User-Agent", "Mozilla/5.0" } } }).Result.Content.ReadAsStringAsync().Result);
             }
         }
 

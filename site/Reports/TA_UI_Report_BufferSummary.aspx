@@ -29,10 +29,10 @@
          <asp:RadioButton ID="rbpreviousMonth" runat="server" GroupName="DateFilter" onclick="SetDateRange('previousmonth', true)" /></p>
       <p><asp:Label ID="lblTimePeriod" runat="server" />
          <asp:Label ID="lblFrom" runat="server" AssociatedControlID="txtFromDate" /> <asp:TextBox ID="txtFromDate" runat="server" MaxLength="6" Width="60" />
-         <asp:RequiredFieldValidator ID="reqFromDate" runat="server" ControlToValidate="txtFromDate" Display="Dynamic" EnableClientScript="false" />
+         <asp:RequiredFieldValidator ID="reqFromDate" runat="server" ControlToValidate="txtFromDate" Display="Dynamic" />
          <asp:CustomValidator ID="cvFromDate" runat="server" OnServerValidate="ValidateFromDate" Display="None" EnableClientScript="false" />
          <asp:Label ID="lblTo" runat="server" AssociatedControlID="txtToDate" /> <asp:TextBox ID="txtToDate" runat="server" MaxLength="6" Width="60" />
-         <asp:RequiredFieldValidator ID="reqToDate" runat="server" ControlToValidate="txtToDate" Display="Dynamic" EnableClientScript="false" />
+         <asp:RequiredFieldValidator ID="reqToDate" runat="server" ControlToValidate="txtToDate" Display="Dynamic" />
          <asp:CustomValidator ID="cvToDate" runat="server" OnServerValidate="ValidateToDate" Display="None" EnableClientScript="false" />
          <asp:CustomValidator ID="cvCompareDate" runat="server" OnServerValidate="CompareDate" Display="None" EnableClientScript="false" /> (Mon-yy)</p>
     </div>
