@@ -318,6 +318,9 @@ namespace TimeAttendance.Tests
                 Assert.Contains("filename=BufferSummaryReport-", FileName(export));
                 Assert.Contains("BufferSummary Report From - 01/12/2026 To 31/12/2026", exported);
                 Assert.Contains("Olga Operations", exported);
+                // Every download, however often repeated, holds the table alone.
+                Assert.All(Enumerable.Range(0, 25).SelectMany(i => new[] { PostRaw(site, BufferFilters(), P + "btn_Export"), site.Raw("Reports/Excel_Export.aspx?ReportName=BufferSummary&FrmDate=01/12/2026&toDate=31/12/2026&rptoption=0&reportType=0") }),
+                    r => Assert.EndsWith("</BODY></HTML>", r.Content.ReadAsStringAsync().Result));
             }
         }
 

@@ -79,6 +79,7 @@ public partial class Reports_Excel_Export : Base.BasePage
                     Session["Export_ExcelData"] = null;
                 }
             }
+            catch (System.Threading.ThreadAbortException) { throw; } // Response.End: the download ends with the table, not with the page
             catch (Exception ex)
             {
                 Message(ex.ToString());

@@ -642,6 +642,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 ExportToExcelHR(dsEmp);
             }
         }
+        catch (ThreadAbortException) { throw; } // Response.End: the download ends with the table, not with the page
 
         catch (Exception ex)
         {
