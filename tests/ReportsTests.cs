@@ -196,6 +196,7 @@ namespace TimeAttendance.Tests
         [InlineData("btn_View", "0", "Monthly Attendance Report")]
         [InlineData("btn_Detail_Report", "0", "Detailed Attendance Report")]
         [InlineData("btn_View", "1", "Monthly Attendance Report (Horizontal)")]
+        [InlineData("btn_View", "2", "Monthly Attendance Report")]
         public void ViewOpensTheViewerWithTheDataHandedOver(string button, string reportType, string title)
         {
             using (Site site = Site.SignIn("admin"))
@@ -209,6 +210,7 @@ namespace TimeAttendance.Tests
                 Assert.Contains(title + " " + D(From) + " To " + D(Today), site.Text);
                 foreach (string name in Employees)
                     Assert.Contains(name, site.Text);
+                Assert.Equal(button == "btn_View" && reportType == "0", site.Html.Contains("RemainingBufferHour"));
             }
         }
 

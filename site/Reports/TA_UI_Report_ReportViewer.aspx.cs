@@ -59,7 +59,10 @@ public partial class Reports_TA_UI_Report_ReportViewer : Base.BasePage
             lblNoData.Text = rm.GetString("Alert_Thereisnorecord", CultureInfo.CurrentCulture);
             return;
         }
-        gvReport.DataSource = WithLevelCaptions(ds.Tables[0]);
+        DataTable table = WithLevelCaptions(ds.Tables[0]);
+        if (Request.QueryString["isStraightReport"] == "2")
+            table.Columns.Remove("RemainingBufferHour");
+        gvReport.DataSource = table;
         gvReport.DataBind();
     }
 
