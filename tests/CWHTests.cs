@@ -130,6 +130,7 @@ namespace TimeAttendance.Tests
                 site.Get(ListPage);
                 Assert.Contains(Dmy(monday) + " " + Dmy(monday.AddDays(3)) + " Approved", Row(site, reason));
                 Assert.Contains(Site.Mails(), m => m.Contains(reason) && m.Contains("To: manager@example.com") && m.Contains("E003 - Esha Employee | Approved"));
+                Assert.Contains(Site.Mails(), m => m.Contains(reason) && m.Contains(">" + Dmy(monday) + "<") && m.Contains(">" + Dmy(monday.AddDays(3)) + "<"));
 
                 // Search by dates: from the 28th of the month before to the last day, then after the period.
                 site.PostBack(new Dictionary<string, string> { { "txtStartDate", "28/" + monday.AddMonths(-1).ToString("MM/yyyy", CultureInfo.InvariantCulture) },
@@ -251,6 +252,9 @@ namespace TimeAttendance.Tests
                 {
                     Assert.EndsWith("/" + ApprovalPage, site.Url);
                     Assert.Contains("alert('There is no record');", site.Html);
+                    // A From date with the To date left empty: no bound after it.
+                    Assert.Contains("alert('There is no record');", site.PostBack(new Dictionary<string, string> { { "TA_UC_Organisation$ddlOrgLevel", "1" },
+                        { "txtEmployeeId", employeeId }, { "ddlStatus", status }, { "ddlEmpCatagory", "0" }, { "ddlEmpType", "0" }, { "txtFromDate", "01/01/2000" } }, "btn_View"));
                 }
             }
         }

@@ -196,6 +196,7 @@ namespace TimeAttendance.Tests
         [InlineData("btn_View", "0", "Monthly Attendance Report")]
         [InlineData("btn_Detail_Report", "0", "Detailed Attendance Report")]
         [InlineData("btn_View", "1", "Monthly Attendance Report (Horizontal)")]
+        [InlineData("btn_View", "2", "Monthly Attendance Report")]
         public void ViewOpensTheViewerWithTheDataHandedOver(string button, string reportType, string title)
         {
             using (Site site = Site.SignIn("admin"))
@@ -209,6 +210,7 @@ namespace TimeAttendance.Tests
                 Assert.Contains(title + " " + D(From) + " To " + D(Today), site.Text);
                 foreach (string name in Employees)
                     Assert.Contains(name, site.Text);
+                Assert.Equal(button == "btn_View" && reportType == "0", site.Html.Contains("RemainingBufferHour"));
             }
         }
 
@@ -286,6 +288,10 @@ namespace TimeAttendance.Tests
                 foreach (string name in Employees)
                     Assert.Contains(name, site.Text);
                 Assert.Contains(Today.ToString("MMM-yy", System.Globalization.CultureInfo.InvariantCulture), site.Text);
+                // A browser gets the month validators' script: View does not post an empty month.
+                Assert.Contains("document.getElementById ('ctl00_BodyContentPH_reqFromDate'), document.getElementById ('ctl00_BodyContentPH_reqToDate')",
+                    ((HttpClient)typeof(Site).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site)).SendAsync(new HttpRequestMessage(HttpMethod.Get, Buffer)
+                    { Headers = { { "User-Agent", "Mozilla/5.0" } } }).Result.Content.ReadAsStringAsync().Result);
             }
         }
 
@@ -314,6 +320,9 @@ namespace TimeAttendance.Tests
                 Assert.Contains("filename=BufferSummaryReport-", FileName(export));
                 Assert.Contains("BufferSummary Report From - 01/12/2026 To 31/12/2026", exported);
                 Assert.Contains("Olga Operations", exported);
+                // Every download, however often repeated, holds the table alone.
+                Assert.All(Enumerable.Range(0, 25).SelectMany(i => new[] { PostRaw(site, BufferFilters(), P + "btn_Export"), site.Raw("Reports/Excel_Export.aspx?ReportName=BufferSummary&FrmDate=01/12/2026&toDate=31/12/2026&rptoption=0&reportType=0") }),
+                    r => Assert.EndsWith("</BODY></HTML>", r.Content.ReadAsStringAsync().Result));
             }
         }
 
