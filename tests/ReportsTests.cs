@@ -290,8 +290,7 @@ namespace TimeAttendance.Tests
                 Assert.Contains(Today.ToString("MMM-yy", System.Globalization.CultureInfo.InvariantCulture), site.Text);
                 // A browser gets the month validators' script: View does not post an empty month.
                 Assert.Contains("document.getElementById ('ctl00_BodyContentPH_reqFromDate'), document.getElementById ('ctl00_BodyContentPH_reqToDate')",
-                    ((HttpClient)typeof(Site).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site)).SendAsync(new HttpRequestMessage(HttpMethod.Get, Buffer)
-                    { Headers = { { "User-Agent", "Mozilla/5.0" } } }).Result.Content.ReadAsStringAsync().Result);
+                    site.Get(Buffer, "Mozilla/5.0"));
             }
         }
 

@@ -66,9 +66,13 @@ namespace TimeAttendance.Tests
             return site;
         }
 
-        public string Get(string url)
+        /// <summary>GETs a page; with a user agent given, as that browser (Mono renders the validators' script only for a browser).</summary>
+        public string Get(string url, string userAgent = null)
         {
-            return Send(new HttpRequestMessage(HttpMethod.Get, url));
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
+            if (userAgent != null)
+                request.Headers.Add("User-Agent", userAgent);
+            return Send(request);
         }
 
         /// <summary>Posts the current page's form back with its hidden fields and the given fields (control names).</summary>
