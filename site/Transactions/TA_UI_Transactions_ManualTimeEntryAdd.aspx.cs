@@ -959,6 +959,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                 //Mail Sending Functionality
 
                 strEmailIdSanctioningAuthority = string.Empty;
+                strEmailIdReportingTo = string.Empty;
 
                 if (dsEmailIdOfSanctionAuthority != null)
                     if (
