@@ -2267,6 +2267,10 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
             dt.Columns.Add("LoginEmployeeId");
             dt.TableName = "Table";
 
+            grv_EmployeesGroup.AllowPaging = false;
+            grv_EmployeesGroup.DataSource = Session["GroupEmployees"];
+            grv_EmployeesGroup.DataBind();
+
             for (int i = 0; i < grv_EmployeesGroup.Rows.Count; i++)
             {
                 DataRow dr = dt.NewRow();
@@ -2324,7 +2328,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
 
         objShiftAllocation.DeleteEmpDetails(Convert.ToInt32(lblEmployeeID.Text), Convert.ToInt32(lblLoginEmpId.Text));
 
-        int intRowIndex = Convert.ToInt32(e.RowIndex);
+        int intRowIndex = grv_EmployeesGroup.PageIndex * grv_EmployeesGroup.PageSize + e.RowIndex;
 
         DataSet dtSummary = (DataSet)Session["GroupEmployees"];
 
