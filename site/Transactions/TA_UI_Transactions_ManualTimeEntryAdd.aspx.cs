@@ -1278,7 +1278,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         }
         if (inOutDateTime != string.Empty)
         {
-            if (dsDateOfJoining.Tables[0].Rows.Count > 0)
+            if (dsDateOfJoining.Tables.Count > 0 && dsDateOfJoining.Tables[0].Rows.Count > 0)
             {
                 dsDateOfJoining.Merge(objEmployee.GetEmployeeDateOfJoining("", sw.ToString(), inOutDateTime, "G"));
             }
@@ -1296,7 +1296,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         }
         if (inOutDateTime != string.Empty)
         {
-            if (dsDateOfJoining.Tables[0].Rows.Count > 0)
+            if (dsEmpRoute.Tables.Count > 0 && dsEmpRoute.Tables[0].Rows.Count > 0)
             {
                 dsEmpRoute.Merge(objShiftExchange.SelectShiftId_Group(outDateValid.Year.ToString(), outDateValid.Month.ToString(), outDateValid.Day.ToString(), sw.ToString()));
             }
