@@ -43,7 +43,7 @@ namespace TimeAttendance.Tests
         static DataTable Entries(int employeeId)
         {
             return DataAccess.Select("SELECT ManualTimeEntry_Id, DATE_FORMAT(InDate, '%d/%m/%Y') AS InDate, TIME_FORMAT(InTime, '%H:%i') AS InTime, " +
-                "TIME_FORMAT(OutTime, '%H:%i') AS OutTime, Status, Reason, CreatedBy FROM ManualTimeEntry WHERE Employee_Id = @p0 ORDER BY ManualTimeEntry_Id", employeeId).Tables[0];
+                "TIME_FORMAT(OutTime, '%H:%i') AS OutTime, Status, Reason, CreatedBy, Route_Id FROM ManualTimeEntry WHERE Employee_Id = @p0 ORDER BY ManualTimeEntry_Id", employeeId).Tables[0];
         }
 
         static int Punches(int employeeId)
@@ -157,9 +157,9 @@ namespace TimeAttendance.Tests
         }
 
         [Theory]
-        [InlineData("rbtOnDuty", "05:", "20:")]
-        [InlineData("rbtBusLate", "", "21:")]
-        public void GroupEntryStoresOneRowPerPickedEmployeeLeavingOutDuplicates(string groupType, string inHour, string outHour)
+        [InlineData("rbtOnDuty", "05:", "20:", "0")]
+        [InlineData("rbtBusLate", "", "21:", "2")]
+        public void GroupEntryStoresOneRowPerPickedEmployeeLeavingOutDuplicates(string groupType, string inHour, string outHour, string route)
         {
             // The seeded employees E002, E004 and E005 (shifts all year), at a minute of their own; E005 already has that entry.
             DateTime day = Day(5);
@@ -178,15 +178,16 @@ namespace TimeAttendance.Tests
                 fields["EntryType"] = "rbtGroup";
                 fields["GroupEntryType"] = groupType;
                 fields["txt_Reason"] = "Stock count " + minute;
+                fields["ddlRouteName"] = route;
                 site.PostBack(fields, "btn_Add");
                 Assert.EndsWith("TA_UI_Transactions_ManualTimeEntry.aspx", site.Url);
                 Assert.True(Listed(site.Html, "E004", "Farid Finance", Shown(day, outTime), "Approved"));
             }
             Func<int, string[]> stored = id => Entries(id).Rows.Cast<DataRow>().Where(r => Convert.ToString(r["OutTime"]) == outTime)
-                .Select(r => r["Status"] + "|" + r["InTime"] + "|" + r["Reason"]).ToArray();
-            Assert.Equal(new[] { "Approved|" + inTime + "|Stock count " + minute }, stored(2));
-            Assert.Equal(new[] { "Approved|" + inTime + "|Stock count " + minute }, stored(4));
-            Assert.Equal(new[] { "Pending|05:" + minute + "|Earlier" }, stored(5));
+                .Select(r => r["Status"] + "|" + r["InTime"] + "|" + r["Reason"] + "|" + r["Route_Id"]).ToArray();
+            Assert.Equal(new[] { "Approved|" + inTime + "|Stock count " + minute + "|" + route }, stored(2));
+            Assert.Equal(new[] { "Approved|" + inTime + "|Stock count " + minute + "|" + route }, stored(4));
+            Assert.Equal(new[] { "Pending|05:" + minute + "|Earlier|0" }, stored(5));
         }
 
         [Fact]

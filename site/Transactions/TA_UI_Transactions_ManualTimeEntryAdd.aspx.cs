@@ -1661,7 +1661,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
 
         int InReaderId = 0;
         int OutReaderId = 0;
-        int RouteID = 0;
+        int RouteID = rbtBusLate.Checked ? Int32.Parse(ddlRouteName.SelectedValue) : 0;
 
         string inInDateTime = string.Empty;
         string inOutDateTime = string.Empty;
