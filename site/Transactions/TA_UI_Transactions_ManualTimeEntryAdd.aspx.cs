@@ -607,7 +607,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
             ddlOutPunchTypes.DataBind();
         }
 
-        ddlOutPunchTypes.Dispose();
+        dsOutPunchTypes.Dispose();
     }
 
     /// <summary>
@@ -2102,7 +2102,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                 return;
             }
 
-            if (gstrUserGroupName != "SuperAdmin")
+            if (gstrUserGroupName != "SuperAdmin" && Convert.ToString(Session["HasSpecialRights"]) != "True")
             {
                 if (PayrollMinDate != "")
                 {
