@@ -320,6 +320,19 @@ namespace TimeAttendance.Tests
         }
 
         [Fact]
+        public void CompOffEditRefusesADutyDateThatIsNoDate()
+        {
+            string code;
+            int compOffId = NewCompOff(out code);
+            using (Site site = Site.SignIn("admin"))
+            {
+                SaveCompOff(site, compOffId, "30/02/" + DateTime.Today.Year, "Changed");
+                Assert.Contains("alert('Invalid date.')", site.Html);
+            }
+            Assert.Equal("Inventory", DataAccess.Scalar("SELECT Reason FROM CompOff WHERE Compensation_Id = @p0", compOffId));
+        }
+
+        [Fact]
         public void ManualEntriesHubShowsImportAndExport()
         {
             using (Site site = Site.SignIn("manager"))

@@ -122,9 +122,10 @@ public partial class Transactions_TA_UI_Transactions_ManualCompensationEntry_Edi
                 this.RegisterStartupScript("setScript", scriptPastEntriesAreNotAllowed);
             }
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            Response.Write(err.ToString());
+            e.IsValid = false;
+            this.RegisterStartupScript("setScript", "<script language='javascript' type='text/javascript'>alert('" + rm.GetString("Alert_Invaliddateentry", ci) + "'); </script>");
         }
     }
 
@@ -155,9 +156,9 @@ public partial class Transactions_TA_UI_Transactions_ManualCompensationEntry_Edi
 
             DateTime FromDateTime = DateTime.Parse(strFromDateTime);
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            Response.Write(err.ToString());
+            e.IsValid = false;
         }
     }
 
