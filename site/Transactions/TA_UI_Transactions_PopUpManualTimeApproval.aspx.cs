@@ -221,7 +221,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                 EndMonth = dsYearSetting.Tables[0].Rows[0]["EndMonth"].ToString();
                 EndYear = dsYearSetting.Tables[0].Rows[0]["EndYear"].ToString();
                 vmonthValue = MonthValue(EndMonth);
-                endDate = vmonthValue.ToString() + "/" + 31 + "/" + EndYear;
+                endDate = vmonthValue.ToString() + "/" + DateTime.DaysInMonth(Convert.ToInt32(EndYear), vmonthValue) + "/" + EndYear;
 
 
                 if (LevelId == "0")
