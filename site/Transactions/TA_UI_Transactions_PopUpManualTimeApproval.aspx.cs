@@ -875,7 +875,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                         }
                     }
 
-                    SendMail(intManulTimeEntryApplicationId, intManulTimeEntryEmailID, strEmailIdReportingTo, strEmailIdSanctioningAuthority, EmployeeId, strEmployeeName, strEntryDate, strInDate, "", strOutDate, "", txt_Reason, Status, ParentID,strRemarks, InDate, InTime, InPunchType, OutDate, OutTime, OutPunchType);
+                    SendMail(intManulTimeEntryApplicationId, intManulTimeEntryEmailID, strEmailIdReportingTo, strEmailIdSanctioningAuthority, EmployeeId, strEmployeeName, strEntryDate, strInDate, strInDatelink, strOutDate, strOutDatelink, txt_Reason, Status, ParentID,strRemarks, InDate, InTime, InPunchType, OutDate, OutTime, OutPunchType);
                 }
                 if (dsUpdateStatus.Tables[0].Rows.Count > 0)
                 {
