@@ -306,7 +306,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
         if (activeLanguage == "Resources.Resource_AR") // Arabic
         {
             strHTML += "<ul class='sidebar-menu' id='MainMenu' runat='server'>";
-            strHTML = "<ul class='treeview-menu'>";
+            strHTML += "<ul class='treeview-menu'>";
 
 
             if (Convert.ToInt16(Session["userGroup_Id"]) != 0)
@@ -360,7 +360,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                 }
             }
             strHTML = strHTML + "</ul>";
-            strHTML = strHTML + "</div>";
+            strHTML = strHTML + "</ul>";
         }
         #endregion
         #region Modern Menu
@@ -724,6 +724,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                 dtManualEntrySanctionViewTemp.DefaultView.RowFilter = "SelectedRecords = 1";
                 dt1 = dtManualEntrySanctionViewTemp.DefaultView.ToTable();
                 dsManualTimeEntryApplication.Tables.Add(dt1);
+                bool blnAllMailed = true;
 
                 for (int j = 0; dsManualTimeEntryApplication.Tables[0].Rows.Count > j; j++)
                 {
@@ -876,6 +877,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                     }
 
                     SendMail(intManulTimeEntryApplicationId, intManulTimeEntryEmailID, strEmailIdReportingTo, strEmailIdSanctioningAuthority, EmployeeId, strEmployeeName, strEntryDate, strInDate, strInDatelink, strOutDate, strOutDatelink, txt_Reason, Status, ParentID,strRemarks, InDate, InTime, InPunchType, OutDate, OutTime, OutPunchType);
+                    blnAllMailed = blnAllMailed && blnCheckEmail;
                 }
                 if (dsUpdateStatus.Tables[0].Rows.Count > 0)
                 {
@@ -893,7 +895,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                         }
                         else
                         {
-                            if (blnCheckEmail == true)
+                            if (blnAllMailed == true)
                             {
                                 Session["DataManualEntrySanction"] = null;
                                 string strScript = "<script language=\"javascript\">";
@@ -1048,11 +1050,17 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                     if ((strManualTimeEntryStatus == "Pending"))
                     {
                         objmail.To.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                        objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        {
+                            objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                        }
                     }
                     else if ((strManualTimeEntryStatus == "Forwarded"))
                     {
-                        objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        {
+                            objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                        }
                         objmail.To.Add(new MailAddress(strEmailIdSanctioningAuthority));
                     }
                     else if ((strManualTimeEntryStatus == "Approved"))
@@ -1073,9 +1081,9 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                     }
                 }
 
-                string strTEApprovalLinkPath = ConfigurationManager.AppSettings.Get("ManualTimeEntryApprovallink");
+                string strTEApprovalLinkPath = Convert.ToString(ConfigurationManager.AppSettings.Get("ManualTimeEntryApprovallink"));
                 strLink = Convert.ToString(Session["HostServerURL"]);
-                 if (strLink == " " && strTEApprovalLinkPath == " ")
+                 if (strLink == string.Empty && strTEApprovalLinkPath == string.Empty)
                  {
                     string ipPath = Request.Url.AbsoluteUri;
                     Session["HostServerURL"] = ipPath; 
@@ -1083,7 +1091,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                     strLink =Convert.ToString(ub);
                     Session["HostServerURL"] = strLink;
                  }
-                else if (strTEApprovalLinkPath != " ")
+                else if (strTEApprovalLinkPath != string.Empty)
                 {
                     Session["HostServerURL"] = "";
                 }
