@@ -119,6 +119,9 @@ namespace TimeAttendance.Tests
                 Assert.DoesNotContain("ddlEmpCatagory", site.Html);
                 Assert.DoesNotContain("ddlEmpType", site.Html);
                 Assert.DoesNotContain("ddlOrgLevel", site.Html);
+                site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { "btn_View", "View" } });
+                Assert.Contains("Modify year closure", site.Text);
+                Assert.DoesNotContain("ddlOrgLevel", site.Html);
             }
         }
     }

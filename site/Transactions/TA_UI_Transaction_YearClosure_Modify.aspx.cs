@@ -72,6 +72,11 @@ public class Transactions_TA_UI_Transaction_YearClosure_Modify : BasePage
 
             BindingEmployeeCategoryandType();
         }
+        else if (objCheckUser.CheckIndividualUser(Convert.ToString(Session["UserGroupName"])) >= 1)
+        {
+            // The markup rebuilds the filter on every post back: it goes again.
+            PlaceHolderYearClosure.Controls.Clear();
+        }
     }
 
     private void LoadStrings(CultureInfo ci)
