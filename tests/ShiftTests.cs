@@ -49,6 +49,18 @@ namespace TimeAttendance.Tests
             }
         }
 
+        [Fact]
+        public void AddingAnEmployeeThatIsNotThereAnswersFail()
+        {
+            string loginId;
+            int me = NewManager(out loginId);
+            using (Site site = Site.SignIn(loginId))
+            {
+                Assert.Equal("Fail", site.Get("Transactions/AjaxShiftAllocation.aspx?EmpId=999999&Mode=Insert").Trim());
+                Assert.Empty(Selection(me));
+            }
+        }
+
         [Theory]
         [InlineData("E002", 0, "Night")]
         [InlineData("E001", 0, "General")]

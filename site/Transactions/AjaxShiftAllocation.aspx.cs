@@ -56,7 +56,7 @@ public partial class Transactions_AjaxShiftAllocation : Base.BasePage
         }
         catch (Exception e)
         {
-
+            Response.Write("Fail");
         }
 
     }
@@ -72,7 +72,7 @@ public partial class Transactions_AjaxShiftAllocation : Base.BasePage
         }
         catch (Exception e)
         {
-
+            Response.Write("Fail");
         }
 
     }
