@@ -59,6 +59,7 @@ public partial class Transactions_AjaxShiftExchangePopUp : Base.BasePage
         }
         catch (Exception ex)
         {
+            Response.Write("Fail");
         }
 
 
@@ -72,6 +73,7 @@ public partial class Transactions_AjaxShiftExchangePopUp : Base.BasePage
         }
         catch (Exception ex)
         {
+            Response.Write("Fail");
         }
     }
     #endregion
