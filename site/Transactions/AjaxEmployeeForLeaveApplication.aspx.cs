@@ -55,6 +55,12 @@ public partial class Transactions_AjaxEmployeeForLeaveApplication : Base.BasePag
                             Response.Write(dsEmployees.GetXml());
                             dsEmployees.Dispose();
                         }
+                        else
+                        {
+                            Response.Clear();
+                            Response.ContentType = "text/xml";
+                            Response.Write("Fail");
+                        }
                     }
                 }
                 else

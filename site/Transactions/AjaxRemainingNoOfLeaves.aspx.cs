@@ -42,7 +42,7 @@ public partial class Transactions_AjaxRemainingNoOfLeaves : Base.BasePage
                 {
                     dsRequiredPeriod.Tables[0].TableName = "Details";
 
-                    if (dsRequiredPeriod.Tables[0].Rows[0]["RemainingNoOfLeaves"].ToString() == "N" || dsRequiredPeriod.Tables[0].Rows[0]["RemainingNoOfLeaves"].ToString() == "Y")
+                    if (dsRequiredPeriod.Tables[0].Rows.Count > 0 && (dsRequiredPeriod.Tables[0].Rows[0]["RemainingNoOfLeaves"].ToString() == "N" || dsRequiredPeriod.Tables[0].Rows[0]["RemainingNoOfLeaves"].ToString() == "Y"))
                     {
                         if (Request.QueryString["ApplicationYear"] != String.Empty && Request.QueryString["ApplicationYear"] != null)
                         {
@@ -51,7 +51,7 @@ public partial class Transactions_AjaxRemainingNoOfLeaves : Base.BasePage
                         dsRemainingNoOfleaves = objLeaveApplicationEventData.GetRemainingNumberOfLeavesForLeaveApplication
                             (intEmpId, intLeaveTypeId, intYearSettingsId);
 
-                        if (dsRemainingNoOfleaves.Tables.Count > 0)
+                        if (dsRemainingNoOfleaves.Tables.Count > 0 && dsRemainingNoOfleaves.Tables[0].Rows.Count > 0)
                         {
                             if (dsRemainingNoOfleaves.Tables[0].Rows.Count > 0)
                             {

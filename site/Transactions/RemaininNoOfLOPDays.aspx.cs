@@ -38,7 +38,7 @@ public partial class Transactions_AjaxRemainingNoOfLOPDays : Base.BasePage
             {
                 dsRemainingNoOfLOPDays = objLeaveApplicationEventData.GetRemainingNoOfLOP(intEmpId, intLeaveTypeId, Convert.ToDateTime(strLeaveDate).ToShortDateString().ToString(), Convert.ToDateTime(strLeaveToDate).ToShortDateString().ToString(),intYearSettingsId);
 
-                if (dsRemainingNoOfLOPDays.Tables.Count > 0)
+                if (dsRemainingNoOfLOPDays.Tables.Count > 0 && dsRemainingNoOfLOPDays.Tables[0].Rows.Count > 0)
                 {
                     dsRemainingNoOfLOPDays.Tables[0].TableName = "Details";
 
