@@ -98,7 +98,7 @@ public partial class Transactions_NumberofRemainingHoursCount : Base.BasePage
             double TotalHours = ConvertHoursMinsToMinutes(MaxPermitHours);
             double HoursAlreadyTaken = ConvertHoursMinsToMinutes(ds_HoursAlreadyTaken.Tables[0].Rows[0]["HoursTakenInMinutes"].ToString());
             double NumberOfHours = TotalHours - HoursAlreadyTaken;
-            string strCheckNumberOfHours = ConvertMinutesToHoursMins(NumberOfHours);
+            string strCheckNumberOfHours = (NumberOfHours < 0 ? "-" : "") + ConvertMinutesToHoursMins(Math.Abs(NumberOfHours));
             string strNumberOfHours = strCheckNumberOfHours;
             Response.Clear();
             Response.Write(strNumberOfHours + "," + MaxPermitHours);
