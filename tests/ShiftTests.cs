@@ -49,6 +49,18 @@ namespace TimeAttendance.Tests
             }
         }
 
+        [Fact]
+        public void AddingAnEmployeeThatIsNotThereAnswersFail()
+        {
+            string loginId;
+            int me = NewManager(out loginId);
+            using (Site site = Site.SignIn(loginId))
+            {
+                Assert.Equal("Fail", site.Get("Transactions/AjaxShiftAllocation.aspx?EmpId=999999&Mode=Insert").Trim());
+                Assert.Empty(Selection(me));
+            }
+        }
+
         [Theory]
         [InlineData("E002", 0, "Night")]
         [InlineData("E001", 0, "General")]
@@ -118,6 +130,9 @@ namespace TimeAttendance.Tests
                 Assert.Contains("Modify year closure", site.Text);
                 Assert.DoesNotContain("ddlEmpCatagory", site.Html);
                 Assert.DoesNotContain("ddlEmpType", site.Html);
+                Assert.DoesNotContain("ddlOrgLevel", site.Html);
+                site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { "btn_View", "View" } });
+                Assert.Contains("Modify year closure", site.Text);
                 Assert.DoesNotContain("ddlOrgLevel", site.Html);
             }
         }
