@@ -240,7 +240,7 @@ public partial class Transactions_TA_UI_Transactions_View : BasePage, IRequiresS
             EndMonth = dsYearSetting.Tables[0].Rows[0]["EndMonth"].ToString();            
             EndYear = dsYearSetting.Tables[0].Rows[0]["EndYear"].ToString();
             vmonthValue = MonthValue(EndMonth);
-            endDate = vmonthValue + "/31/" + EndYear;
+            endDate = vmonthValue + "/" + DateTime.DaysInMonth(Convert.ToInt32(EndYear), vmonthValue) + "/" + EndYear;
 
             if (LevelId == "0")
             {
@@ -415,7 +415,7 @@ public partial class Transactions_TA_UI_Transactions_View : BasePage, IRequiresS
 
             e.Row.Cells[2].Controls.Add(l3);
 
-            Label lbl1 = (Label)e.Row.Cells[1].FindControl("Label1");
+            Label lbl1 = (Label)e.Row.Cells[1].FindControl("Label2");
             if (lbl1.Text == "Approved")
             {
                 lbl1.Text = rm.GetString("btn_Approved", ci);
