@@ -170,12 +170,13 @@ namespace TimeAttendance.Tests
             Assert.Contains("Unknown employee", html);
             Assert.Equal(0L, Convert.ToInt64(DataAccess.Scalar("SELECT COUNT(*) FROM LeaveApplication WHERE Employee_Id = @p0", id)));
 
-            Assert.Contains("alert('Leave data imported successfully')", Upload("leave.csv", Header + good + "2," + other + ",02/02/" + Year + ",02/02/" + Year + ",Sick Leave,1,Fever\r\n"));
+            Assert.Contains("alert('Leave data imported successfully')", Upload("leave.csv", Header + good + "2," + other + ",02/02/" + Year + ",02/02/" + Year + ",Sick Leave,1,Fever, cough\r\n"));
             DataRow stored = DataAccess.Select("SELECT * FROM LeaveApplication WHERE Employee_Id = @p0", id).Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(new DateTime(Year, 2, 2), stored["FromDate"]);
             Assert.Equal(2m, stored["NumberOfDays"]);
             Assert.Equal("Approved", stored["Status"]);
             Assert.Equal(1L, Convert.ToInt64(DataAccess.Scalar("SELECT COUNT(*) FROM LeaveApplication WHERE Employee_Id = @p0", otherId)));
+            Assert.Equal("Fever, cough", DataAccess.Scalar("SELECT Reason FROM LeaveApplication WHERE Employee_Id = @p0", otherId));
         }
 
         [Theory]

@@ -93,11 +93,11 @@ public partial class Transactions_TA_UI_Transactions_LeaveImport : Base.BasePage
                 if (fuleave.HasFile)
                 {
                     string strFileName = System.IO.Path.GetFileName(fuleave.FileName);
-                    string strFileType = System.IO.Path.GetExtension(strFileName);
+                    string strFileType = System.IO.Path.GetExtension(strFileName).ToLower();
                     if (strFileType == ".csv")
                     {
                         string folderPath = Server.MapPath("Uploads");
-                        System.IO.FileInfo objFileInfo = new System.IO.FileInfo(System.IO.Path.Combine(folderPath, strFileName));
+                        System.IO.FileInfo objFileInfo = new System.IO.FileInfo(System.IO.Path.Combine(folderPath, Session.SessionID + "_" + strFileName));
                         fuleave.SaveAs(objFileInfo.FullName);
                         if (fuleave.PostedFile.ContentLength == objFileInfo.Length)
                         {
@@ -170,7 +170,7 @@ public partial class Transactions_TA_UI_Transactions_LeaveImport : Base.BasePage
             {
                 if (fuleave.HasFile)
                 {
-                    String strpath = System.IO.Path.Combine(Convert.ToString(Server.MapPath("Uploads")), System.IO.Path.GetFileName(fuleave.FileName));
+                    String strpath = System.IO.Path.Combine(Convert.ToString(Server.MapPath("Uploads")), Session.SessionID + "_" + System.IO.Path.GetFileName(fuleave.FileName));
                     System.IO.File.Delete(strpath);
                 }
             }
@@ -252,7 +252,7 @@ public partial class Transactions_TA_UI_Transactions_LeaveImport : Base.BasePage
         using (StreamReader aReader = new StreamReader(aFile))
         {
             strReadAhead = aReader.ReadLine();
-            strColumns = strReadAhead.Split(chrDelimiter);
+            strColumns = (strReadAhead ?? "").Split(chrDelimiter);
             if (strColumns.Length != dt.Columns.Count)
             {
                 // To Display message "Unable to Import" when importing invalid CSV File.
@@ -269,7 +269,7 @@ public partial class Transactions_TA_UI_Transactions_LeaveImport : Base.BasePage
 
             while (strReadAhead != null)
             {
-                strColumns = strReadAhead.Split(chrDelimiter);
+                strColumns = strReadAhead.Split(chrDelimiter, dt.Columns.Count);
                 dt.Rows.Add(strColumns);
                 strReadAhead = aReader.ReadLine();
             }
