@@ -238,6 +238,7 @@ namespace TimeAttendance.Tests
             {
                 OpenEncashment(site, encashmentId);
                 Assert.Contains("Remaining days 10", site.Text);
+                string form = site.Html;
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "11" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('The number of days applied should not be more than the remaining leaves')", site.Html);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "0" }, { "txtReason", "More" } }, "btn_Save");
@@ -245,6 +246,7 @@ namespace TimeAttendance.Tests
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('Encashment application updated successfully')", site.Html);
                 Assert.Contains("location.replace('TA_UI_Transaction_Encashment.aspx')", site.Html);
+                site.PostBackRaw(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", "More" } }, "btn_Save", null, form);
 
                 OpenEncashment(site, encashmentId);
                 Assert.Contains("Remaining days 10", site.Text);

@@ -75,7 +75,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         strLeaveTypeName = Request.QueryString["LeaveTypeName"];
         strEmployeeCodeId = Request.QueryString["EmployeeCodeId"];
         strEmployeeName = Request.QueryString["EmployeeName"];
-        dNumberOfDays = Convert.ToDouble(Request.QueryString["NoOfDays"]);
+        dNumberOfDays = ObjEncashmentEventData.GetEncashmentDays(Convert.ToInt32(Request.QueryString["EncashmentId"]));
         intEncashmentId = Convert.ToInt32(Request.QueryString["EncashmentId"]);
 
 
@@ -134,7 +134,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         {
             //***********************Chech No of Leaves should be Lessthan RemainigNo Of Leaves**********************************
 
-            double dblRemainingNoOfDays = Convert.ToDouble(hdnRemainingNoOfDays.Value);
+            double dblRemainingNoOfDays = dRemainingLeaves;
 
             double dblNumberOfdays = Convert.ToDouble(txt_Numberofdays.Text);
             if (dblNumberOfdays > dblRemainingNoOfDays)
@@ -152,12 +152,12 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
 
             double dblNumberOfDays = 0;
 
-            if (Convert.ToDouble(hdnNumberOfDays.Value) > dblNumberOfdays || Convert.ToDouble(hdnNumberOfDays.Value) < dblNumberOfdays)
+            if (dNumberOfDays > dblNumberOfdays || dNumberOfDays < dblNumberOfdays)
             {
-                dblNumberOfDays = dblNumberOfdays - Convert.ToDouble(hdnNumberOfDays.Value);
+                dblNumberOfDays = dblNumberOfdays - dNumberOfDays;
             }
 
-            else if (Convert.ToDouble(hdnNumberOfDays.Value) == dblNumberOfdays)
+            else if (dNumberOfDays == dblNumberOfdays)
             {
                 dblNumberOfDays = 0;
             }

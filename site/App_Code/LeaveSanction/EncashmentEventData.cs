@@ -11,6 +11,12 @@ public partial class EncashmentEventData
             encashmentId, numberOfDays, reason);
     }
 
+    /// <summary>The days stored of one encashment (0 when there is none).</summary>
+    public double GetEncashmentDays(int encashmentId)
+    {
+        return Convert.ToDouble(DataAccess.Scalar("SELECT NoOfDays FROM LeaveEncashment WHERE Encashment_Id = @p0", encashmentId));
+    }
+
     /// <summary>
     /// The approved encashments of the active year (those the encashment edit moves the quota of) of the employee and of the
     /// employees reporting to or sanctioned by him. Columns: Encashment_Id, Employee_Id, Employee_Code_Id, EmployeeName,
