@@ -243,6 +243,8 @@ namespace TimeAttendance.Tests
                 Assert.Contains("alert('The number of days applied should not be more than the remaining leaves')", site.Html);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "0" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('The number of days applied should be greater than zero')", site.Html);
+                site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", string.Join("\r\n", Enumerable.Repeat("Family trip", 100)) } }, "btn_Save");
+                Assert.DoesNotContain("alert('Encashment application updated successfully')", site.Html);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('Encashment application updated successfully')", site.Html);
                 Assert.Contains("location.replace('TA_UI_Transaction_Encashment.aspx')", site.Html);

@@ -166,12 +166,13 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
 
             try
             {
-                objLeaveApplicationEventData.updateYearclosureEncashment(intEmpId.ToString(), dblNumberOfDays, intLeaveTypeId);
                 ObjEncashmentEventData.UpdateEncashmentDetails(intEncashmentId, dblNumberOfdays, txtReason.Text);
+                objLeaveApplicationEventData.updateYearclosureEncashment(intEmpId.ToString(), dblNumberOfDays, intLeaveTypeId);
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                lbl_Error.Text = HttpUtility.HtmlEncode(ex.Message);
+                return;
             }
 
 
