@@ -64,7 +64,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         this.Page.RegisterStartupScript("SetAlertMessages", AlertRemainingDays);
 
 
-        if (Request.QueryString["EmployeeId"].ToString() == "" || Request.QueryString["LeaveTypeId"].ToString() == "" || Request.QueryString["LeaveTypeId"].ToString() == "-Select-")
+        if (string.IsNullOrEmpty(Request.QueryString["EmployeeId"]) || string.IsNullOrEmpty(Request.QueryString["LeaveTypeId"]) || Request.QueryString["LeaveTypeId"].ToString() == "-Select-")
         {
             lbl_Error.Text = "";
             return;
@@ -91,9 +91,9 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
 
         if (!IsPostBack)
         {
-            lbl_EmpCode.Text = strEmployeeCodeId;
-            lbl_EmpName.Text = strEmployeeName;
-            lblLeaveTypeData.Text = strLeaveTypeName;
+            lbl_EmpCode.Text = HttpUtility.HtmlEncode(strEmployeeCodeId);
+            lbl_EmpName.Text = HttpUtility.HtmlEncode(strEmployeeName);
+            lblLeaveTypeData.Text = HttpUtility.HtmlEncode(strLeaveTypeName);
             lblRemainingNoOfDaysData.Text = dRemainingLeaves.ToString();
             hdnRemainingNoOfDays.Value = dRemainingLeaves.ToString();
             txt_Numberofdays.Text = dNumberOfDays.ToString();
@@ -196,7 +196,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         }
         catch
         {
-
+            Message(rm.GetString("Alert_NumberOfDaysenteredisnotvalid", ci));
         }
 
     }
