@@ -61,6 +61,28 @@ namespace TimeAttendance.Tests
             }
         }
 
+        [Fact]
+        public void SanctionListOfAnApproverWithoutToDateEndsOnTheLastDayOfAShortEndMonth()
+        {
+            string manager, employee;
+            int managerId = NewEmployee(2, 2, 1, out manager);
+            NewLeave(NewEmployee(2, 3, managerId, out employee), "Pending", new DateTime(Year, 3, 10));
+            object toDate = DataAccess.Scalar("SELECT ToDate FROM YearSettings WHERE IsActive = 1");
+            DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", new DateTime(Year + 1, 6, 30, 23, 59, 59));
+            try
+            {
+                using (Site site = Site.SignIn(manager.ToLower()))
+                {
+                    site.Get("Transactions/TA_UI_Transactions_View.aspx?LevelId=2&Status=Pending");
+                    Assert.Contains("Leaver " + employee, site.Text);
+                }
+            }
+            finally
+            {
+                DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", toDate);
+            }
+        }
+
         [Theory]
         [InlineData("Pending", true, false)]
         [InlineData("Approved", false, true)]
@@ -148,12 +170,13 @@ namespace TimeAttendance.Tests
             Assert.Contains("Unknown employee", html);
             Assert.Equal(0L, Convert.ToInt64(DataAccess.Scalar("SELECT COUNT(*) FROM LeaveApplication WHERE Employee_Id = @p0", id)));
 
-            Assert.Contains("alert('Leave data imported successfully')", Upload("leave.csv", Header + good + "2," + other + ",02/02/" + Year + ",02/02/" + Year + ",Sick Leave,1,Fever\r\n"));
+            Assert.Contains("alert('Leave data imported successfully')", Upload("leave.csv", Header + good + "2," + other + ",02/02/" + Year + ",02/02/" + Year + ",Sick Leave,1,Fever, cough\r\n"));
             DataRow stored = DataAccess.Select("SELECT * FROM LeaveApplication WHERE Employee_Id = @p0", id).Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(new DateTime(Year, 2, 2), stored["FromDate"]);
             Assert.Equal(2m, stored["NumberOfDays"]);
             Assert.Equal("Approved", stored["Status"]);
             Assert.Equal(1L, Convert.ToInt64(DataAccess.Scalar("SELECT COUNT(*) FROM LeaveApplication WHERE Employee_Id = @p0", otherId)));
+            Assert.Equal("Fever, cough", DataAccess.Scalar("SELECT Reason FROM LeaveApplication WHERE Employee_Id = @p0", otherId));
         }
 
         [Theory]
@@ -215,13 +238,17 @@ namespace TimeAttendance.Tests
             {
                 OpenEncashment(site, encashmentId);
                 Assert.Contains("Remaining days 10", site.Text);
+                string form = site.Html;
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "11" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('The number of days applied should not be more than the remaining leaves')", site.Html);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "0" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('The number of days applied should be greater than zero')", site.Html);
+                site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", string.Join("\r\n", Enumerable.Repeat("Family trip", 100)) } }, "btn_Save");
+                Assert.DoesNotContain("alert('Encashment application updated successfully')", site.Html);
                 site.PostBack(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", "More" } }, "btn_Save");
                 Assert.Contains("alert('Encashment application updated successfully')", site.Html);
                 Assert.Contains("location.replace('TA_UI_Transaction_Encashment.aspx')", site.Html);
+                site.PostBackRaw(new Dictionary<string, string> { { "txt_Numberofdays", "5" }, { "txtReason", "More" } }, "btn_Save", null, form);
 
                 OpenEncashment(site, encashmentId);
                 Assert.Contains("Remaining days 10", site.Text);

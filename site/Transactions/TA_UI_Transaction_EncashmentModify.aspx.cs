@@ -64,7 +64,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         this.Page.RegisterStartupScript("SetAlertMessages", AlertRemainingDays);
 
 
-        if (Request.QueryString["EmployeeId"].ToString() == "" || Request.QueryString["LeaveTypeId"].ToString() == "" || Request.QueryString["LeaveTypeId"].ToString() == "-Select-")
+        if (string.IsNullOrEmpty(Request.QueryString["EmployeeId"]) || string.IsNullOrEmpty(Request.QueryString["LeaveTypeId"]) || Request.QueryString["LeaveTypeId"].ToString() == "-Select-")
         {
             lbl_Error.Text = "";
             return;
@@ -75,7 +75,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         strLeaveTypeName = Request.QueryString["LeaveTypeName"];
         strEmployeeCodeId = Request.QueryString["EmployeeCodeId"];
         strEmployeeName = Request.QueryString["EmployeeName"];
-        dNumberOfDays = Convert.ToDouble(Request.QueryString["NoOfDays"]);
+        dNumberOfDays = ObjEncashmentEventData.GetEncashmentDays(Convert.ToInt32(Request.QueryString["EncashmentId"]));
         intEncashmentId = Convert.ToInt32(Request.QueryString["EncashmentId"]);
 
 
@@ -91,9 +91,9 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
 
         if (!IsPostBack)
         {
-            lbl_EmpCode.Text = strEmployeeCodeId;
-            lbl_EmpName.Text = strEmployeeName;
-            lblLeaveTypeData.Text = strLeaveTypeName;
+            lbl_EmpCode.Text = HttpUtility.HtmlEncode(strEmployeeCodeId);
+            lbl_EmpName.Text = HttpUtility.HtmlEncode(strEmployeeName);
+            lblLeaveTypeData.Text = HttpUtility.HtmlEncode(strLeaveTypeName);
             lblRemainingNoOfDaysData.Text = dRemainingLeaves.ToString();
             hdnRemainingNoOfDays.Value = dRemainingLeaves.ToString();
             txt_Numberofdays.Text = dNumberOfDays.ToString();
@@ -134,7 +134,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         {
             //***********************Chech No of Leaves should be Lessthan RemainigNo Of Leaves**********************************
 
-            double dblRemainingNoOfDays = Convert.ToDouble(hdnRemainingNoOfDays.Value);
+            double dblRemainingNoOfDays = dRemainingLeaves;
 
             double dblNumberOfdays = Convert.ToDouble(txt_Numberofdays.Text);
             if (dblNumberOfdays > dblRemainingNoOfDays)
@@ -152,12 +152,12 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
 
             double dblNumberOfDays = 0;
 
-            if (Convert.ToDouble(hdnNumberOfDays.Value) > dblNumberOfdays || Convert.ToDouble(hdnNumberOfDays.Value) < dblNumberOfdays)
+            if (dNumberOfDays > dblNumberOfdays || dNumberOfDays < dblNumberOfdays)
             {
-                dblNumberOfDays = dblNumberOfdays - Convert.ToDouble(hdnNumberOfDays.Value);
+                dblNumberOfDays = dblNumberOfdays - dNumberOfDays;
             }
 
-            else if (Convert.ToDouble(hdnNumberOfDays.Value) == dblNumberOfdays)
+            else if (dNumberOfDays == dblNumberOfdays)
             {
                 dblNumberOfDays = 0;
             }
@@ -166,12 +166,13 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
 
             try
             {
-                objLeaveApplicationEventData.updateYearclosureEncashment(intEmpId.ToString(), dblNumberOfDays, intLeaveTypeId);
                 ObjEncashmentEventData.UpdateEncashmentDetails(intEncashmentId, dblNumberOfdays, txtReason.Text);
+                objLeaveApplicationEventData.updateYearclosureEncashment(intEmpId.ToString(), dblNumberOfDays, intLeaveTypeId);
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                lbl_Error.Text = HttpUtility.HtmlEncode(ex.Message);
+                return;
             }
 
 
@@ -195,7 +196,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
         }
         catch
         {
-
+            Message(rm.GetString("Alert_NumberOfDaysenteredisnotvalid", ci));
         }
 
     }
