@@ -252,6 +252,11 @@ namespace TimeAttendance.Tests
                 Assert.Contains("Olga Operations", site.Text);
                 Assert.DoesNotContain("Farid Finance", site.Text);
                 Assert.DoesNotContain("Asha Admin", site.Text);
+                // His grid, regrouped after the admin has shown a grid of all employees, still holds his rows only.
+                using (GridShown())
+                    site.PostBack(filters, P + "gvData", "CB:1");
+                Assert.Contains("Esha Employee", site.Text);
+                Assert.DoesNotContain("Farid Finance", site.Text);
             }
         }
 
@@ -322,6 +327,25 @@ namespace TimeAttendance.Tests
                 // Every download, however often repeated, holds the table alone.
                 Assert.All(Enumerable.Range(0, 25).SelectMany(i => new[] { PostRaw(site, BufferFilters(), P + "btn_Export"), site.Raw("Reports/Excel_Export.aspx?ReportName=BufferSummary&FrmDate=01/12/2026&toDate=31/12/2026&rptoption=0&reportType=0") }),
                     r => Assert.EndsWith("</BODY></HTML>", r.Content.ReadAsStringAsync().Result));
+            }
+        }
+
+        [Fact]
+        public void BufferSummaryGridKeepsItsOwnRowsWhileAnotherSessionShowsAGrid()
+        {
+            using (Site site = Site.SignIn("admin"))
+            using (Site other = Site.SignIn("admin"))
+            {
+                Dictionary<string, string> operations = BufferFilters();
+                operations[P + "ucOrgLevel$ddlOrgLevel"] = "2";
+                site.Get(Buffer);
+                site.PostBack(operations, P + "lnkbtnGrid");
+                other.Get(Buffer);
+                other.PostBack(BufferFilters(), P + "lnkbtnGrid");
+                Assert.Contains("Farid Finance", other.Text);
+                site.PostBack(operations, P + "gvData", "CB:1");
+                Assert.Contains("Olga Operations", site.Text);
+                Assert.DoesNotContain("Farid Finance", site.Text);
             }
         }
 

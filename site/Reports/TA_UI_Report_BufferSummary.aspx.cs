@@ -77,7 +77,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
             + "');");
             strMsg += "</script>";
             Page.RegisterStartupScript("SetAlertMessages", strMsg);
-            Cache.Remove("DetailedAttendanceData");
+            Session.Remove("DetailedAttendanceData");
 
 
             //Employee Type and Category
@@ -217,9 +217,9 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
             conHeader.Visible = false;
         }  
          
-        if (Cache["DetailedAttendanceData"] != null)
+        if (Session["DetailedAttendanceData"] != null)
         {
-            gvData.DataSource = (DataSet)Cache["DetailedAttendanceData"]; 
+            gvData.DataSource = (DataSet)Session["DetailedAttendanceData"]; 
         }
     }
     protected void Page_PreInit(Object sender, EventArgs e)
@@ -853,7 +853,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 }
 
                 ToRemoveUnknownColumns(dsEmp);
-                Cache["DetailedAttendanceData"] = dsEmp;
+                Session["DetailedAttendanceData"] = dsEmp;
                 gvData.Visible = true;
                 lnkbtnExpand.Visible=true;
                 lnkbtnCollapse.Visible=true;
@@ -1210,7 +1210,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
         
         gvData.DataSource = null;
         gvData.DataBind();
-        Cache.Remove("DetailedAttendanceData");
+        Session.Remove("DetailedAttendanceData");
         gvData.Visible = false;
         lnkbtnpdf.Visible = false;
         lnktbnexcel.Visible = false;

@@ -97,7 +97,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             setscript = setscript + "</script>";
 
             Page.RegisterStartupScript("SetAlertMessages", setscript);
-            Cache.Remove("MonthlyAttendanceVertical");
+            Session.Remove("MonthlyAttendanceGrid");
             LoadStrings(ci);
             UserRights();
             BindingEmployeeCategoryandType();
@@ -243,9 +243,9 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
 
         }
 
-        if (Cache["MonthlyAttendanceVertical"] != null)
+        if (Session["MonthlyAttendanceGrid"] != null)
         {
-            gvData.DataSource = (DataSet)Cache["MonthlyAttendanceVertical"];
+            gvData.DataSource = (DataSet)Session["MonthlyAttendanceGrid"];
         }
     }
     protected void Page_PreInit(object sender, EventArgs e)
@@ -1001,7 +1001,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             {
                 DisableControls();
             }
-            Cache["MonthlyAttendanceVertical"] = dsEmp;
+            Session["MonthlyAttendanceGrid"] = dsEmp;
         }
         else if (grid == 2)
         {
@@ -1481,7 +1481,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
     {
         gvData.DataSource = null;
         gvData.DataBind();
-        Cache.Remove("MonthlyAttendanceVertical");
+        Session.Remove("MonthlyAttendanceGrid");
         gvData.Visible = false;
         lnkbtnCollapse.Visible = false;
         lnkbtnExpand.Visible = false;
