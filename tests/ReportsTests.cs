@@ -223,6 +223,13 @@ namespace TimeAttendance.Tests
                 site.PostBack(MonthlyFilters("0", Today, From.AddDays(-1)), P + "lnkbtnGrid");
                 Assert.Contains("The to date must not be earlier than the from date.", site.Html);
                 Assert.DoesNotContain("Esha Employee", site.Text);
+                // A date that does not read is refused the same way, not answered with an error page.
+                Dictionary<string, string> filters = MonthlyFilters();
+                filters[P + "txtFromDate"] = "31/02/" + Today.Year;
+                site.PostBack(filters, P + "lnkbtnGrid");
+                Assert.Equal(HttpStatusCode.OK, site.Status);
+                Assert.Contains("Enter a valid from date.", site.Html);
+                Assert.DoesNotContain("Esha Employee", site.Text);
             }
         }
 

@@ -227,9 +227,14 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
 
         gstrDateFormat = Convert.ToString(Session["MDateFormat"]);
         strFromdate = txtFromDate.Text;
-        strFromdate = objCommon.DateConvertion(gstrDateFormat, strFromdate);
-        strTodate = txtToDate.Text;
-        strTodate = objCommon.DateConvertion(gstrDateFormat, strTodate);
+        try
+        {
+            strFromdate = objCommon.DateConvertion(gstrDateFormat, strFromdate);
+            strTodate = txtToDate.Text;
+            strTodate = objCommon.DateConvertion(gstrDateFormat, strTodate);
+        }
+        catch (FormatException)
+        { } // the date validators refuse a date that does not read
         if (this.Page.MasterPageFile.ToString() == "TA_Popup_Report_MasterPage.master")
         {
             conHeader.Visible = false;
@@ -371,7 +376,10 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             }
         }
         catch
-        { }
+        {
+            Message(rm.GetString("Alert_EnterValidFromDate", ci));
+            e.IsValid = false;
+        }
     }
     public void ValidateToDate(object s, System.Web.UI.WebControls.ServerValidateEventArgs e)
     {
@@ -396,7 +404,10 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             }
         }
         catch
-        { }
+        {
+            Message(rm.GetString("Alert_EnterValidToDate", ci));
+            e.IsValid = false;
+        }
     }
     public void CompareDate(object s, System.Web.UI.WebControls.ServerValidateEventArgs e)
     {
@@ -423,7 +434,9 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             }
         }
         catch
-        { }
+        {
+            e.IsValid = false;
+        }
     }
     private void LoadStrings(CultureInfo ci)
     {
