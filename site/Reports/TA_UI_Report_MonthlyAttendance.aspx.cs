@@ -599,7 +599,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
         if (Page.IsValid == true)
         {
             DataSet dsAttendanceData = new DataSet();
-            if (rbReportType.SelectedItem.Text == "Horizontal")
+            if (rbReportType.SelectedValue == "1")
             {
                 gstrDateFormat = Convert.ToString(Session["MDateFormat"]);
                 string chFromDate = txtFromDate.Text.Trim();
@@ -1402,7 +1402,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                 response.ContentType = "application/vnd.ms-excel";
                 response.AddHeader("Content-Length", ms.Length.ToString());
                 response.AddHeader("Content-Disposition", string.Format("attachment;filename={0}", fileName));
-                response.BinaryWrite(ms.GetBuffer());
+                response.BinaryWrite(ms.ToArray());
                 response.Flush();
                 response.End();
             }
