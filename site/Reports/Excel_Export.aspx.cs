@@ -597,10 +597,11 @@ public partial class Reports_Excel_Export : Base.BasePage
                 GenerateExcelHeaders(dc);
         }
 
-        Response.Write("</tr><tr height='40' style='height:16.00pt;'>");
+        Response.Write("</tr>");
 
         foreach (DataRow dr in dtData.Rows)
         {
+            Response.Write("<tr height='40' style='height:16.00pt;'>");
             Response.Write("<td height='20' class='xl70' style='height: 16.00pt;' x:num>" + i + "</td>");
 
             for (int l = 0; l < dtData.Columns.Count; l++)
@@ -1251,10 +1252,11 @@ public partial class Reports_Excel_Export : Base.BasePage
                 GenerateExcelHeaders(dc);
         }
 
-        Response.Write("</tr><tr height='40' style='height:16.00pt; width:150px;'>");
+        Response.Write("</tr>");
 
         foreach (DataRow dr in dtData.Rows)
         {
+            Response.Write("<tr height='40' style='height:16.00pt; width:150px;'>");
             Response.Write("<td height='20' class='xl70' style='height: 16.00pt; width: 100px;' x:num>" + i + "</td>");
 
             for (int l = 0; l < dtData.Columns.Count; l++)

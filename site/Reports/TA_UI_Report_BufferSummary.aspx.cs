@@ -1142,14 +1142,13 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
 
             Response.Write("</tr>");
 
-            Response.Write("<tr>");
 
 
 
 
             foreach (DataRow dr in dt.Rows)
             {
-
+                Response.Write("<tr>");
                 for (int j = 0; j < dt.Columns.Count; j++)
                 {
                     if (j == 21)

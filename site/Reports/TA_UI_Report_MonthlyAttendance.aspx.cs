@@ -1651,10 +1651,11 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                     }
                     count = GenerateHeaders(dtRep, count, dc);
                 }
-                Response.Write("</tr><tr>");
+                Response.Write("</tr>");
 
                 foreach (DataRow dr in dtRep.Rows)
                 {
+                    Response.Write("<tr>");
                     for (int i = 0; i < dtRep.Columns.Count; i++)
                     {
                         if (i == 21)
