@@ -1156,7 +1156,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                         break;
                     }
 
-                    string textvalue = dr[j].ToString();
+                    string textvalue = HttpUtility.HtmlEncode(dr[j].ToString());
 
                     if (textvalue.Contains("-"))
                     {

@@ -1663,7 +1663,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                             break;
                         }
 
-                        string fieldValue = dr[i].ToString();
+                        string fieldValue = HttpUtility.HtmlEncode(dr[i].ToString());
                         if (fieldValue.Contains("-"))
                         {
                             Response.Write("<td style='width:5px;border:0.6px solid black;mso-number-format:\\@'>" + fieldValue + "</td>");
