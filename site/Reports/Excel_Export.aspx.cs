@@ -79,7 +79,7 @@ public partial class Reports_Excel_Export : Base.BasePage
                     Session["Export_ExcelData"] = null;
                 }
             }
-            catch (System.Threading.ThreadAbortException) { throw; } // Response.End: the download ends with the table, not with the page
+            catch (System.Threading.ThreadAbortException) { Session["Export_ExcelData"] = null; throw; } // Response.End: the download ends with the table, not with the page
             catch (Exception ex)
             {
                 Message(ex.ToString());
@@ -1820,7 +1820,7 @@ public partial class Reports_Excel_Export : Base.BasePage
                 break;
 
             case "MonthlyDetailedAttendance":
-            if (dsEmp != null && dsEmp.Tables.Count > 0)
+            if (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
             {
                 DataTable dtMonthlyDetailedAttendance = new DataTable();
                 dtMonthlyDetailedAttendance.Columns.Add(dsEmp.Tables[0].Columns["EmpType"].ToString(), typeof(string));
@@ -2259,7 +2259,7 @@ public partial class Reports_Excel_Export : Base.BasePage
 
                 break;
             case "All Swipes":
-                if (dsEmp != null && dsEmp.Tables.Count > 0)
+                if (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
                 {
                     DataTable dtAllSwipesExcel = new DataTable();
                     dtAllSwipesExcel.Columns.Add("Employee ID", typeof(string));
@@ -2736,7 +2736,7 @@ public partial class Reports_Excel_Export : Base.BasePage
                 headerText = "Less Hours - Days";
                 break;
 
-            case "WorkingDays":
+            case "WORKINGDAYS":
                 headerText = "Working Days";
                 break;
 
