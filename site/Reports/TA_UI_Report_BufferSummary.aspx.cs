@@ -15,6 +15,7 @@ using System.IO;
 using System.Drawing.Printing;
 using System.Globalization;
 using System.Data.SqlClient;
+using System.Security;
 using DevExpress.Web;
 public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.Web.SessionState.IRequiresSessionState
 {
@@ -208,7 +209,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
 
         strFromdate = objCommon.DateConvertion(gstrDateFormat, strFromdate);
 
-        strTodate = se.ToString(gstrDateFormat);
+        strTodate = new DateTime(se.Year, se.Month, DateTime.DaysInMonth(se.Year, se.Month)).ToString(gstrDateFormat);
 
         strTodate = objCommon.DateConvertion(gstrDateFormat, strTodate);
 
@@ -601,8 +602,9 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 Response.Write(strScript);
             }
         }
-        catch
+        catch (Exception ex)
         {
+            Message(ex.ToString());
         }
     }
 
@@ -784,25 +786,25 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                     strReport += "<TALLYMESSAGE xmlns:UDF=\"TallyUDF\"><VOUCHER><DATE>" + Convert.ToDateTime(strFromdate).ToString("yyyyMMdd") + "</DATE>" +
                   "<EFFECTIVEDATE>" + Convert.ToDateTime(strTodate).ToString("yyyyMMdd") + "</EFFECTIVEDATE>" +
                   "<VOUCHERTYPENAME>Attendance</VOUCHERTYPENAME><VOUCHERNUMBER>" + Convert.ToString(intXML) + "</VOUCHERNUMBER>" +
-                  "<ATTENDANCEENTRIES.LIST><NAME>" + Convert.ToString(row["Employee Name"]) + "</NAME><ATTENDANCETYPE>Absent</ATTENDANCETYPE>" +
+                  "<ATTENDANCEENTRIES.LIST><NAME>" + SecurityElement.Escape(Convert.ToString(row["Employee Name"])) + "</NAME><ATTENDANCETYPE>Absent</ATTENDANCETYPE>" +
                   "<ATTDTYPETIMEVALUE>" + Convert.ToString(row["Absent"]) + "</ATTDTYPETIMEVALUE>" +
                   "</ATTENDANCEENTRIES.LIST>" +
-                  "<ATTENDANCEENTRIES.LIST><NAME>" + Convert.ToString(row["Employee Name"]) + "</NAME><ATTENDANCETYPE>WeeklyOff</ATTENDANCETYPE>" +
+                  "<ATTENDANCEENTRIES.LIST><NAME>" + SecurityElement.Escape(Convert.ToString(row["Employee Name"])) + "</NAME><ATTENDANCETYPE>WeeklyOff</ATTENDANCETYPE>" +
                   "<ATTDTYPETIMEVALUE>" + Convert.ToString(row["WeeklyOff"]) + "</ATTDTYPETIMEVALUE>" +
                   "</ATTENDANCEENTRIES.LIST>" +
-                  "<ATTENDANCEENTRIES.LIST><NAME>" + Convert.ToString(row["Employee Name"]) + "</NAME><ATTENDANCETYPE>Holiday</ATTENDANCETYPE>" +
+                  "<ATTENDANCEENTRIES.LIST><NAME>" + SecurityElement.Escape(Convert.ToString(row["Employee Name"])) + "</NAME><ATTENDANCETYPE>Holiday</ATTENDANCETYPE>" +
                   "<ATTDTYPETIMEVALUE>" + Convert.ToString(row["Holiday"]) + "</ATTDTYPETIMEVALUE>" +
                   "</ATTENDANCEENTRIES.LIST>" +
-                   "<ATTENDANCEENTRIES.LIST><NAME>" + Convert.ToString(row["Employee Name"]) + "</NAME><ATTENDANCETYPE>Leave</ATTENDANCETYPE>" +
+                   "<ATTENDANCEENTRIES.LIST><NAME>" + SecurityElement.Escape(Convert.ToString(row["Employee Name"])) + "</NAME><ATTENDANCETYPE>Leave</ATTENDANCETYPE>" +
                   "<ATTDTYPETIMEVALUE>" + Convert.ToString(row["Leave"]) + "</ATTDTYPETIMEVALUE>" +
-                  "</ATTENDANCEENTRIES.LIST><ATTENDANCEENTRIES.LIST><NAME>" + Convert.ToString(row["Employee Name"]) + "</NAME><ATTENDANCETYPE>LOP</ATTENDANCETYPE>" +
+                  "</ATTENDANCEENTRIES.LIST><ATTENDANCEENTRIES.LIST><NAME>" + SecurityElement.Escape(Convert.ToString(row["Employee Name"])) + "</NAME><ATTENDANCETYPE>LOP</ATTENDANCETYPE>" +
                   "<ATTDTYPETIMEVALUE>" + Convert.ToString(row["LOP"]) + "</ATTDTYPETIMEVALUE>" +
 
                   "</ATTENDANCEENTRIES.LIST>" +
-                  "<ATTENDANCEENTRIES.LIST><NAME>" + Convert.ToString(row["Employee Name"]) + "</NAME><ATTENDANCETYPE>OverTime</ATTENDANCETYPE>" +
+                  "<ATTENDANCEENTRIES.LIST><NAME>" + SecurityElement.Escape(Convert.ToString(row["Employee Name"])) + "</NAME><ATTENDANCETYPE>OverTime</ATTENDANCETYPE>" +
                   "<ATTDTYPEVALUE>" + Convert.ToString(row["Total OT Hours"]) + "</ATTDTYPEVALUE>" +
                   "</ATTENDANCEENTRIES.LIST>" +
-                  "<ATTENDANCEENTRIES.LIST><NAME>" + Convert.ToString(row["Employee Name"]) + "</NAME><ATTENDANCETYPE>Present</ATTENDANCETYPE>" +
+                  "<ATTENDANCEENTRIES.LIST><NAME>" + SecurityElement.Escape(Convert.ToString(row["Employee Name"])) + "</NAME><ATTENDANCETYPE>Present</ATTENDANCETYPE>" +
                   "<ATTDTYPETIMEVALUE>" + Convert.ToString(row["Present"]) + "</ATTDTYPETIMEVALUE>" +
                   "</ATTENDANCEENTRIES.LIST>" +
                   "</VOUCHER></TALLYMESSAGE>";
@@ -811,13 +813,15 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
 
                 strReport += "</REQUESTDATA></IMPORTDATA></BODY></ENVELOPE>";
                 string strXMLPath1 = Server.MapPath("Uploads").ToString();
-                File.WriteAllText(strXMLPath1 + "/DayBook.xml", strReport);
-                String path = Server.MapPath("Uploads").ToString() + "/DayBook.xml";
+                string strXMLFile = "/DayBook" + Guid.NewGuid().ToString("N") + ".xml";
+                File.WriteAllText(strXMLPath1 + strXMLFile, strReport);
+                String path = Server.MapPath("Uploads").ToString() + strXMLFile;
                 String strText = null;
                 StreamReader reader = null;
                 reader = new StreamReader(path);
                 strText = reader.ReadToEnd();
                 reader.Close();
+                File.Delete(path);
 
                 string strstrrpt = "attachment; filename=DayBook.xml";
                 Response.ClearContent();
