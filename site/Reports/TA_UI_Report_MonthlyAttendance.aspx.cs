@@ -1144,8 +1144,10 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                 Response.Write(redirection);
             }
         }
-        catch
-        { }
+        catch (Exception ex)
+        {
+            Message(ex.ToString());
+        }
     }
 
 
