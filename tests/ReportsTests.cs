@@ -223,6 +223,13 @@ namespace TimeAttendance.Tests
                 site.PostBack(MonthlyFilters("0", Today, From.AddDays(-1)), P + "lnkbtnGrid");
                 Assert.Contains("The to date must not be earlier than the from date.", site.Html);
                 Assert.DoesNotContain("Esha Employee", site.Text);
+                // A date that does not read is refused the same way, not answered with an error page.
+                Dictionary<string, string> filters = MonthlyFilters();
+                filters[P + "txtFromDate"] = "31/02/" + Today.Year;
+                site.PostBack(filters, P + "lnkbtnGrid");
+                Assert.Equal(HttpStatusCode.OK, site.Status);
+                Assert.Contains("Enter a valid from date.", site.Html);
+                Assert.DoesNotContain("Esha Employee", site.Text);
             }
         }
 
@@ -252,6 +259,11 @@ namespace TimeAttendance.Tests
                 Assert.Contains("Olga Operations", site.Text);
                 Assert.DoesNotContain("Farid Finance", site.Text);
                 Assert.DoesNotContain("Asha Admin", site.Text);
+                // His grid, regrouped after the admin has shown a grid of all employees, still holds his rows only.
+                using (GridShown())
+                    site.PostBack(filters, P + "gvData", "CB:1");
+                Assert.Contains("Esha Employee", site.Text);
+                Assert.DoesNotContain("Farid Finance", site.Text);
             }
         }
 
@@ -322,6 +334,25 @@ namespace TimeAttendance.Tests
                 // Every download, however often repeated, holds the table alone.
                 Assert.All(Enumerable.Range(0, 25).SelectMany(i => new[] { PostRaw(site, BufferFilters(), P + "btn_Export"), site.Raw("Reports/Excel_Export.aspx?ReportName=BufferSummary&FrmDate=01/12/2026&toDate=31/12/2026&rptoption=0&reportType=0") }),
                     r => Assert.EndsWith("</BODY></HTML>", r.Content.ReadAsStringAsync().Result));
+            }
+        }
+
+        [Fact]
+        public void BufferSummaryGridKeepsItsOwnRowsWhileAnotherSessionShowsAGrid()
+        {
+            using (Site site = Site.SignIn("admin"))
+            using (Site other = Site.SignIn("admin"))
+            {
+                Dictionary<string, string> operations = BufferFilters();
+                operations[P + "ucOrgLevel$ddlOrgLevel"] = "2";
+                site.Get(Buffer);
+                site.PostBack(operations, P + "lnkbtnGrid");
+                other.Get(Buffer);
+                other.PostBack(BufferFilters(), P + "lnkbtnGrid");
+                Assert.Contains("Farid Finance", other.Text);
+                site.PostBack(operations, P + "gvData", "CB:1");
+                Assert.Contains("Olga Operations", site.Text);
+                Assert.DoesNotContain("Farid Finance", site.Text);
             }
         }
 

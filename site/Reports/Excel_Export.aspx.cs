@@ -79,7 +79,7 @@ public partial class Reports_Excel_Export : Base.BasePage
                     Session["Export_ExcelData"] = null;
                 }
             }
-            catch (System.Threading.ThreadAbortException) { throw; } // Response.End: the download ends with the table, not with the page
+            catch (System.Threading.ThreadAbortException) { Session["Export_ExcelData"] = null; throw; } // Response.End: the download ends with the table, not with the page
             catch (Exception ex)
             {
                 Message(ex.ToString());
@@ -597,10 +597,11 @@ public partial class Reports_Excel_Export : Base.BasePage
                 GenerateExcelHeaders(dc);
         }
 
-        Response.Write("</tr><tr height='40' style='height:16.00pt;'>");
+        Response.Write("</tr>");
 
         foreach (DataRow dr in dtData.Rows)
         {
+            Response.Write("<tr height='40' style='height:16.00pt;'>");
             Response.Write("<td height='20' class='xl70' style='height: 16.00pt;' x:num>" + i + "</td>");
 
             for (int l = 0; l < dtData.Columns.Count; l++)
@@ -1251,10 +1252,11 @@ public partial class Reports_Excel_Export : Base.BasePage
                 GenerateExcelHeaders(dc);
         }
 
-        Response.Write("</tr><tr height='40' style='height:16.00pt; width:150px;'>");
+        Response.Write("</tr>");
 
         foreach (DataRow dr in dtData.Rows)
         {
+            Response.Write("<tr height='40' style='height:16.00pt; width:150px;'>");
             Response.Write("<td height='20' class='xl70' style='height: 16.00pt; width: 100px;' x:num>" + i + "</td>");
 
             for (int l = 0; l < dtData.Columns.Count; l++)
@@ -1818,7 +1820,7 @@ public partial class Reports_Excel_Export : Base.BasePage
                 break;
 
             case "MonthlyDetailedAttendance":
-            if (dsEmp != null && dsEmp.Tables.Count > 0)
+            if (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
             {
                 DataTable dtMonthlyDetailedAttendance = new DataTable();
                 dtMonthlyDetailedAttendance.Columns.Add(dsEmp.Tables[0].Columns["EmpType"].ToString(), typeof(string));
@@ -2257,7 +2259,7 @@ public partial class Reports_Excel_Export : Base.BasePage
 
                 break;
             case "All Swipes":
-                if (dsEmp != null && dsEmp.Tables.Count > 0)
+                if (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
                 {
                     DataTable dtAllSwipesExcel = new DataTable();
                     dtAllSwipesExcel.Columns.Add("Employee ID", typeof(string));
@@ -2734,7 +2736,7 @@ public partial class Reports_Excel_Export : Base.BasePage
                 headerText = "Less Hours - Days";
                 break;
 
-            case "WorkingDays":
+            case "WORKINGDAYS":
                 headerText = "Working Days";
                 break;
 

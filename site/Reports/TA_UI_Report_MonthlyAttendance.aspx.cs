@@ -97,7 +97,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             setscript = setscript + "</script>";
 
             Page.RegisterStartupScript("SetAlertMessages", setscript);
-            Cache.Remove("MonthlyAttendanceVertical");
+            Session.Remove("MonthlyAttendanceGrid");
             LoadStrings(ci);
             UserRights();
             BindingEmployeeCategoryandType();
@@ -227,9 +227,14 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
 
         gstrDateFormat = Convert.ToString(Session["MDateFormat"]);
         strFromdate = txtFromDate.Text;
-        strFromdate = objCommon.DateConvertion(gstrDateFormat, strFromdate);
-        strTodate = txtToDate.Text;
-        strTodate = objCommon.DateConvertion(gstrDateFormat, strTodate);
+        try
+        {
+            strFromdate = objCommon.DateConvertion(gstrDateFormat, strFromdate);
+            strTodate = txtToDate.Text;
+            strTodate = objCommon.DateConvertion(gstrDateFormat, strTodate);
+        }
+        catch (FormatException)
+        { } // the date validators refuse a date that does not read
         if (this.Page.MasterPageFile.ToString() == "TA_Popup_Report_MasterPage.master")
         {
             conHeader.Visible = false;
@@ -243,9 +248,9 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
 
         }
 
-        if (Cache["MonthlyAttendanceVertical"] != null)
+        if (Session["MonthlyAttendanceGrid"] != null)
         {
-            gvData.DataSource = (DataSet)Cache["MonthlyAttendanceVertical"];
+            gvData.DataSource = (DataSet)Session["MonthlyAttendanceGrid"];
         }
     }
     protected void Page_PreInit(object sender, EventArgs e)
@@ -371,7 +376,10 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             }
         }
         catch
-        { }
+        {
+            Message(rm.GetString("Alert_EnterValidFromDate", ci));
+            e.IsValid = false;
+        }
     }
     public void ValidateToDate(object s, System.Web.UI.WebControls.ServerValidateEventArgs e)
     {
@@ -396,7 +404,10 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             }
         }
         catch
-        { }
+        {
+            Message(rm.GetString("Alert_EnterValidToDate", ci));
+            e.IsValid = false;
+        }
     }
     public void CompareDate(object s, System.Web.UI.WebControls.ServerValidateEventArgs e)
     {
@@ -423,7 +434,9 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             }
         }
         catch
-        { }
+        {
+            e.IsValid = false;
+        }
     }
     private void LoadStrings(CultureInfo ci)
     {
@@ -586,7 +599,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
         if (Page.IsValid == true)
         {
             DataSet dsAttendanceData = new DataSet();
-            if (rbReportType.SelectedItem.Text == "Horizontal")
+            if (rbReportType.SelectedValue == "1")
             {
                 gstrDateFormat = Convert.ToString(Session["MDateFormat"]);
                 string chFromDate = txtFromDate.Text.Trim();
@@ -1001,7 +1014,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             {
                 DisableControls();
             }
-            Cache["MonthlyAttendanceVertical"] = dsEmp;
+            Session["MonthlyAttendanceGrid"] = dsEmp;
         }
         else if (grid == 2)
         {
@@ -1131,8 +1144,10 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                 Response.Write(redirection);
             }
         }
-        catch
-        { }
+        catch (Exception ex)
+        {
+            Message(ex.ToString());
+        }
     }
 
 
@@ -1389,7 +1404,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                 response.ContentType = "application/vnd.ms-excel";
                 response.AddHeader("Content-Length", ms.Length.ToString());
                 response.AddHeader("Content-Disposition", string.Format("attachment;filename={0}", fileName));
-                response.BinaryWrite(ms.GetBuffer());
+                response.BinaryWrite(ms.ToArray());
                 response.Flush();
                 response.End();
             }
@@ -1481,7 +1496,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
     {
         gvData.DataSource = null;
         gvData.DataBind();
-        Cache.Remove("MonthlyAttendanceVertical");
+        Session.Remove("MonthlyAttendanceGrid");
         gvData.Visible = false;
         lnkbtnCollapse.Visible = false;
         lnkbtnExpand.Visible = false;
@@ -1638,10 +1653,11 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                     }
                     count = GenerateHeaders(dtRep, count, dc);
                 }
-                Response.Write("</tr><tr>");
+                Response.Write("</tr>");
 
                 foreach (DataRow dr in dtRep.Rows)
                 {
+                    Response.Write("<tr>");
                     for (int i = 0; i < dtRep.Columns.Count; i++)
                     {
                         if (i == 21)
@@ -1649,7 +1665,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
                             break;
                         }
 
-                        string fieldValue = dr[i].ToString();
+                        string fieldValue = HttpUtility.HtmlEncode(dr[i].ToString());
                         if (fieldValue.Contains("-"))
                         {
                             Response.Write("<td style='width:5px;border:0.6px solid black;mso-number-format:\\@'>" + fieldValue + "</td>");
