@@ -92,17 +92,18 @@ namespace TimeAttendance.Tests
         public void ReportingToApproverForwardsAPermissionToTheSanctioningAuthority()
         {
             string tag = Tag();
-            int olga = NewPermission(5, "Pending", "Dentist " + tag);
+            int olga = NewPermission(5, "Pending", "Dentist " + tag), farid = NewPermission(4, "Pending", "Not his " + tag);
             using (Site site = Site.SignIn("manager"))
             {
                 site.Get(Page + "?LevelId=2&Status=Pending");
                 Assert.Contains("Dentist " + tag, site.Text);
                 Assert.Contains(Field + "btnForward", site.Html);
                 Assert.DoesNotContain(Field + "btnApprove", site.Html);
-                Act(site, olga.ToString(), "Please approve", "btnForward", "hr@example.com");
+                Act(site, olga + "," + farid, "Please approve", "btnForward", "hr@example.com");
                 Assert.Contains("alert('Permission Application saved')", site.Html);
             }
             Assert.Equal("Forwarded", StatusOf(olga));
+            Assert.Equal("Pending", StatusOf(farid));
             Assert.Equal(2, Convert.ToInt32(DataAccess.Scalar("SELECT ForwardedBy FROM Permission WHERE Permission_Id = @p0", olga)));
             string mail = Assert.Single(MailsAbout(tag));
             Assert.Contains("From: manager@example.com", mail);

@@ -1314,7 +1314,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["dtSanctionView"] = dtSanctionDetails;
 
-            if (dtSanctionDetails.Rows.Count > 0)
+            if (dtSanctionDetails.Rows.Count > 0 && dtPermissionSanctionView.Select("Permission_Id = " + Permission_Id).Length > 0)
             {
                 if (dtSanctionDetails.Rows[0]["EmailId"] != System.DBNull.Value)
                 {
@@ -1566,7 +1566,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["dtSanctionView"] = dtSanctionDetails;
 
-            if (dtSanctionDetails.Rows.Count > 0)
+            if (dtSanctionDetails.Rows.Count > 0 && dtPermissionSanctionView.Select("Permission_Id = " + Permission_Id).Length > 0)
             {
                 if (dtSanctionDetails.Rows[0]["EmailId"] != System.DBNull.Value)
                 {
