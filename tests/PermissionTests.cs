@@ -30,6 +30,15 @@ namespace TimeAttendance.Tests
             return Convert.ToString(DataAccess.Scalar("SELECT Permission_Status FROM Permission WHERE Permission_Id = @p0", permissionId));
         }
 
+        // A new employee of Operations with these approvers; inactive, so that the employee lists of other tests stay as seeded.
+        static int NewEmployee(int? reportingTo, int? sanctioningAuthority)
+        {
+            string code = "P" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
+            DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, Email, CompanyId, Level_Id, ReportingTo, SanctioningAuthority, UserGroup_Id, IsActive) " +
+                "VALUES (@p0, @p0, @p1, 1, 2, @p2, @p3, 3, 0)", code, code.ToLower() + "@example.com", reportingTo, sanctioningAuthority);
+            return Convert.ToInt32(DataAccess.Scalar("SELECT Employee_Id FROM Employee WHERE Employee_Code_Id = @p0", code));
+        }
+
         static string Tag()
         {
             return "T" + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -69,6 +78,23 @@ namespace TimeAttendance.Tests
             Assert.Equal(2, mails.Length);
             Assert.Single(mails, m => m.Contains("To: esha@example.com") && m.Contains("From: admin@example.com") && m.Contains("Doctor " + tag));
             Assert.Single(mails, m => m.Contains("To: olga@example.com") && m.Contains("From: admin@example.com") && m.Contains("School " + tag));
+        }
+
+        [Fact]
+        public void BulkApprovalMailsEachItemWithItsOwnApproversAfterOneWithoutAMailableApprover()
+        {
+            string tag = Tag();
+            int noSanctioner = NewPermission(NewEmployee(2, null), "Pending", "Bank " + tag), esha = NewPermission(3, "Pending", "Clinic " + tag),
+                noReportingTo = NewPermission(NewEmployee(null, 1), "Pending", "Court " + tag);
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Page + "?LevelId=1&Status=Pending");
+                Act(site, noSanctioner + "," + esha + "," + noReportingTo, "Seen", "btnApprove");
+            }
+            string[] mails = MailsAbout(tag);
+            Assert.Equal(2, mails.Length);
+            Assert.Single(mails, m => m.Contains("To: esha@example.com") && m.Contains("manager@example.com"));
+            Assert.Single(mails, m => m.Contains("Court " + tag) && !m.Contains("manager@example.com"));
         }
 
         [Fact]

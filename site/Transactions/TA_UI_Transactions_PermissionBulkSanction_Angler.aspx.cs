@@ -787,7 +787,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
     private string[] SplitCCTo(string CCTo)
     {
         string str = CCTo;
-        string[] CCIds = str.Split(';');
+        string[] CCIds = str.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         return CCIds;
     }
     private void SendMail(int FirstLevelAuthorityId, int SecondLevelAuthorityId, string strEmailIdReportingTo, string strEmailIdSanctionAuthority, string ApplicantEmailId, string Status, string EmployeeCodeId, string EmployeeName, string Remarks, string TotalHours, string levelName, string ApprovalCC, string lbl_EmployeeName, string lblPermissionDate, string lblPermissionFromTime, string lblPermissionToTime, string lblReason)
@@ -1309,6 +1309,10 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
         for (int i = 0; i < chkBoxIDs.Length; i++)
         {
             Permission_Id = Convert.ToInt32(chkBoxIDs[i]);
+            checkEmail = true;
+            EmployeeEamilId = string.Empty;
+            strEmailIdSanctionAuthority = string.Empty;
+            strEmailIdReportingTo = string.Empty;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["Permission_Id"] = Permission_Id;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
@@ -1561,6 +1565,10 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
         for (int i = 0; i < chkBoxIDs.Length; i++)
         {
             Permission_Id = Convert.ToInt32(chkBoxIDs[i]);
+            checkEmail = true;
+            EmployeeEamilId = string.Empty;
+            strEmailIdSanctionAuthority = string.Empty;
+            strEmailIdReportingTo = string.Empty;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["Permission_Id"] = Permission_Id;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
