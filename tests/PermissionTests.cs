@@ -98,6 +98,30 @@ namespace TimeAttendance.Tests
         }
 
         [Fact]
+        public void ListOpensWithTheStatusKeptInTheSessionForAYearEndingInFebruary()
+        {
+            string tag = Tag();
+            NewPermission(3, "Pending", "Optician " + tag);
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Page + "?LevelId=1&Status=Pending");
+                Assert.Contains("Optician " + tag, site.Text);
+                object toDate = DataAccess.Scalar("SELECT ToDate FROM YearSettings WHERE IsActive = 1");
+                DataAccess.Execute("UPDATE YearSettings SET ToDate = ToDate + INTERVAL 2 MONTH WHERE IsActive = 1");
+                try
+                {
+                    site.Get(Page + "?LevelId=1");
+                }
+                finally
+                {
+                    DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", toDate);
+                }
+                Assert.Contains("Optician " + tag, site.Text);
+                Assert.Contains(Field + "btnApprove", site.Html);
+            }
+        }
+
+        [Fact]
         public void ApprovingAForwardedPermissionApprovesItAndCopiesTheApprovalGroup()
         {
             string tag = Tag();

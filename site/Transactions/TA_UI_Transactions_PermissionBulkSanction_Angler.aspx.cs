@@ -247,7 +247,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             EndMonth = Convert.ToString(dsYearSetting.Tables[0].Rows[0]["EndMonth"]);
             EndYear = Convert.ToString(dsYearSetting.Tables[0].Rows[0]["EndYear"]);
             vmonthValue = MonthValue(EndMonth);
-            endDate = (vmonthValue.ToString() + "/" + "31" + "/" + EndYear);
+            endDate = (vmonthValue.ToString() + "/" + DateTime.DaysInMonth(Convert.ToInt32(EndYear), vmonthValue) + "/" + EndYear);
         }
         else
         {
@@ -329,7 +329,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                         {
                             btnApprove.Visible = false;
                             ds_NewMessage = objPermissionEventData.CheckReportingPerson(Emp_IdForSession);
-                            if (ds_NewMessage.Tables[0].Rows[0][0] != System.DBNull.Value && Convert.ToInt16(ds_NewMessage.Tables[0].Rows[0][0]) > 0 && Request.QueryString["Status"].ToString() != "Forwarded")
+                            if (ds_NewMessage.Tables[0].Rows[0][0] != System.DBNull.Value && Convert.ToInt16(ds_NewMessage.Tables[0].Rows[0][0]) > 0 && Status != "Forwarded")
                             {
                                 btnForward.Visible = true;
                                 dvRemarks.Visible = true;
@@ -354,7 +354,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 gdPermissionSanctionView.Columns[0].Visible = false;
             }
 
-            if (Request.QueryString["Status"].ToString() == "All" || Request.QueryString["Status"].ToString() == "Approved" || Request.QueryString["Status"].ToString() == "Rejected" || Request.QueryString["Status"].ToString() == "Resend" || Request.QueryString["Status"].ToString() == "Reply")
+            if (Status == "All" || Status == "Approved" || Status == "Rejected" || Status == "Resend" || Status == "Reply")
             {
                 dvRemarks.Visible = false;
                 divMandatory.Visible = false;
@@ -363,7 +363,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 gdPermissionSanctionView.Columns[0].Visible = false;
             }
 
-            if (Request.QueryString["Status"].ToString() != "Pending" && Request.QueryString["Status"].ToString() != "Forwarded")
+            if (Status != "Pending" && Status != "Forwarded")
             {
                 dvRemarks.Visible = false;
                 divMandatory.Visible = false;
@@ -1530,7 +1530,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 }
             }
         }
-        Status = Request.QueryString["Status"];
+        Status = Convert.ToString(Session["PermissionSanctionStatus"]);
         bindpermissionsanctiondetails();
     }
     #endregion btnForward_Click
@@ -1800,7 +1800,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 }
             }
         }
-        Status = Request.QueryString["Status"];
+        Status = Convert.ToString(Session["PermissionSanctionStatus"]);
         bindpermissionsanctiondetails();
     }
     #endregion btnApprove_Click
