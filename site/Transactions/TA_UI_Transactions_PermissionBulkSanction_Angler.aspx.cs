@@ -1451,7 +1451,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                         objPermissionEventData.UpdatePermissionApplicationConversation(Permission_Id, Status, commentsBy, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
                         objPermissionEventData.UpdatePermissionSanction(Permission_Id, Status, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
 
-                        objLeaveApplicationEventData.UpdateProcessedDataFlag(Employee_Id, strPunchDate, strPunchDate,0);
+                        objLeaveApplicationEventData.UpdateProcessedDataFlag(Employee_Id, ObjClsCommon.DateConvertion(gstrDateFormat, strPunchDate), ObjClsCommon.DateConvertion(gstrDateFormat, strPunchDate), 0);
 
                         ds_EmailIdOfSanctionAuthority = objPermissionEventData.SelectMailIdOfSanctionAuthority(Employee_Id);
                         if (ds_EmailIdOfSanctionAuthority.Tables[0].Rows.Count > 0)
