@@ -233,6 +233,74 @@ namespace TimeAttendance.Tests
             }
         }
 
+        // The form as the browser posts it: the level chosen and the check boxes ticked on the page shown.
+        static Dictionary<string, string> Form(string html, string level)
+        {
+            Dictionary<string, string> form = Regex.Matches(html, "<input[^>]*type=\"checkbox\"[^>]*>").Cast<Match>().Where(m => m.Value.Contains("checked=\"checked\""))
+                .ToDictionary(m => Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value, m => "on");
+            form["TA_uc_OrgLevel_Filter1$ddlOrgLevel"] = level;
+            return form;
+        }
+
+        [Fact]
+        public void PickerCollectsTheAddressesTickedOnAllPagesAndNoneUnticked()
+        {
+            // 21 employees of a level of their own, ten to a page, codes sorted 01..09, 1 | 10..19 | 2 after the tag.
+            string tag = "K" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(), level = Convert.ToString(DataAccess.Scalar("SELECT MAX(Level_Id) + 1 FROM OrgLevel"));
+            Func<string, string> mail = s => (tag + s).ToLower() + "@example.com";
+            DataAccess.Execute("INSERT INTO OrgLevel VALUES (@p0, @p1, 0, 1)", level, tag);
+            foreach (string s in "01 02 03 04 05 06 07 08 09 1 10 11 12 13 14 15 16 17 18 19 2".Split(' '))
+                DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, Email, CompanyId, Level_Id, UserGroup_Id, LoginId, PasswordHash) " +
+                    "VALUES (@p0, @p0, @p1, 1, @p2, 2, @p3, SHA2('ta123', 256))", tag + s, mail(s), level, s == "2" ? tag.ToLower() : null);
+            try
+            {
+                using (Site site = Site.SignIn(tag.ToLower()))
+                {
+                    // The form with rows ticked ("01") or unticked ("-01") by code, and the box of a row.
+                    Func<string, Dictionary<string, string>> form = codes =>
+                    {
+                        Dictionary<string, string> f = Form(site.Html, level);
+                        foreach (string c in codes.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                            if (c[0] == '-') f.Remove(RowBox(site.Html, tag + c.Substring(1))); else f[RowBox(site.Html, tag + c)] = "on";
+                        return f;
+                    };
+                    Func<string, string> box = c => RowBox(site.Html, tag + c);
+                    site.Get("Transactions/GetEmailIds.aspx?MailType=CC");
+                    site.PostBack(form(""), "btn_Go");
+                    // 01 ticked on page 1, the header ticked on page 2, 01 unticked back on page 1; the box holds boss.<02's address>.
+                    site.PostBack(form("01"), "grv_Employee", "Page$2");
+                    string all = Regex.Match(site.Html, "name=\"(grv_Employee\\$ctl\\d+\\$checkall)\"").Groups[1].Value;
+                    Dictionary<string, string> header = form("");
+                    header[all] = "on";
+                    site.PostBack(header, all);
+                    site.PostBack(form(""), "grv_Employee", "Page$1");
+                    site.PostBack(form("-01"), box("01"));
+                    Dictionary<string, string> add = form("");
+                    add["txtAddCC"] = "boss." + mail("02");
+                    site.PostBack(add, "btnAddCC");
+                    List<string> list = Regex.Match(site.Html, "name=\"txtAddCC\"[^>]*>([^<]*)<").Groups[1].Value.Trim().Split(';').ToList();
+                    Assert.Contains(mail("02"), list);
+                    Assert.Contains(mail("19"), list);
+                    Assert.DoesNotContain(mail("01"), list);
+                    // A new search: 10 and 11 ticked on page 2, 1 on page 1, on to page 3 and back to page 1, 1 unticked.
+                    site.PostBack(form(""), "btn_Go");
+                    site.PostBack(form(""), "grv_Employee", "Page$2");
+                    site.PostBack(form("10 11"), "grv_Employee", "Page$1");
+                    site.PostBack(form("1"), "grv_Employee", "Page$3");
+                    site.PostBack(form(""), "grv_Employee", "Page$1");
+                    site.PostBack(form("-1"), box("1"));
+                    add = form("");
+                    add["txtAddCC"] = "";
+                    site.PostBack(add, "btnAddCC");
+                    Assert.Equal(mail("10") + ";" + mail("11"), Regex.Match(site.Html, "name=\"txtAddCC\"[^>]*>([^<]*)<").Groups[1].Value.Trim());
+                }
+            }
+            finally
+            {
+                DataAccess.Execute("DELETE FROM Employee WHERE Level_Id = @p0; DELETE FROM OrgLevel WHERE Level_Id = @p0", level);
+            }
+        }
+
         [Theory]
         [InlineData("TO", "ann@example.com;", "getElementById('ctl00_BodyContentPH_txtApprovalTO').value='ann@example.com'")]
         [InlineData("CC", "ann@example.com;not-an-address", "alert('Invalid mail address -  not-an-address')")]

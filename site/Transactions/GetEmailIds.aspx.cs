@@ -316,11 +316,11 @@ public class Transactions_GetEmailIds : BasePage
         {
             strOtherpagesEmp = GetEmployeeIdsInOtherPagesOfGrid();
             // Throws if EmployeeIds was never set, which happens when Go has not been clicked in
-            // this session.
+            // this session. The other pages' codes replace the stored ones, which are among them.
             if (Session["EmployeeIds"].ToString() == string.Empty)
                 Session["EmployeeIds"] = strOtherpagesEmp;
             else if (strOtherpagesEmp != string.Empty)
-                Session["EmployeeIds"] = Session["EmployeeIds"] + "," + strOtherpagesEmp;
+                Session["EmployeeIds"] = strOtherpagesEmp;
         }
         else
         {
@@ -566,7 +566,7 @@ public class Transactions_GetEmailIds : BasePage
                             Employeeids = Employeeids.Remove(indexValue, Emplength + 1);
                         else if (Employeeids.IndexOf(s1 + ",") != -1 && Employeeids.IndexOf(s1 + ",") == 0)
                             Employeeids = Employeeids.Remove(0, Emplength + 1);
-                        else if (Employeeids.IndexOf("," + s1) != -1 && Employeeids.IndexOf("," + s1) + Emplength + 1 == Employeelength)
+                        else if (Employeeids.LastIndexOf("," + s1) != -1 && Employeeids.LastIndexOf("," + s1) + Emplength + 1 == Employeelength)
                             Employeeids = Employeeids.Substring(0, Employeelength - (Emplength + 1));
                     }
                     else
@@ -640,7 +640,7 @@ public class Transactions_GetEmailIds : BasePage
                 {
                     if (emailid == string.Empty)
                         emailid = emp_email_id;
-                    else if (!emailid.Contains(emp_email_id))
+                    else if (!(";" + emailid + ";").Contains(";" + emp_email_id + ";"))
                     emailid = emailid + ";" + emp_email_id;
                 }
             }
@@ -666,7 +666,7 @@ public class Transactions_GetEmailIds : BasePage
                             {
                                 if (emailid == string.Empty)
                                     emailid = emp_email_id;
-                                else if (!emailid.Contains(emp_email_id))
+                                else if (!(";" + emailid + ";").Contains(";" + emp_email_id + ";"))
                                     emailid = emailid + ";" + emp_email_id;
                             }
                         }
@@ -687,7 +687,7 @@ public class Transactions_GetEmailIds : BasePage
                         {
                             if (emailid == string.Empty)
                                 emailid = emp_email_id;
-                            else if (!emailid.Contains(emp_email_id))
+                            else if (!(";" + emailid + ";").Contains(";" + emp_email_id + ";"))
                                 emailid = emailid + ";" + emp_email_id;
                         }
                     }
