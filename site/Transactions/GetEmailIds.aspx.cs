@@ -206,7 +206,7 @@ public class Transactions_GetEmailIds : BasePage
             stylecustom.Href = "../dist/css/custom.css";
             styleGrid.Href = "../bootstrap/css/GridView.css";
             stylefonts.Href = "../dist/css/fonts.css";
-            styleselect2.Href = "../plugins/select2/select2.min-rtl.css";
+            styleselect2.Href = "../plugins/select2/select2.min.css";
             styleAutocomp.Href = "../bootstrap/css/autoCompleteNew.css";
         }
     }
