@@ -30,6 +30,15 @@ namespace TimeAttendance.Tests
             return Convert.ToString(DataAccess.Scalar("SELECT Permission_Status FROM Permission WHERE Permission_Id = @p0", permissionId));
         }
 
+        // A new employee of Operations with these approvers; inactive, so that the employee lists of other tests stay as seeded.
+        static int NewEmployee(int? reportingTo, int? sanctioningAuthority)
+        {
+            string code = "P" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
+            DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, Email, CompanyId, Level_Id, ReportingTo, SanctioningAuthority, UserGroup_Id, IsActive) " +
+                "VALUES (@p0, @p0, @p1, 1, 2, @p2, @p3, 3, 0)", code, code.ToLower() + "@example.com", reportingTo, sanctioningAuthority);
+            return Convert.ToInt32(DataAccess.Scalar("SELECT Employee_Id FROM Employee WHERE Employee_Code_Id = @p0", code));
+        }
+
         static string Tag()
         {
             return "T" + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -72,6 +81,47 @@ namespace TimeAttendance.Tests
         }
 
         [Fact]
+        public void BulkApprovalMailsEachItemWithItsOwnApproversAfterOneWithoutAMailableApprover()
+        {
+            string tag = Tag();
+            int noSanctioner = NewPermission(NewEmployee(2, null), "Pending", "Bank " + tag), esha = NewPermission(3, "Pending", "Clinic " + tag),
+                noReportingTo = NewPermission(NewEmployee(null, 1), "Pending", "Court " + tag);
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Page + "?LevelId=1&Status=Pending");
+                Act(site, noSanctioner + "," + esha + "," + noReportingTo, "Seen", "btnApprove");
+            }
+            string[] mails = MailsAbout(tag);
+            Assert.Equal(2, mails.Length);
+            Assert.Single(mails, m => m.Contains("To: esha@example.com") && m.Contains("manager@example.com"));
+            Assert.Single(mails, m => m.Contains("Court " + tag) && !m.Contains("manager@example.com"));
+        }
+
+        [Fact]
+        public void ListOpensWithTheStatusKeptInTheSessionForAYearEndingInFebruary()
+        {
+            string tag = Tag();
+            NewPermission(3, "Pending", "Optician " + tag);
+            using (Site site = Site.SignIn("admin"))
+            {
+                site.Get(Page + "?LevelId=1&Status=Pending");
+                Assert.Contains("Optician " + tag, site.Text);
+                object toDate = DataAccess.Scalar("SELECT ToDate FROM YearSettings WHERE IsActive = 1");
+                DataAccess.Execute("UPDATE YearSettings SET ToDate = ToDate + INTERVAL 2 MONTH WHERE IsActive = 1");
+                try
+                {
+                    site.Get(Page + "?LevelId=1");
+                }
+                finally
+                {
+                    DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", toDate);
+                }
+                Assert.Contains("Optician " + tag, site.Text);
+                Assert.Contains(Field + "btnApprove", site.Html);
+            }
+        }
+
+        [Fact]
         public void ApprovingAForwardedPermissionApprovesItAndCopiesTheApprovalGroup()
         {
             string tag = Tag();
@@ -92,17 +142,18 @@ namespace TimeAttendance.Tests
         public void ReportingToApproverForwardsAPermissionToTheSanctioningAuthority()
         {
             string tag = Tag();
-            int olga = NewPermission(5, "Pending", "Dentist " + tag);
+            int olga = NewPermission(5, "Pending", "Dentist " + tag), farid = NewPermission(4, "Pending", "Not his " + tag);
             using (Site site = Site.SignIn("manager"))
             {
                 site.Get(Page + "?LevelId=2&Status=Pending");
                 Assert.Contains("Dentist " + tag, site.Text);
                 Assert.Contains(Field + "btnForward", site.Html);
                 Assert.DoesNotContain(Field + "btnApprove", site.Html);
-                Act(site, olga.ToString(), "Please approve", "btnForward", "hr@example.com");
+                Act(site, olga + "," + farid, "Please approve", "btnForward", "hr@example.com");
                 Assert.Contains("alert('Permission Application saved')", site.Html);
             }
             Assert.Equal("Forwarded", StatusOf(olga));
+            Assert.Equal("Pending", StatusOf(farid));
             Assert.Equal(2, Convert.ToInt32(DataAccess.Scalar("SELECT ForwardedBy FROM Permission WHERE Permission_Id = @p0", olga)));
             string mail = Assert.Single(MailsAbout(tag));
             Assert.Contains("From: manager@example.com", mail);
@@ -179,6 +230,74 @@ namespace TimeAttendance.Tests
                 site.PostBack(ticked, "btn_Ok");
                 Assert.Contains("getElementById('ctl00_BodyContentPH_txtApprovalCC').value='esha@example.com;olga@example.com'", site.Html);
                 Assert.Contains("$('#myModal').modal('hide')", site.Html);
+            }
+        }
+
+        // The form as the browser posts it: the level chosen and the check boxes ticked on the page shown.
+        static Dictionary<string, string> Form(string html, string level)
+        {
+            Dictionary<string, string> form = Regex.Matches(html, "<input[^>]*type=\"checkbox\"[^>]*>").Cast<Match>().Where(m => m.Value.Contains("checked=\"checked\""))
+                .ToDictionary(m => Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value, m => "on");
+            form["TA_uc_OrgLevel_Filter1$ddlOrgLevel"] = level;
+            return form;
+        }
+
+        [Fact]
+        public void PickerCollectsTheAddressesTickedOnAllPagesAndNoneUnticked()
+        {
+            // 21 employees of a level of their own, ten to a page, codes sorted 01..09, 1 | 10..19 | 2 after the tag.
+            string tag = "K" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(), level = Convert.ToString(DataAccess.Scalar("SELECT MAX(Level_Id) + 1 FROM OrgLevel"));
+            Func<string, string> mail = s => (tag + s).ToLower() + "@example.com";
+            DataAccess.Execute("INSERT INTO OrgLevel VALUES (@p0, @p1, 0, 1)", level, tag);
+            foreach (string s in "01 02 03 04 05 06 07 08 09 1 10 11 12 13 14 15 16 17 18 19 2".Split(' '))
+                DataAccess.Execute("INSERT INTO Employee (Employee_Code_Id, EmployeeName, Email, CompanyId, Level_Id, UserGroup_Id, LoginId, PasswordHash) " +
+                    "VALUES (@p0, @p0, @p1, 1, @p2, 2, @p3, SHA2('ta123', 256))", tag + s, mail(s), level, s == "2" ? tag.ToLower() : null);
+            try
+            {
+                using (Site site = Site.SignIn(tag.ToLower()))
+                {
+                    // The form with rows ticked ("01") or unticked ("-01") by code, and the box of a row.
+                    Func<string, Dictionary<string, string>> form = codes =>
+                    {
+                        Dictionary<string, string> f = Form(site.Html, level);
+                        foreach (string c in codes.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                            if (c[0] == '-') f.Remove(RowBox(site.Html, tag + c.Substring(1))); else f[RowBox(site.Html, tag + c)] = "on";
+                        return f;
+                    };
+                    Func<string, string> box = c => RowBox(site.Html, tag + c);
+                    site.Get("Transactions/GetEmailIds.aspx?MailType=CC");
+                    site.PostBack(form(""), "btn_Go");
+                    // 01 ticked on page 1, the header ticked on page 2, 01 unticked back on page 1; the box holds boss.<02's address>.
+                    site.PostBack(form("01"), "grv_Employee", "Page$2");
+                    string all = Regex.Match(site.Html, "name=\"(grv_Employee\\$ctl\\d+\\$checkall)\"").Groups[1].Value;
+                    Dictionary<string, string> header = form("");
+                    header[all] = "on";
+                    site.PostBack(header, all);
+                    site.PostBack(form(""), "grv_Employee", "Page$1");
+                    site.PostBack(form("-01"), box("01"));
+                    Dictionary<string, string> add = form("");
+                    add["txtAddCC"] = "boss." + mail("02");
+                    site.PostBack(add, "btnAddCC");
+                    List<string> list = Regex.Match(site.Html, "name=\"txtAddCC\"[^>]*>([^<]*)<").Groups[1].Value.Trim().Split(';').ToList();
+                    Assert.Contains(mail("02"), list);
+                    Assert.Contains(mail("19"), list);
+                    Assert.DoesNotContain(mail("01"), list);
+                    // A new search: 10 and 11 ticked on page 2, 1 on page 1, on to page 3 and back to page 1, 1 unticked.
+                    site.PostBack(form(""), "btn_Go");
+                    site.PostBack(form(""), "grv_Employee", "Page$2");
+                    site.PostBack(form("10 11"), "grv_Employee", "Page$1");
+                    site.PostBack(form("1"), "grv_Employee", "Page$3");
+                    site.PostBack(form(""), "grv_Employee", "Page$1");
+                    site.PostBack(form("-1"), box("1"));
+                    add = form("");
+                    add["txtAddCC"] = "";
+                    site.PostBack(add, "btnAddCC");
+                    Assert.Equal(mail("10") + ";" + mail("11"), Regex.Match(site.Html, "name=\"txtAddCC\"[^>]*>([^<]*)<").Groups[1].Value.Trim());
+                }
+            }
+            finally
+            {
+                DataAccess.Execute("DELETE FROM Employee WHERE Level_Id = @p0; DELETE FROM OrgLevel WHERE Level_Id = @p0", level);
             }
         }
 

@@ -247,7 +247,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             EndMonth = Convert.ToString(dsYearSetting.Tables[0].Rows[0]["EndMonth"]);
             EndYear = Convert.ToString(dsYearSetting.Tables[0].Rows[0]["EndYear"]);
             vmonthValue = MonthValue(EndMonth);
-            endDate = (vmonthValue.ToString() + "/" + "31" + "/" + EndYear);
+            endDate = (vmonthValue.ToString() + "/" + DateTime.DaysInMonth(Convert.ToInt32(EndYear), vmonthValue) + "/" + EndYear);
         }
         else
         {
@@ -329,7 +329,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                         {
                             btnApprove.Visible = false;
                             ds_NewMessage = objPermissionEventData.CheckReportingPerson(Emp_IdForSession);
-                            if (ds_NewMessage.Tables[0].Rows[0][0] != System.DBNull.Value && Convert.ToInt16(ds_NewMessage.Tables[0].Rows[0][0]) > 0 && Request.QueryString["Status"].ToString() != "Forwarded")
+                            if (ds_NewMessage.Tables[0].Rows[0][0] != System.DBNull.Value && Convert.ToInt16(ds_NewMessage.Tables[0].Rows[0][0]) > 0 && Status != "Forwarded")
                             {
                                 btnForward.Visible = true;
                                 dvRemarks.Visible = true;
@@ -354,7 +354,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 gdPermissionSanctionView.Columns[0].Visible = false;
             }
 
-            if (Request.QueryString["Status"].ToString() == "All" || Request.QueryString["Status"].ToString() == "Approved" || Request.QueryString["Status"].ToString() == "Rejected" || Request.QueryString["Status"].ToString() == "Resend" || Request.QueryString["Status"].ToString() == "Reply")
+            if (Status == "All" || Status == "Approved" || Status == "Rejected" || Status == "Resend" || Status == "Reply")
             {
                 dvRemarks.Visible = false;
                 divMandatory.Visible = false;
@@ -363,7 +363,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 gdPermissionSanctionView.Columns[0].Visible = false;
             }
 
-            if (Request.QueryString["Status"].ToString() != "Pending" && Request.QueryString["Status"].ToString() != "Forwarded")
+            if (Status != "Pending" && Status != "Forwarded")
             {
                 dvRemarks.Visible = false;
                 divMandatory.Visible = false;
@@ -787,7 +787,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
     private string[] SplitCCTo(string CCTo)
     {
         string str = CCTo;
-        string[] CCIds = str.Split(';');
+        string[] CCIds = str.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         return CCIds;
     }
     private void SendMail(int FirstLevelAuthorityId, int SecondLevelAuthorityId, string strEmailIdReportingTo, string strEmailIdSanctionAuthority, string ApplicantEmailId, string Status, string EmployeeCodeId, string EmployeeName, string Remarks, string TotalHours, string levelName, string ApprovalCC, string lbl_EmployeeName, string lblPermissionDate, string lblPermissionFromTime, string lblPermissionToTime, string lblReason)
@@ -1309,12 +1309,16 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
         for (int i = 0; i < chkBoxIDs.Length; i++)
         {
             Permission_Id = Convert.ToInt32(chkBoxIDs[i]);
+            checkEmail = true;
+            EmployeeEamilId = string.Empty;
+            strEmailIdSanctionAuthority = string.Empty;
+            strEmailIdReportingTo = string.Empty;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["Permission_Id"] = Permission_Id;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["dtSanctionView"] = dtSanctionDetails;
 
-            if (dtSanctionDetails.Rows.Count > 0)
+            if (dtSanctionDetails.Rows.Count > 0 && dtPermissionSanctionView.Select("Permission_Id = " + Permission_Id).Length > 0)
             {
                 if (dtSanctionDetails.Rows[0]["EmailId"] != System.DBNull.Value)
                 {
@@ -1447,7 +1451,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                         objPermissionEventData.UpdatePermissionApplicationConversation(Permission_Id, Status, commentsBy, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
                         objPermissionEventData.UpdatePermissionSanction(Permission_Id, Status, Remarks, Convert.ToInt32(Session["EmpAutoId"]));
 
-                        objLeaveApplicationEventData.UpdateProcessedDataFlag(Employee_Id, strPunchDate, strPunchDate,0);
+                        objLeaveApplicationEventData.UpdateProcessedDataFlag(Employee_Id, ObjClsCommon.DateConvertion(gstrDateFormat, strPunchDate), ObjClsCommon.DateConvertion(gstrDateFormat, strPunchDate), 0);
 
                         ds_EmailIdOfSanctionAuthority = objPermissionEventData.SelectMailIdOfSanctionAuthority(Employee_Id);
                         if (ds_EmailIdOfSanctionAuthority.Tables[0].Rows.Count > 0)
@@ -1526,7 +1530,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 }
             }
         }
-        Status = Request.QueryString["Status"];
+        Status = Convert.ToString(Session["PermissionSanctionStatus"]);
         bindpermissionsanctiondetails();
     }
     #endregion btnForward_Click
@@ -1561,12 +1565,16 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
         for (int i = 0; i < chkBoxIDs.Length; i++)
         {
             Permission_Id = Convert.ToInt32(chkBoxIDs[i]);
+            checkEmail = true;
+            EmployeeEamilId = string.Empty;
+            strEmailIdSanctionAuthority = string.Empty;
+            strEmailIdReportingTo = string.Empty;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["Permission_Id"] = Permission_Id;
             dtSanctionDetails = objPermissionEventData.GetPermissionByPermissionId(Permission_Id);
             ViewState["dtSanctionView"] = dtSanctionDetails;
 
-            if (dtSanctionDetails.Rows.Count > 0)
+            if (dtSanctionDetails.Rows.Count > 0 && dtPermissionSanctionView.Select("Permission_Id = " + Permission_Id).Length > 0)
             {
                 if (dtSanctionDetails.Rows[0]["EmailId"] != System.DBNull.Value)
                 {
@@ -1792,7 +1800,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
                 }
             }
         }
-        Status = Request.QueryString["Status"];
+        Status = Convert.ToString(Session["PermissionSanctionStatus"]);
         bindpermissionsanctiondetails();
     }
     #endregion btnApprove_Click
