@@ -74,6 +74,13 @@ namespace TimeAttendance.Tests
             this.days = days;
         }
 
+        static readonly DateTime ThisMonday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+        // A Monday of the active year (the calendar year) for the applications made through the page, whose dates must lie
+        // in it; not of this week or the last, which have the seed's applications.
+        static readonly DateTime YearMonday = Enumerable.Range(-53, 107).Select(w => ThisMonday.AddDays(7 * w))
+            .Where(d => d.Year == DateTime.Today.Year && d.AddDays(3).Year == d.Year && d != ThisMonday && d != ThisMonday.AddDays(-7))
+            .OrderBy(d => Guid.NewGuid()).First();
+
         // Monday to Thursday of the week of the 8th of a month ahead (Monday the 2nd to 8th).
         static DateTime Monday(int monthsAhead)
         {
@@ -120,7 +127,7 @@ namespace TimeAttendance.Tests
         public void AppliedApplicationIsListedWithItsStatusAndMailed()
         {
             string reason = "Family's event " + Guid.NewGuid().ToString("N");
-            DateTime monday = Monday(0);
+            DateTime monday = YearMonday;
             using (Site site = Site.SignIn("esha"))
             {
                 Apply(site, null, monday, reason);
@@ -148,7 +155,7 @@ namespace TimeAttendance.Tests
         {
             string reason = "Course " + Guid.NewGuid().ToString("N");
             using (Site site = Site.SignIn("admin"))
-                Apply(site, "E004", Monday(9), reason);
+                Apply(site, "E004", YearMonday, reason);
             Assert.Contains(Site.Mails(), m => m.Contains(reason) && m.Contains("To: admin@example.com") && m.Contains("E004 - Farid Finance | Approved"));
             using (Site site = Site.SignIn("farid"))
             {
@@ -163,8 +170,8 @@ namespace TimeAttendance.Tests
             string first = "First " + Guid.NewGuid().ToString("N"), second = "Second " + Guid.NewGuid().ToString("N");
             using (Site site = Site.SignIn("olga"))
             {
-                Apply(site, null, Monday(1), first);
-                Apply(site, null, Monday(1).AddDays(1), second);
+                Apply(site, null, YearMonday, first);
+                Apply(site, null, YearMonday.AddDays(1), second);
                 Assert.Contains("alert('A Compressed Work Hours application already exists for this period.", site.Html);
                 site.Get(ListPage);
                 Assert.NotNull(Row(site, first));
@@ -175,7 +182,8 @@ namespace TimeAttendance.Tests
         [Theory]
         [InlineData("esha", null, "", "Please enter the Reason.")]
         [InlineData("admin", "", "Course", "Please enter the Employee ID.")]
-        public void ApplicationWithoutReasonOrEmployeeIsRefused(string login, string employeeId, string reason, string message)
+        [InlineData("esha", null, "Course", "The date must be within the active year.")]
+        public void ApplicationWithoutReasonOrEmployeeOrOutsideTheActiveYearIsRefused(string login, string employeeId, string reason, string message)
         {
             using (Site site = Site.SignIn(login))
             {

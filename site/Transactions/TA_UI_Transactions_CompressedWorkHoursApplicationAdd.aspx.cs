@@ -373,14 +373,17 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
             string strToDate = objCommon.DateConvertion(gstrDateFormat, txt_ToDate.Text.Trim());
 
             // Year settings
+            DateTime dtmFromYear = DateTime.MinValue, dtmToYear = DateTime.MaxValue;
             DataSet dsYear = objCommon.GetYearsetting();
             if (dsYear != null && dsYear.Tables[0].Rows.Count > 0)
             {
                 DataRow drYear = dsYear.Tables[0].Rows[0];
-                if (drYear["FromDate"] != DBNull.Value) DateTime.Parse(Convert.ToString(drYear["FromDate"]));
-                if (drYear["ToDate"] != DBNull.Value) DateTime.Parse(Convert.ToString(drYear["ToDate"]));
+                if (drYear["FromDate"] != DBNull.Value) dtmFromYear = DateTime.Parse(Convert.ToString(drYear["FromDate"]));
+                if (drYear["ToDate"] != DBNull.Value) dtmToYear = DateTime.Parse(Convert.ToString(drYear["ToDate"]));
                 ViewState["YearSettings_Id"] = Convert.ToString(drYear["YearSettings_Id"]);
             }
+            if (!ValidateDates(strFromDate, strToDate, dtmFromYear, dtmToYear, new ManualEntryEventData().SelectMaxPayrollClosureDate()))
+                return;
 
             // The applicant: the signed-in self-service user, or the employee of the code entered
             DataSet dsApplicant = objCommon.getEmployeeAutoId(txt_EmployeeId.Text.Trim());
