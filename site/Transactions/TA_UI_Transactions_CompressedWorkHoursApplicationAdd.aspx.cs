@@ -266,9 +266,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                     }
                     else
                     {
-                        string applicantAutoId = Convert.ToString(Session["IndividualUsers"]) == "True"
-                            ? Convert.ToString(Session["EmpAutoId"])
-                            : Convert.ToString(hdnEmployeeId.Value);
+                        string applicantAutoId = Convert.ToString(employeeAutoId);
                         string resolvedStatus = objShift.GetApprovalStatus(
                             Convert.ToInt32(Session["EmpAutoID"]),
                             applicantAutoId,
@@ -463,7 +461,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                 try
                 {
                     if (objCommon.CheckPageExistsInLicense(244) > 0)
-                        SendSMSNotification(strFromDate, strToDate);
+                        SendSMSNotification(strFromDate, strToDate, empAutoId);
                 }
                 catch (Exception smsEx)
                 {
@@ -613,7 +611,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                     + "&Status=" + Uri.EscapeDataString(cwhStatus)
                     + "&SwipeCard=" + Uri.EscapeDataString(employeeCodeId)
                     + "&ApprovalType=CompressedWorkHours&ParentID="
-                    + Uri.EscapeDataString(Convert.ToString(Session["parentLevelId"])));
+                    + Uri.EscapeDataString(Convert.ToString(levelId)));
             }
             else
             {
@@ -633,7 +631,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
 
     #region SMS
 
-    private void SendSMSNotification(string strFromDate, string strToDate)
+    private void SendSMSNotification(string strFromDate, string strToDate, int empAutoId)
     {
         string strApplicationType = (strManualTimeEntryStatus == "Pending") ? "CompressedWorkHours - Apply"
             : (strManualTimeEntryStatus == "Forwarded") ? "CompressedWorkHours - Forward"
@@ -690,7 +688,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
 
         if (blnEmployee)
         {
-            DataSet dsEmp = objLeave.GetEmployeeDetails(Convert.ToInt32(Session["EmpAutoId"]));
+            DataSet dsEmp = objLeave.GetEmployeeDetails(empAutoId);
             if (dsEmp.Tables[0].Rows.Count > 0)
                 strEmpNumber = Convert.ToString(dsEmp.Tables[0].Rows[0]["Mobile_Number"]);
         }
