@@ -471,7 +471,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                 string alertMessage = rm.GetString("Msg_MannualCompressedWorkHoursEntryAdded", ci);
                 if (!blnCheckEmail && blnCheckSMS) alertMessage += " ,but email not sent";
                 else if (blnCheckEmail && !blnCheckSMS) alertMessage += " ,but SMS is not triggered";
-                else if (!blnCheckEmail && !blnCheckSMS) alertMessage += " ,but email not sent";
+                else if (!blnCheckEmail && !blnCheckSMS) alertMessage += " ,but email not sent and SMS is not triggered";
 
                 ScriptManager.RegisterStartupScript(this, GetType(), "Alert",
                     "alert('" + alertMessage + "'); location.replace('TA_UI_Transactions_CompressedWorkHoursApplication.aspx');", true);
