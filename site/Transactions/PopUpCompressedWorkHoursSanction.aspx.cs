@@ -71,8 +71,8 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
         string allowedDaysConfig = System.Configuration.ConfigurationManager.AppSettings["CWH_AllowedApprovalDays"];
         if (string.IsNullOrWhiteSpace(allowedDaysConfig))
         {
-            // This default is Monday or Tuesday, but GetAllowedDayNames reports "Tuesday" when the
-            // same setting is missing, so the message and the rule can differ.
+            // This default is Monday or Tuesday, as GetAllowedDayNames reports when the same setting
+            // is missing.
             return today == (int)DayOfWeek.Monday || today == (int)DayOfWeek.Tuesday;
         }
 
@@ -90,16 +90,15 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
     }
 
     /// <summary>
-    /// Builds the day name used in the restriction message from the same setting. Only the last
-    /// valid entry is returned, not the whole list. Example: "1,2" gives "Tuesday" and "2,1" gives
-    /// "Monday".
+    /// Builds the day names used in the restriction message from the same setting, comma-separated.
+    /// Example: "1,2" gives "Monday, Tuesday".
     /// </summary>
     private string GetAllowedDayNames()
     {
         string configured = System.Configuration.ConfigurationManager.AppSettings["CWH_AllowedApprovalDays"];
         if (string.IsNullOrWhiteSpace(configured))
         {
-            return "Tuesday";
+            return "Monday, Tuesday";
         }
 
         var names = new System.Collections.Generic.List<string>();
@@ -120,7 +119,7 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
             return "Tuesday";
         }
 
-        return names[names.Count - 1];
+        return string.Join(", ", names);
     }
 
     /// <summary>

@@ -197,13 +197,13 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
     /// <summary>
     /// Reads CWH_AllowedApprovalDays from web.config, converts the comma-separated
     /// DayOfWeek integers (0=Sun … 6=Sat) into their English names and
-    /// returns the name of the last valid day.
+    /// returns them all, comma-separated.
     /// </summary>
     private string GetAllowedDayNames()
     {
         string raw = ConfigurationManager.AppSettings["CWH_AllowedApprovalDays"];
         if (string.IsNullOrWhiteSpace(raw))
-            return "Tuesday";
+            return "Monday, Tuesday";
 
         List<string> names = new List<string>();
         foreach (string part in raw.Split(','))
@@ -215,7 +215,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
 
         if (names.Count == 0)
             return "Tuesday";
-        return names[names.Count - 1];
+        return string.Join(", ", names);
     }
 
     #endregion
