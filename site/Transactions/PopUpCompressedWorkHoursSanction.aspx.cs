@@ -303,18 +303,16 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                 StartMonth = dsYearSetting.Tables[0].Rows[0]["StartMonth"].ToString();
                 StartYear = dsYearSetting.Tables[0].Rows[0]["StartYear"].ToString();
                 vmonthValue = MonthValue(StartMonth);
-                // Builds an M/1/yyyy string from the active year settings. Example: StartMonth
-                // "April", StartYear "2024" gives "4/1/2024". An unknown month name maps to 0,
-                // which gives an invalid date string.
-                startDate = vmonthValue.ToString() + "/" + "1" + "/" + StartYear;
+                // Builds a yyyy/MM/dd string (as DateConvertion gives) from the active year settings,
+                // which parses in any culture. Example: StartMonth "April", StartYear "2024" gives
+                // "2024/04/01". An unknown month name maps to 0, which throws.
+                startDate = new DateTime(Convert.ToInt32(StartYear), vmonthValue, 1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
                 EndMonth = dsYearSetting.Tables[0].Rows[0]["EndMonth"].ToString();
                 EndYear = dsYearSetting.Tables[0].Rows[0]["EndYear"].ToString();
                 vmonthValue = MonthValue(EndMonth);
-                // The end date always uses day 31, so for a month with fewer days, such as "June",
-                // the string "6/31/yyyy" is not a real date. It is only used when no ToDate was
-                // passed, and the non-admin query converts it with Convert.ToDateTime, which then
-                // throws.
-                endDate = vmonthValue.ToString() + "/" + "31" + "/" + EndYear;
+                // The end date is the last day of the end month, such as "2024/06/30" for "June". It
+                // is only used when no ToDate was passed.
+                endDate = new DateTime(Convert.ToInt32(EndYear), vmonthValue, 1).AddMonths(1).AddDays(-1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 
                 if (LevelId == "0")
                 {

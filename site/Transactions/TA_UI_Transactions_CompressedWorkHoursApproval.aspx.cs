@@ -324,12 +324,12 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
         StartMonth = YearSettingDs.Tables[0].Rows[0]["StartMonth"].ToString();
         StartYear = YearSettingDs.Tables[0].Rows[0]["StartYear"].ToString();
         vmonthValue = MonthValue(StartMonth);
-        startDate = vmonthValue.ToString() + "/1/" + StartYear;
+        startDate = new DateTime(Convert.ToInt32(StartYear), vmonthValue, 1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 
         EndMonth = YearSettingDs.Tables[0].Rows[0]["EndMonth"].ToString();
         EndYear = YearSettingDs.Tables[0].Rows[0]["EndYear"].ToString();
         vmonthValue = MonthValue(EndMonth);
-        endDate = vmonthValue.ToString() + "/31/" + EndYear;
+        endDate = new DateTime(Convert.ToInt32(EndYear), vmonthValue, 1).AddMonths(1).AddDays(-1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 
         string startingDate, endingDate;
 
