@@ -172,7 +172,7 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
             TimeSpan tdays = System.DateTime.Now.Subtract(fromDate);
             e.IsValid = (tdays.Days >= 0);
         }
-        catch { }
+        catch { e.IsValid = false; }
     }
 
     public void ValidateToDate(object s, ServerValidateEventArgs e)
@@ -185,7 +185,7 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
             TimeSpan tdays = System.DateTime.Now.Subtract(fromDate);
             e.IsValid = (tdays.Days >= 0);
         }
-        catch { }
+        catch { e.IsValid = false; }
     }
 
     public void CompareDate(object s, ServerValidateEventArgs e)
