@@ -355,9 +355,9 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
             return;
         }
 
-        Response.Redirect("PopUpCompressedWorkHoursSanction.aspx?EmpId=" + txtEmployeeId.Text + "&EmpName=" + txtEmployeeName.Text + "&EmpCategory=" +
-                           ddlEmpCatagory.SelectedValue + "&EmpType=" + ddlEmpType.SelectedValue + "&FromDate=" + txtFromDate.Text +
-                           "&ToDate=" + txtToDate.Text + "&Status=" + ddlStatus.SelectedValue + "&SwipeCard=" + txtSwipeCard.Text + "");
+        Response.Redirect("PopUpCompressedWorkHoursSanction.aspx?EmpId=" + Uri.EscapeDataString(txtEmployeeId.Text) + "&EmpName=" + Uri.EscapeDataString(txtEmployeeName.Text) + "&EmpCategory=" +
+                           ddlEmpCatagory.SelectedValue + "&EmpType=" + ddlEmpType.SelectedValue + "&FromDate=" + Uri.EscapeDataString(txtFromDate.Text) +
+                           "&ToDate=" + Uri.EscapeDataString(txtToDate.Text) + "&Status=" + ddlStatus.SelectedValue + "&SwipeCard=" + Uri.EscapeDataString(txtSwipeCard.Text) + "");
     }
 
     public int BindCWHSanctionDetails(string LevelID, string Status, string EmployeeID, string EmployeeName, string EmployeeCategory, string EmployeeType, string From_Date, string To_Date, string strSwipeCard)
