@@ -1465,6 +1465,8 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
 
     protected void gdCompressedWorkHoursSanctionView_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
+        // Hours edited on the page being left are kept in the session table before it is rebound.
+        SyncRequiredWorkHoursFromGrid();
         gdCompressedWorkHoursSanctionView.PageIndex = e.NewPageIndex;
         DataTable dt = (DataTable)Session["DataCompressedWorkHoursSanction"];
         gdCompressedWorkHoursSanctionView.DataSource = dt;
@@ -1540,6 +1542,8 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
 
             bool isChecked = ((CheckBox)sender).Checked;
             
+            // Hours edited in the grid are kept in the session table before it is rebound.
+            SyncRequiredWorkHoursFromGrid();
             DataTable dt = (DataTable)Session["DataCompressedWorkHoursSanction"];
             // Select-all changes only rows that are neither rejected nor outside the current
             // Monday-to-Friday window; those are forced to 0. If FromDate is empty or unparsable,
