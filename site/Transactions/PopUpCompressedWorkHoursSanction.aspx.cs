@@ -1178,8 +1178,6 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                 {
                     if (!string.IsNullOrEmpty(strEmailIdSanctioningAuthority))
                     {
-                        // When both addresses are known and equal, Pending matches none of these
-                        // branches, so the message has no recipients yet is still sent below.
                         if (strCWHStatus == "Pending" && (strEmailIdReportingTo != strEmailIdSanctioningAuthority))
                         {
                             myMessage.To.Add(new MailAddress(strEmailIdReportingTo));
@@ -1187,7 +1185,7 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                             if (!string.IsNullOrEmpty(strCWHEmailID))
                                 myMessage.CC.Add(new MailAddress(strCWHEmailID));
                         }
-                        else if (strCWHStatus == "Forwarded" && (strEmailIdReportingTo == strEmailIdSanctioningAuthority))
+                        else if ((strCWHStatus == "Pending" || strCWHStatus == "Forwarded") && (strEmailIdReportingTo == strEmailIdSanctioningAuthority))
                         {
                             myMessage.To.Add(new MailAddress(strEmailIdReportingTo));
                             if (!string.IsNullOrEmpty(strCWHEmailID))
