@@ -1012,11 +1012,11 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                     DataSet dsEmpAutoId = new DataSet();
                     dsEmpAutoId = objCommon.getEmployeeAutoId(strEmployeeId);
 
+                    // EmployeeAutoId is a field: it is reset for each row, so an empty lookup gives
+                    // 0 (no manager addresses) and not the previous row's employee.
+                    EmployeeAutoId = 0;
                     if (dsEmpAutoId.Tables.Count > 0 && dsEmpAutoId.Tables[0].Rows.Count > 0)
                     {
-                        // EmployeeAutoId is a field and is only assigned when a row is found. If
-                        // the lookup is empty, the id from the previous loop row, or 0, is used
-                        // for the e-mail lookups.
                         EmployeeAutoId = Convert.ToInt32(dsEmpAutoId.Tables[0].Rows[0]["Employee_Id"]);
                     }
                     
