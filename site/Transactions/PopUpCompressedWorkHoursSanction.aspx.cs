@@ -1023,17 +1023,24 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                     dsEmailIdOfReportingTo = objPermissionEventData.SelectMailIdOfReportingTo(EmployeeAutoId);
                     dsEmailIdOfSanctionAuthority = objPermissionEventData.SelectMailIdOfSanctionAuthority(EmployeeAutoId);
 
-                    // ParseDate throws on an unparsable date. That exception is not caught here,
-                    // so one bad row aborts the loop after the update has already been saved.
-                    DateTime CompressedWorkHoursDate = ParseDate(strEntryDate);
-                    DataSet dsInsertedValue = objCompressedWorkHoursGetBack.SelectInsertedValueGetBack("",
-                        CompressedWorkHoursDate,
-                        "", "", Convert.ToString(intCWHId));
-                    
-                    // Assumes SelectInsertedValueGetBack returns at least one row; an empty result
-                    // throws here.
-                    string ParentID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["ParentID"]);
-                    string strFormCWHEmailID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["EmailId"]);
+                    // ParseDate throws on an unparsable date, and an empty get-back result throws on
+                    // its first row. The update is already saved, so such a row only gets no mail
+                    // and the loop goes on with the next.
+                    string ParentID, strFormCWHEmailID;
+                    try
+                    {
+                        DateTime CompressedWorkHoursDate = ParseDate(strEntryDate);
+                        DataSet dsInsertedValue = objCompressedWorkHoursGetBack.SelectInsertedValueGetBack("",
+                            CompressedWorkHoursDate,
+                            "", "", Convert.ToString(intCWHId));
+                        ParentID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["ParentID"]);
+                        strFormCWHEmailID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["EmailId"]);
+                    }
+                    catch (Exception)
+                    {
+                        blnCheckEmail = false;
+                        continue;
+                    }
                     
                     // Format Dates
                     string strFormattedDate = FormatDate(strEntryDate, gstrDateFormat);
