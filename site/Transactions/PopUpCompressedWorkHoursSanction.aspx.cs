@@ -71,8 +71,8 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
         string allowedDaysConfig = System.Configuration.ConfigurationManager.AppSettings["CWH_AllowedApprovalDays"];
         if (string.IsNullOrWhiteSpace(allowedDaysConfig))
         {
-            // This default is Monday or Tuesday, but GetAllowedDayNames reports "Tuesday" when the
-            // same setting is missing, so the message and the rule can differ.
+            // This default is Monday or Tuesday, as GetAllowedDayNames reports when the same setting
+            // is missing.
             return today == (int)DayOfWeek.Monday || today == (int)DayOfWeek.Tuesday;
         }
 
@@ -90,16 +90,15 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
     }
 
     /// <summary>
-    /// Builds the day name used in the restriction message from the same setting. Only the last
-    /// valid entry is returned, not the whole list. Example: "1,2" gives "Tuesday" and "2,1" gives
-    /// "Monday".
+    /// Builds the day names used in the restriction message from the same setting, comma-separated.
+    /// Example: "1,2" gives "Monday, Tuesday".
     /// </summary>
     private string GetAllowedDayNames()
     {
         string configured = System.Configuration.ConfigurationManager.AppSettings["CWH_AllowedApprovalDays"];
         if (string.IsNullOrWhiteSpace(configured))
         {
-            return "Tuesday";
+            return "Monday, Tuesday";
         }
 
         var names = new System.Collections.Generic.List<string>();
@@ -120,7 +119,7 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
             return "Tuesday";
         }
 
-        return names[names.Count - 1];
+        return string.Join(", ", names);
     }
 
     /// <summary>
@@ -304,18 +303,16 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                 StartMonth = dsYearSetting.Tables[0].Rows[0]["StartMonth"].ToString();
                 StartYear = dsYearSetting.Tables[0].Rows[0]["StartYear"].ToString();
                 vmonthValue = MonthValue(StartMonth);
-                // Builds an M/1/yyyy string from the active year settings. Example: StartMonth
-                // "April", StartYear "2024" gives "4/1/2024". An unknown month name maps to 0,
-                // which gives an invalid date string.
-                startDate = vmonthValue.ToString() + "/" + "1" + "/" + StartYear;
+                // Builds a yyyy/MM/dd string (as DateConvertion gives) from the active year settings,
+                // which parses in any culture. Example: StartMonth "April", StartYear "2024" gives
+                // "2024/04/01". An unknown month name maps to 0, which throws.
+                startDate = new DateTime(Convert.ToInt32(StartYear), vmonthValue, 1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
                 EndMonth = dsYearSetting.Tables[0].Rows[0]["EndMonth"].ToString();
                 EndYear = dsYearSetting.Tables[0].Rows[0]["EndYear"].ToString();
                 vmonthValue = MonthValue(EndMonth);
-                // The end date always uses day 31, so for a month with fewer days, such as "June",
-                // the string "6/31/yyyy" is not a real date. It is only used when no ToDate was
-                // passed, and the non-admin query converts it with Convert.ToDateTime, which then
-                // throws.
-                endDate = vmonthValue.ToString() + "/" + "31" + "/" + EndYear;
+                // The end date is the last day of the end month, such as "2024/06/30" for "June". It
+                // is only used when no ToDate was passed.
+                endDate = new DateTime(Convert.ToInt32(EndYear), vmonthValue, 1).AddMonths(1).AddDays(-1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 
                 if (LevelId == "0")
                 {
@@ -1015,28 +1012,35 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                     DataSet dsEmpAutoId = new DataSet();
                     dsEmpAutoId = objCommon.getEmployeeAutoId(strEmployeeId);
 
+                    // EmployeeAutoId is a field: it is reset for each row, so an empty lookup gives
+                    // 0 (no manager addresses) and not the previous row's employee.
+                    EmployeeAutoId = 0;
                     if (dsEmpAutoId.Tables.Count > 0 && dsEmpAutoId.Tables[0].Rows.Count > 0)
                     {
-                        // EmployeeAutoId is a field and is only assigned when a row is found. If
-                        // the lookup is empty, the id from the previous loop row, or 0, is used
-                        // for the e-mail lookups.
                         EmployeeAutoId = Convert.ToInt32(dsEmpAutoId.Tables[0].Rows[0]["Employee_Id"]);
                     }
                     
                     dsEmailIdOfReportingTo = objPermissionEventData.SelectMailIdOfReportingTo(EmployeeAutoId);
                     dsEmailIdOfSanctionAuthority = objPermissionEventData.SelectMailIdOfSanctionAuthority(EmployeeAutoId);
 
-                    // ParseDate throws on an unparsable date. That exception is not caught here,
-                    // so one bad row aborts the loop after the update has already been saved.
-                    DateTime CompressedWorkHoursDate = ParseDate(strEntryDate);
-                    DataSet dsInsertedValue = objCompressedWorkHoursGetBack.SelectInsertedValueGetBack("",
-                        CompressedWorkHoursDate,
-                        "", "", Convert.ToString(intCWHId));
-                    
-                    // Assumes SelectInsertedValueGetBack returns at least one row; an empty result
-                    // throws here.
-                    string ParentID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["ParentID"]);
-                    string strFormCWHEmailID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["EmailId"]);
+                    // ParseDate throws on an unparsable date, and an empty get-back result throws on
+                    // its first row. The update is already saved, so such a row only gets no mail
+                    // and the loop goes on with the next.
+                    string ParentID, strFormCWHEmailID;
+                    try
+                    {
+                        DateTime CompressedWorkHoursDate = ParseDate(strEntryDate);
+                        DataSet dsInsertedValue = objCompressedWorkHoursGetBack.SelectInsertedValueGetBack("",
+                            CompressedWorkHoursDate,
+                            "", "", Convert.ToString(intCWHId));
+                        ParentID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["ParentID"]);
+                        strFormCWHEmailID = Convert.ToString(dsInsertedValue.Tables[0].Rows[0]["EmailId"]);
+                    }
+                    catch (Exception)
+                    {
+                        blnCheckEmail = false;
+                        continue;
+                    }
                     
                     // Format Dates
                     string strFormattedDate = FormatDate(strEntryDate, gstrDateFormat);
@@ -1181,8 +1185,6 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                 {
                     if (!string.IsNullOrEmpty(strEmailIdSanctioningAuthority))
                     {
-                        // When both addresses are known and equal, Pending matches none of these
-                        // branches, so the message has no recipients yet is still sent below.
                         if (strCWHStatus == "Pending" && (strEmailIdReportingTo != strEmailIdSanctioningAuthority))
                         {
                             myMessage.To.Add(new MailAddress(strEmailIdReportingTo));
@@ -1190,7 +1192,7 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
                             if (!string.IsNullOrEmpty(strCWHEmailID))
                                 myMessage.CC.Add(new MailAddress(strCWHEmailID));
                         }
-                        else if (strCWHStatus == "Forwarded" && (strEmailIdReportingTo == strEmailIdSanctioningAuthority))
+                        else if ((strCWHStatus == "Pending" || strCWHStatus == "Forwarded") && (strEmailIdReportingTo == strEmailIdSanctioningAuthority))
                         {
                             myMessage.To.Add(new MailAddress(strEmailIdReportingTo));
                             if (!string.IsNullOrEmpty(strCWHEmailID))
@@ -1468,6 +1470,8 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
 
     protected void gdCompressedWorkHoursSanctionView_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
+        // Hours edited on the page being left are kept in the session table before it is rebound.
+        SyncRequiredWorkHoursFromGrid();
         gdCompressedWorkHoursSanctionView.PageIndex = e.NewPageIndex;
         DataTable dt = (DataTable)Session["DataCompressedWorkHoursSanction"];
         gdCompressedWorkHoursSanctionView.DataSource = dt;
@@ -1543,6 +1547,8 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
 
             bool isChecked = ((CheckBox)sender).Checked;
             
+            // Hours edited in the grid are kept in the session table before it is rebound.
+            SyncRequiredWorkHoursFromGrid();
             DataTable dt = (DataTable)Session["DataCompressedWorkHoursSanction"];
             // Select-all changes only rows that are neither rejected nor outside the current
             // Monday-to-Friday window; those are forced to 0. If FromDate is empty or unparsable,

@@ -197,13 +197,13 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
     /// <summary>
     /// Reads CWH_AllowedApprovalDays from web.config, converts the comma-separated
     /// DayOfWeek integers (0=Sun … 6=Sat) into their English names and
-    /// returns the name of the last valid day.
+    /// returns them all, comma-separated.
     /// </summary>
     private string GetAllowedDayNames()
     {
         string raw = ConfigurationManager.AppSettings["CWH_AllowedApprovalDays"];
         if (string.IsNullOrWhiteSpace(raw))
-            return "Tuesday";
+            return "Monday, Tuesday";
 
         List<string> names = new List<string>();
         foreach (string part in raw.Split(','))
@@ -215,7 +215,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
 
         if (names.Count == 0)
             return "Tuesday";
-        return names[names.Count - 1];
+        return string.Join(", ", names);
     }
 
     #endregion
@@ -266,9 +266,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                     }
                     else
                     {
-                        string applicantAutoId = Convert.ToString(Session["IndividualUsers"]) == "True"
-                            ? Convert.ToString(Session["EmpAutoId"])
-                            : Convert.ToString(hdnEmployeeId.Value);
+                        string applicantAutoId = Convert.ToString(employeeAutoId);
                         string resolvedStatus = objShift.GetApprovalStatus(
                             Convert.ToInt32(Session["EmpAutoID"]),
                             applicantAutoId,
@@ -373,14 +371,17 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
             string strToDate = objCommon.DateConvertion(gstrDateFormat, txt_ToDate.Text.Trim());
 
             // Year settings
+            DateTime dtmFromYear = DateTime.MinValue, dtmToYear = DateTime.MaxValue;
             DataSet dsYear = objCommon.GetYearsetting();
             if (dsYear != null && dsYear.Tables[0].Rows.Count > 0)
             {
                 DataRow drYear = dsYear.Tables[0].Rows[0];
-                if (drYear["FromDate"] != DBNull.Value) DateTime.Parse(Convert.ToString(drYear["FromDate"]));
-                if (drYear["ToDate"] != DBNull.Value) DateTime.Parse(Convert.ToString(drYear["ToDate"]));
+                if (drYear["FromDate"] != DBNull.Value) dtmFromYear = DateTime.Parse(Convert.ToString(drYear["FromDate"]));
+                if (drYear["ToDate"] != DBNull.Value) dtmToYear = DateTime.Parse(Convert.ToString(drYear["ToDate"]));
                 ViewState["YearSettings_Id"] = Convert.ToString(drYear["YearSettings_Id"]);
             }
+            if (!ValidateDates(strFromDate, strToDate, dtmFromYear, dtmToYear, new ManualEntryEventData().SelectMaxPayrollClosureDate()))
+                return;
 
             // The applicant: the signed-in self-service user, or the employee of the code entered
             DataSet dsApplicant = objCommon.getEmployeeAutoId(txt_EmployeeId.Text.Trim());
@@ -460,7 +461,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                 try
                 {
                     if (objCommon.CheckPageExistsInLicense(244) > 0)
-                        SendSMSNotification(strFromDate, strToDate);
+                        SendSMSNotification(strFromDate, strToDate, empAutoId);
                 }
                 catch (Exception smsEx)
                 {
@@ -470,7 +471,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                 string alertMessage = rm.GetString("Msg_MannualCompressedWorkHoursEntryAdded", ci);
                 if (!blnCheckEmail && blnCheckSMS) alertMessage += " ,but email not sent";
                 else if (blnCheckEmail && !blnCheckSMS) alertMessage += " ,but SMS is not triggered";
-                else if (!blnCheckEmail && !blnCheckSMS) alertMessage += " ,but email not sent";
+                else if (!blnCheckEmail && !blnCheckSMS) alertMessage += " ,but email not sent and SMS is not triggered";
 
                 ScriptManager.RegisterStartupScript(this, GetType(), "Alert",
                     "alert('" + alertMessage + "'); location.replace('TA_UI_Transactions_CompressedWorkHoursApplication.aspx');", true);
@@ -610,7 +611,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                     + "&Status=" + Uri.EscapeDataString(cwhStatus)
                     + "&SwipeCard=" + Uri.EscapeDataString(employeeCodeId)
                     + "&ApprovalType=CompressedWorkHours&ParentID="
-                    + Uri.EscapeDataString(Convert.ToString(Session["parentLevelId"])));
+                    + Uri.EscapeDataString(Convert.ToString(levelId)));
             }
             else
             {
@@ -630,7 +631,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
 
     #region SMS
 
-    private void SendSMSNotification(string strFromDate, string strToDate)
+    private void SendSMSNotification(string strFromDate, string strToDate, int empAutoId)
     {
         string strApplicationType = (strManualTimeEntryStatus == "Pending") ? "CompressedWorkHours - Apply"
             : (strManualTimeEntryStatus == "Forwarded") ? "CompressedWorkHours - Forward"
@@ -687,7 +688,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
 
         if (blnEmployee)
         {
-            DataSet dsEmp = objLeave.GetEmployeeDetails(Convert.ToInt32(Session["EmpAutoId"]));
+            DataSet dsEmp = objLeave.GetEmployeeDetails(empAutoId);
             if (dsEmp.Tables[0].Rows.Count > 0)
                 strEmpNumber = Convert.ToString(dsEmp.Tables[0].Rows[0]["Mobile_Number"]);
         }

@@ -172,7 +172,7 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
             TimeSpan tdays = System.DateTime.Now.Subtract(fromDate);
             e.IsValid = (tdays.Days >= 0);
         }
-        catch { }
+        catch { e.IsValid = false; }
     }
 
     public void ValidateToDate(object s, ServerValidateEventArgs e)
@@ -185,7 +185,7 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
             TimeSpan tdays = System.DateTime.Now.Subtract(fromDate);
             e.IsValid = (tdays.Days >= 0);
         }
-        catch { }
+        catch { e.IsValid = false; }
     }
 
     public void CompareDate(object s, ServerValidateEventArgs e)
@@ -324,12 +324,12 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
         StartMonth = YearSettingDs.Tables[0].Rows[0]["StartMonth"].ToString();
         StartYear = YearSettingDs.Tables[0].Rows[0]["StartYear"].ToString();
         vmonthValue = MonthValue(StartMonth);
-        startDate = vmonthValue.ToString() + "/1/" + StartYear;
+        startDate = new DateTime(Convert.ToInt32(StartYear), vmonthValue, 1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 
         EndMonth = YearSettingDs.Tables[0].Rows[0]["EndMonth"].ToString();
         EndYear = YearSettingDs.Tables[0].Rows[0]["EndYear"].ToString();
         vmonthValue = MonthValue(EndMonth);
-        endDate = vmonthValue.ToString() + "/31/" + EndYear;
+        endDate = new DateTime(Convert.ToInt32(EndYear), vmonthValue, 1).AddMonths(1).AddDays(-1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 
         string startingDate, endingDate;
 
@@ -355,9 +355,9 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
             return;
         }
 
-        Response.Redirect("PopUpCompressedWorkHoursSanction.aspx?EmpId=" + txtEmployeeId.Text + "&EmpName=" + txtEmployeeName.Text + "&EmpCategory=" +
-                           ddlEmpCatagory.SelectedValue + "&EmpType=" + ddlEmpType.SelectedValue + "&FromDate=" + txtFromDate.Text +
-                           "&ToDate=" + txtToDate.Text + "&Status=" + ddlStatus.SelectedValue + "&SwipeCard=" + txtSwipeCard.Text + "");
+        Response.Redirect("PopUpCompressedWorkHoursSanction.aspx?EmpId=" + Uri.EscapeDataString(txtEmployeeId.Text) + "&EmpName=" + Uri.EscapeDataString(txtEmployeeName.Text) + "&EmpCategory=" +
+                           ddlEmpCatagory.SelectedValue + "&EmpType=" + ddlEmpType.SelectedValue + "&FromDate=" + Uri.EscapeDataString(txtFromDate.Text) +
+                           "&ToDate=" + Uri.EscapeDataString(txtToDate.Text) + "&Status=" + ddlStatus.SelectedValue + "&SwipeCard=" + Uri.EscapeDataString(txtSwipeCard.Text) + "");
     }
 
     public int BindCWHSanctionDetails(string LevelID, string Status, string EmployeeID, string EmployeeName, string EmployeeCategory, string EmployeeType, string From_Date, string To_Date, string strSwipeCard)
