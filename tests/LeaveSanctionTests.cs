@@ -10,6 +10,11 @@ using Xunit;
 
 namespace TimeAttendance.Tests
 {
+    // The leave sanction and permission tests each move the active year's end for a while: they run one at a time.
+    [CollectionDefinition("YearSettings", DisableParallelization = true)]
+    public class YearSettingsCollection { }
+
+    [Collection("YearSettings")]
     public class LeaveSanctionTests
     {
         static readonly int Year = DateTime.Today.Year;

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace TimeAttendance.Tests
 {
+    [Collection("YearSettings")]
     public class PermissionTests
     {
         const string Page = "Transactions/TA_UI_Transactions_PermissionBulkSanction_Angler.aspx";
