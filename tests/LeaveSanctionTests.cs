@@ -10,8 +10,9 @@ using Xunit;
 
 namespace TimeAttendance.Tests
 {
-    // The leave sanction and permission tests each move the active year's end for a while: they run one at a time.
-    [CollectionDefinition("YearSettings", DisableParallelization = true)]
+    // The leave sanction and permission tests each move the active year's end for a while: one collection, so they do
+    // not run at the same time (both beside the other classes, before the compressed-work-hours tests restart the site).
+    [CollectionDefinition("YearSettings")]
     public class YearSettingsCollection { }
 
     [Collection("YearSettings")]
