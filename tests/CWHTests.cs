@@ -271,9 +271,7 @@ namespace TimeAttendance.Tests
         public void ApprovalFilterWithoutDatesTakesTheActiveYearEndingInAShortMonth()
         {
             // The active year ends on the 30th of June of next year.
-            object end = DataAccess.Scalar("SELECT ToDate FROM YearSettings WHERE IsActive = 1");
-            DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", new DateTime(DateTime.Today.Year + 1, 6, 30, 23, 59, 59));
-            try
+            Site.WithYearEnd(new DateTime(DateTime.Today.Year + 1, 6, 30, 23, 59, 59), () =>
             {
                 using (Site site = Site.SignIn("admin"))
                 {
@@ -282,11 +280,7 @@ namespace TimeAttendance.Tests
                         { "ddlStatus", "Pending" }, { "ddlEmpCatagory", "0" }, { "ddlEmpType", "0" } }, "btn_View");
                     Assert.Contains("/Transactions/PopUpCompressedWorkHoursSanction.aspx?EmpId=E005&", site.Url);
                 }
-            }
-            finally
-            {
-                DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", end);
-            }
+            });
         }
 
         // The XML the sanction popup sends: the selected rows without the columns it removes.

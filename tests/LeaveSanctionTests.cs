@@ -73,20 +73,14 @@ namespace TimeAttendance.Tests
             string manager, employee;
             int managerId = NewEmployee(2, 2, 1, out manager);
             NewLeave(NewEmployee(2, 3, managerId, out employee), "Pending", new DateTime(Year, 3, 10));
-            object toDate = DataAccess.Scalar("SELECT ToDate FROM YearSettings WHERE IsActive = 1");
-            DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", new DateTime(Year + 1, 6, 30, 23, 59, 59));
-            try
+            Site.WithYearEnd(new DateTime(Year + 1, 6, 30, 23, 59, 59), () =>
             {
                 using (Site site = Site.SignIn(manager.ToLower()))
                 {
                     site.Get("Transactions/TA_UI_Transactions_View.aspx?LevelId=2&Status=Pending");
                     Assert.Contains("Leaver " + employee, site.Text);
                 }
-            }
-            finally
-            {
-                DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", toDate);
-            }
+            });
         }
 
         [Theory]

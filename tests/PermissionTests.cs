@@ -107,16 +107,8 @@ namespace TimeAttendance.Tests
             {
                 site.Get(Page + "?LevelId=1&Status=Pending");
                 Assert.Contains("Optician " + tag, site.Text);
-                object toDate = DataAccess.Scalar("SELECT ToDate FROM YearSettings WHERE IsActive = 1");
-                DataAccess.Execute("UPDATE YearSettings SET ToDate = ToDate + INTERVAL 2 MONTH WHERE IsActive = 1");
-                try
-                {
-                    site.Get(Page + "?LevelId=1");
-                }
-                finally
-                {
-                    DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", toDate);
-                }
+                int next = DateTime.Today.Year + 1;
+                Site.WithYearEnd(new DateTime(next, 2, DateTime.DaysInMonth(next, 2), 23, 59, 59), () => site.Get(Page + "?LevelId=1"));
                 Assert.Contains("Optician " + tag, site.Text);
                 Assert.Contains(Field + "btnApprove", site.Html);
             }

@@ -137,6 +137,21 @@ namespace TimeAttendance.Tests
             get { return WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(Html ?? "", "<script.*?</script>|<[^>]+>", " ", RegexOptions.Singleline), @"\s+", " ")); }
         }
 
+        /// <summary>Runs the action while the active year ends on the given day, then puts the year's end back.</summary>
+        public static void WithYearEnd(DateTime end, Action action)
+        {
+            object toDate = DataAccess.Scalar("SELECT ToDate FROM YearSettings WHERE IsActive = 1");
+            DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", end);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                DataAccess.Execute("UPDATE YearSettings SET ToDate = @p0 WHERE IsActive = 1", toDate);
+            }
+        }
+
         /// <summary>The mail files the site wrote to its pickup folder.</summary>
         public static string[] Mails()
         {
