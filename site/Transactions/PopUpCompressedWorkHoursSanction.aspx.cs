@@ -706,12 +706,12 @@ public partial class Transactions_PopUpCompressedWorkHoursSanction : Base.BasePa
 
         if (dtCompressedWorkHoursSanctionView.Rows.Count > 0)
         {
-            gdCompressedWorkHoursSanctionView.DataSource = (System.Data.DataTable)dtCompressedWorkHoursSanctionView;
+            gdCompressedWorkHoursSanctionView.DataSource = dtCompressedWorkHoursSanctionView;
             gdCompressedWorkHoursSanctionView.DataBind();
         }
         else
         {
-            gdCompressedWorkHoursSanctionView.DataSource = (System.Data.DataTable)dtCompressedWorkHoursSanctionView;
+            gdCompressedWorkHoursSanctionView.DataSource = dtCompressedWorkHoursSanctionView;
             gdCompressedWorkHoursSanctionView.DataBind();
 
             btnApproved.Visible = false;

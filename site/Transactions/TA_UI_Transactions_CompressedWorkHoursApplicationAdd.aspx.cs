@@ -45,7 +45,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
     private bool blnCheckEmail = true;
     private bool blnCheckSMS = true;
     private int LevelID;
-    private string strManualTimeEntryStatus = "Pending";
+    private string strCWHStatus = "Pending";
     private string strEmpFirstName = string.Empty;
     private string strEmpLastName = string.Empty;
     private string strEmployeeCodeId = string.Empty;
@@ -171,9 +171,9 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
         int dayOfWeek = (int)todDt.DayOfWeek;
         int mondayOffset = (dayOfWeek == 0) ? 6 : (dayOfWeek - 1);
         DateTime monday = todDt.AddDays(-mondayOffset);
-        DateTime sunday = monday.AddDays(3);
+        DateTime thursday = monday.AddDays(3);
         txt_FromDate.Text = monday.ToString(gstrDateFormat);
-        txt_ToDate.Text = sunday.ToString(gstrDateFormat);
+        txt_ToDate.Text = thursday.ToString(gstrDateFormat);
     }
 
     /// <summary>
@@ -387,13 +387,13 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
             DataSet dsApplicant = objCommon.getEmployeeAutoId(txt_EmployeeId.Text.Trim());
             int empAutoId = Convert.ToString(Session["IndividualUsers"]) == "True" || dsApplicant.Tables[0].Rows.Count == 0
                 ? Convert.ToInt32(Session["EmpAutoId"]) : Convert.ToInt32(dsApplicant.Tables[0].Rows[0]["Employee_Id"]);
-            strManualTimeEntryStatus = ResolveApprovalStatus(empAutoId);
+            strCWHStatus = ResolveApprovalStatus(empAutoId);
 
-            if (string.IsNullOrEmpty(strManualTimeEntryStatus))
+            if (string.IsNullOrEmpty(strCWHStatus))
                 return;
 
             // Store status in Session for the email subject
-            Session["CWHStatus"] = strManualTimeEntryStatus;
+            Session["CWHStatus"] = strCWHStatus;
 
             string appDate = objCommon.DateConvertion(gstrDateFormat, lbl_EntryDate.Text);
             string yearSettingId = Convert.ToString(ViewState["YearSettings_Id"]);
@@ -412,7 +412,7 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
                 strFromDate,
                 strToDate,
                 txt_Reason.Text.Trim(),
-                strManualTimeEntryStatus,
+                strCWHStatus,
                 gintUserId,
                 yearSettingId,
                 dblCompressedHours);
@@ -633,8 +633,8 @@ public partial class Transactions_TA_UI_Transactions_CompressedWorkHoursApplicat
 
     private void SendSMSNotification(string strFromDate, string strToDate, int empAutoId)
     {
-        string strApplicationType = (strManualTimeEntryStatus == "Pending") ? "CompressedWorkHours - Apply"
-            : (strManualTimeEntryStatus == "Forwarded") ? "CompressedWorkHours - Forward"
+        string strApplicationType = (strCWHStatus == "Pending") ? "CompressedWorkHours - Apply"
+            : (strCWHStatus == "Forwarded") ? "CompressedWorkHours - Forward"
             : "CompressedWorkHours - Approved";
 
         DataSet dsTemplateDetails = objsms.GetTemplateStauts(strApplicationType);

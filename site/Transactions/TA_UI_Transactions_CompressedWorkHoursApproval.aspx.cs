@@ -181,8 +181,8 @@ public class Transactions_TA_UI_Transactions_CompressedWorkHoursApproval : Base.
         {
             gstrDateFormat = Convert.ToString(Session["MDateFormat"]);
             strToDateTime = objClassCommon.DateTimeConvertion(gstrDateFormat, txtToDate.Text, "D");
-            DateTime fromDate = DateTime.Parse(strToDateTime);
-            TimeSpan tdays = System.DateTime.Now.Subtract(fromDate);
+            DateTime toDate = DateTime.Parse(strToDateTime);
+            TimeSpan tdays = System.DateTime.Now.Subtract(toDate);
             e.IsValid = (tdays.Days >= 0);
         }
         catch { e.IsValid = false; }

@@ -28,7 +28,7 @@ public class SMSNotification
     /// </summary>
     public DataSet GetReceiversDetails(string applicationType, string employeeCodeId, string employeeName, string dates, string fromTime, string toTime)
     {
-        DataSet ds = DataAccess.Select(
+        return DataAccess.Select(
             "SELECT REPLACE(REPLACE(REPLACE(t.Message, '{Employee Name}', @p2), '{Employee Id}', @p1), '{Dates}', @p3) AS Message " +
             "FROM SMSTemplate t WHERE t.ApplicationType = @p0; " +
             "SELECT r.MobileNo AS Mobile_Number, r.EmployeeName AS Receivers, r.Employee_Code_Id AS SwipeCardNo " +
@@ -36,7 +36,6 @@ public class SMSNotification
             "ON (t.ToReportingTo = 1 AND r.Employee_Id = e.ReportingTo) OR (t.ToSanctioningAuthority = 1 AND r.Employee_Id = e.SanctioningAuthority) " +
             "WHERE t.ApplicationType = @p0",
             applicationType, employeeCodeId, employeeName, dates);
-        return ds;
     }
 
     /// <summary>
