@@ -67,7 +67,6 @@ public partial class Transactions_TA_UI_Transactions_ManualCompensationEntry_Edi
         lblLeaveApplicationDateData.Text = dtCurrentDate.ToString(Session["MDateFormat"].ToString());
         hdnDateFormat.Value = Convert.ToString(Session["IDateFormat"]);
 
-        DataSet objDataset = new DataSet();
         intIndividualUser = objCheckUser.CheckIndividualUser(Convert.ToString(Session["UserGroupName"]));
         Session["intIndividualUser"] = intIndividualUser;
         hdnEmployeeId.Value = "0";
@@ -209,21 +208,21 @@ public partial class Transactions_TA_UI_Transactions_ManualCompensationEntry_Edi
                     }
                     if (blnCheckEmail)
                     {
-                        string strScriptPastEntriesAreNotAllowed = "";
-                        strScriptPastEntriesAreNotAllowed += "<script language='javascript'>";
-                        strScriptPastEntriesAreNotAllowed += "alert('" + rm.GetString("Alert_COffCreditApplicationSavedSuccessfully", ci) + "');";
-                        strScriptPastEntriesAreNotAllowed += "location.replace('TA_UI_Transactions_ManualCompensationEntry.aspx');";
-                        strScriptPastEntriesAreNotAllowed += "</script>";
-                        Page.RegisterStartupScript("AlertPAdd65507866", strScriptPastEntriesAreNotAllowed);
+                        string strScriptSaved = "";
+                        strScriptSaved += "<script language='javascript'>";
+                        strScriptSaved += "alert('" + rm.GetString("Alert_COffCreditApplicationSavedSuccessfully", ci) + "');";
+                        strScriptSaved += "location.replace('TA_UI_Transactions_ManualCompensationEntry.aspx');";
+                        strScriptSaved += "</script>";
+                        Page.RegisterStartupScript("AlertPAdd65507866", strScriptSaved);
                     }
                     else
                     {
-                        string strScriptPastEntriesAreNotAllowed = "";
-                        strScriptPastEntriesAreNotAllowed += "<script language='javascript'>";
-                        strScriptPastEntriesAreNotAllowed += "alert('" + rm.GetString("Alert_COffCreditApplicationSavedSuccessfullyEmailNot", ci) + "');";
-                        strScriptPastEntriesAreNotAllowed += "location.replace('TA_UI_Transactions_ManualCompensationEntry.aspx');";
-                        strScriptPastEntriesAreNotAllowed += "</script>";
-                        Page.RegisterStartupScript("AlertPAdd65507866", strScriptPastEntriesAreNotAllowed);
+                        string strScriptSaved = "";
+                        strScriptSaved += "<script language='javascript'>";
+                        strScriptSaved += "alert('" + rm.GetString("Alert_COffCreditApplicationSavedSuccessfullyEmailNot", ci) + "');";
+                        strScriptSaved += "location.replace('TA_UI_Transactions_ManualCompensationEntry.aspx');";
+                        strScriptSaved += "</script>";
+                        Page.RegisterStartupScript("AlertPAdd65507866", strScriptSaved);
                     }
                 }
                 else if (dsCompensation.Tables[0].Rows[0][0].ToString() == "0")

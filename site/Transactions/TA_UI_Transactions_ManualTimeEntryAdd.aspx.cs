@@ -615,8 +615,6 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
     /// </summary>
     public void AddManualEntryDetails(string EmployeeId, string Type, int EmployeeAutoId)
     {
-        DataSet dsManualEntry = new DataSet();
-
         int InReaderId = 0;
         int OutReaderId = 0;
         int RouteID = 0;
@@ -627,10 +625,10 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
 
 
         string status = string.Empty;
-        string strInDate = string.Empty;
+        string strInTime = string.Empty;
         string strValidStatus;
 
-        string strTime = string.Empty;
+        string strEntryDate = string.Empty;
 
         strValidStatus = "N";
 
@@ -809,7 +807,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                     OutReaderId = 0;
                 }
 
-                strTime = objCommon.DateConvertion(gstrDateFormat, lbl_EntryDate.Text);
+                strEntryDate = objCommon.DateConvertion(gstrDateFormat, lbl_EntryDate.Text);
 
                 status = GetManualTimeEntryStatus(EmployeeId);
 
@@ -854,7 +852,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                     status = "Approved";
                 }
 
-                objManualEntry.InsertManualEntry(EmployeeId, DateTime.Parse(strTime), inInDateTime, txt_ShiftIn.Text, strINPunchType, inOutDateTime, txt_ShiftOut.Text, strOutPunchType, InReaderId, OutReaderId, txt_Reason.Text.Trim().Replace("'", "''"), RouteID, status, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), gintUserId, this.ViewState["YearSettings_Id"].ToString(), 0, 0);
+                objManualEntry.InsertManualEntry(EmployeeId, DateTime.Parse(strEntryDate), inInDateTime, txt_ShiftIn.Text, strINPunchType, inOutDateTime, txt_ShiftOut.Text, strOutPunchType, InReaderId, OutReaderId, txt_Reason.Text.Trim().Replace("'", "''"), RouteID, status, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), gintUserId, this.ViewState["YearSettings_Id"].ToString(), 0, 0);
 
                 objShiftAllocation.DeleteEmpShiftDetails(gintUserId);
                 Session["EmpDetails"] = null;
@@ -863,7 +861,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
 
                 dsEmailIdOfReportingTo = objPermissionEventData.SelectMailIdOfReportingTo(EmployeeAutoId);
                 dsEmailIdOfSanctionAuthority = objPermissionEventData.SelectMailIdOfSanctionAuthority(EmployeeAutoId);
-                dsManualEntryGetBack = objManualEntryGetBack.SelectInsertedValueGetBack(EmployeeId, DateTime.Parse(strTime), inInDateTime, inOutDateTime, "");
+                dsManualEntryGetBack = objManualEntryGetBack.SelectInsertedValueGetBack(EmployeeId, DateTime.Parse(strEntryDate), inInDateTime, inOutDateTime, "");
 
                 int manulTimeEntryApplicationId = Convert.ToInt32(dsManualEntryGetBack.Tables[0].Rows[0]["ManualTimeEntry_Id"]);
                 string manulTimeEntryEmailID = Convert.ToString(dsManualEntryGetBack.Tables[0].Rows[0]["EmailId"]);
@@ -872,12 +870,12 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
 
                 DateTime dtInDate;
                 DateTime dtOutDate;
-                string strOutDate1 = string.Empty;
+                string strOutTime = string.Empty;
 
                 if (gstrDateFormat == "dd-MMM-yyyy")
                 {
-                    dtInDate = System.DateTime.ParseExact(strTime, "dd/MMM/yyyy", CultureInfo.InvariantCulture);
-                    strTime = dtInDate.ToString(gstrDateFormat);
+                    dtInDate = System.DateTime.ParseExact(strEntryDate, "dd/MMM/yyyy", CultureInfo.InvariantCulture);
+                    strEntryDate = dtInDate.ToString(gstrDateFormat);
 
                     if (inInDateTime != string.Empty)
                     {
@@ -895,8 +893,8 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                 if (gstrDateFormat == "dd/MM/yyyy")
                 {
 
-                    dtInDate = System.DateTime.ParseExact(strTime, "yyyy/MM/dd", CultureInfo.InvariantCulture);
-                    strTime = dtInDate.ToString(gstrDateFormat);
+                    dtInDate = System.DateTime.ParseExact(strEntryDate, "yyyy/MM/dd", CultureInfo.InvariantCulture);
+                    strEntryDate = dtInDate.ToString(gstrDateFormat);
 
                     if (inInDateTime != string.Empty)
                     {
@@ -913,8 +911,8 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                 }
                 if (gstrDateFormat == "MM/dd/yyyy")
                 {
-                    dtInDate = System.DateTime.ParseExact(strTime, "yyyy/MM/dd", CultureInfo.InvariantCulture);
-                    strTime = dtInDate.ToString(gstrDateFormat);
+                    dtInDate = System.DateTime.ParseExact(strEntryDate, "yyyy/MM/dd", CultureInfo.InvariantCulture);
+                    strEntryDate = dtInDate.ToString(gstrDateFormat);
 
                     if (inInDateTime != string.Empty)
                     {
@@ -934,24 +932,24 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                 {
                     DateTime dtInTime = Convert.ToDateTime(txt_ShiftIn.Text);
 
-                    strInDate = dtInTime.ToString("HH:mm");
+                    strInTime = dtInTime.ToString("HH:mm");
                 }
                 else if (TimeFormat == "hh:mm tt" && txt_ShiftIn.Text != "")
                 {
                     DateTime dtInTime = Convert.ToDateTime(txt_ShiftIn.Text);
 
-                    strInDate = dtInTime.ToString("hh:mm tt");
+                    strInTime = dtInTime.ToString("hh:mm tt");
                 }
 
                 if (TimeFormat == "HH:mm" && txt_ShiftOut.Text != "")
                 {
                     DateTime dtOutTime = Convert.ToDateTime(txt_ShiftOut.Text);
 
-                    strOutDate1 = dtOutTime.ToString("HH:mm");
+                    strOutTime = dtOutTime.ToString("HH:mm");
                 }
                 else if (TimeFormat == "hh:mm tt" && txt_ShiftOut.Text != "")
                 {
-                    strOutDate1 = Convert.ToDateTime(txt_ShiftOut.Text).ToString("hh:mm tt");
+                    strOutTime = Convert.ToDateTime(txt_ShiftOut.Text).ToString("hh:mm tt");
                 }
 
                 string strParentID = Convert.ToString(dsManualEntryGetBack.Tables[0].Rows[0]["ParentID"]);
@@ -991,7 +989,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                         int intIsReqEmail = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings.Get("isRequiredEmail"));
                     }
 
-                SendMail(manulTimeEntryApplicationId, manulTimeEntryEmailID, strEmailIdReportingTo, strEmailIdSanctioningAuthority, EmployeeId, strEmployeeName, strTime, inInDateTime, strInDate, Convert.ToString(ddlInPunchTypes.SelectedValue), inOutDateTime, strOutDate1, Convert.ToString(ddlOutPunchTypes.SelectedValue), txt_Reason.Text, status, strParentID);
+                SendMail(manulTimeEntryApplicationId, manulTimeEntryEmailID, strEmailIdReportingTo, strEmailIdSanctioningAuthority, EmployeeId, strEmployeeName, strEntryDate, inInDateTime, strInTime, Convert.ToString(ddlInPunchTypes.SelectedValue), inOutDateTime, strOutTime, Convert.ToString(ddlOutPunchTypes.SelectedValue), txt_Reason.Text, status, strParentID);
 
                 // Display a Message Only during Single Employee Manual Entry
 
@@ -1051,13 +1049,11 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         }
     }
 
-    private void SendMail(int intManulTimeEntryApplicationId, string intManulTimeEntryEmailID, string strEmailIdReportingTo, string strEmailIdSanctioningAuthority, string EmployeeId, string strEmployeeName, string strEntryDate, string strInDate, string txt_ShiftIn, string InPunchType, string strOutDate, string txt_ShiftOut, string OutPunchType, string txt_Reason, string strManualTimeEntryStatus, string ParentID)
+    private void SendMail(int intManulTimeEntryApplicationId, string strManulTimeEntryEmailID, string strEmailIdReportingTo, string strEmailIdSanctioningAuthority, string EmployeeId, string strEmployeeName, string strEntryDate, string strInDate, string strInTime, string InPunchType, string strOutDate, string strOutTime, string OutPunchType, string strEntryReason, string strManualTimeEntryStatus, string ParentID)
     {
 
         string strEmailIdFrom = string.Empty;
         MailMessage mmMessage = new MailMessage();
-
-        string strEmailIdCC = string.Empty;
 
 
         try
@@ -1088,18 +1084,18 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                             mmMessage.To.Add(new MailAddress(strEmailIdReportingTo));
                             mmMessage.CC.Add(new MailAddress(strEmailIdSanctioningAuthority));
 
-                            if (intManulTimeEntryEmailID != "" & intManulTimeEntryEmailID != string.Empty)
+                            if (strManulTimeEntryEmailID != "" & strManulTimeEntryEmailID != string.Empty)
                             {
-                                mmMessage.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                                mmMessage.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
 
                         }
                         else if (strManualTimeEntryStatus == "Forwarded")
                         {
                             mmMessage.To.Add(new MailAddress(strEmailIdReportingTo));
-                            if (intManulTimeEntryEmailID != "" & intManulTimeEntryEmailID != string.Empty)
+                            if (strManulTimeEntryEmailID != "" & strManulTimeEntryEmailID != string.Empty)
                             {
-                                mmMessage.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                                mmMessage.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
 
                         }
@@ -1109,17 +1105,17 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                         if (strManualTimeEntryStatus == "Pending")
                         {
                             mmMessage.To.Add(new MailAddress(strEmailIdReportingTo));
-                            if (intManulTimeEntryEmailID != "" & intManulTimeEntryEmailID != string.Empty)
+                            if (strManulTimeEntryEmailID != "" & strManulTimeEntryEmailID != string.Empty)
                             {
-                                mmMessage.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                                mmMessage.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                         else if (strManualTimeEntryStatus == "Forwarded")
                         {
                             mmMessage.To.Add(new MailAddress(strEmailIdReportingTo));
-                            if (intManulTimeEntryEmailID != "" & intManulTimeEntryEmailID != string.Empty)
+                            if (strManulTimeEntryEmailID != "" & strManulTimeEntryEmailID != string.Empty)
                             {
-                                mmMessage.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                                mmMessage.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                     }
@@ -1136,9 +1132,9 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                         {
                             mmMessage.To.Add(new MailAddress(strEmailIdSanctioningAuthority));
                         }
-                        if (intManulTimeEntryEmailID != "" & intManulTimeEntryEmailID != string.Empty)
+                        if (strManulTimeEntryEmailID != "" & strManulTimeEntryEmailID != string.Empty)
                         {
-                            mmMessage.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                            mmMessage.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                 }
@@ -1184,7 +1180,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                     mmMessage.Body = mmMessage.Body.Replace("<<Indate>>", strInDate == "" ? "-" : strInDate);
                     mmMessage.Body = mmMessage.Body.Replace("<<lblIndate>>", "IN Date");
 
-                    mmMessage.Body = mmMessage.Body.Replace("<<InTime>>", txt_ShiftIn == "" ? "-" : txt_ShiftIn);
+                    mmMessage.Body = mmMessage.Body.Replace("<<InTime>>", strInTime == "" ? "-" : strInTime);
                     mmMessage.Body = mmMessage.Body.Replace("<<lblInTime>>", "IN Time");
 
                     mmMessage.Body = mmMessage.Body.Replace("<<InPunchType>>", InPunchType == "0" ? "-" : InPunchType);
@@ -1193,7 +1189,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                     mmMessage.Body = mmMessage.Body.Replace("<<Outdate>>", strOutDate == "" ? "-" : strOutDate);
                     mmMessage.Body = mmMessage.Body.Replace("<<lblOutdate>>", "Out Date");
 
-                    mmMessage.Body = mmMessage.Body.Replace("<<OutTime>>", txt_ShiftOut == "" ? "-" : txt_ShiftOut);
+                    mmMessage.Body = mmMessage.Body.Replace("<<OutTime>>", strOutTime == "" ? "-" : strOutTime);
                     mmMessage.Body = mmMessage.Body.Replace("<<lblOutTime>>", "Out Time");
 
                     mmMessage.Body = mmMessage.Body.Replace("<<OutPunchType>>", OutPunchType == "0" ? "-" : OutPunchType);
@@ -1202,7 +1198,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
                     mmMessage.Body = mmMessage.Body.Replace("<<Status>>", strManualTimeEntryStatus);
                     mmMessage.Body = mmMessage.Body.Replace("<<lblStatus>>", "Status");
 
-                    mmMessage.Body = mmMessage.Body.Replace("<<reason>>", HttpUtility.HtmlEncode(txt_Reason));
+                    mmMessage.Body = mmMessage.Body.Replace("<<reason>>", HttpUtility.HtmlEncode(strEntryReason));
                     mmMessage.Body = mmMessage.Body.Replace("<<lblreason>>", rm.GetString("email_Reason", objCultureInfo));
 
                     mmMessage.Body = mmMessage.Body.Replace("<<LinkData>>", (Convert.ToString(Session["HostServerURL"]) == string.Empty ? strManualTimeEntryApprovalLink : Convert.ToString(Session["HostServerURL"])) + "?EmpId=" + Convert.ToString(EmployeeId) + "&EmpName=&EmpCategory=0&EmpType=0&FromDate=" + strInDate + "&ToDate=" + strOutDate + "&Status=" + strManualTimeEntryStatus + "&SwipeCard=&ApprovalType=ManualTimeEntry&ParentID=" + ParentID);
@@ -1237,8 +1233,6 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
     /// </summary>
     public void AddManualEntryDetails_Group(DataTable dtEmpDetails, string Type)
     {
-        DataSet dsManualEntry = new DataSet();
-
         int InReaderId = 0;
         int OutReaderId = 0;
         int RouteID = 0;
@@ -1370,7 +1364,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
             OutReaderId = 0;
         }
 
-        string Time = objCommon.DateConvertion(gstrDateFormat, lbl_EntryDate.Text);
+        string strEntryDate = objCommon.DateConvertion(gstrDateFormat, lbl_EntryDate.Text);
 
         if (txt_ShiftIn.Text != string.Empty)
         {
@@ -1426,7 +1420,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
             System.IO.StringWriter sw2 = new System.IO.StringWriter();
             ds.WriteXml(sw2);
 
-            objManualEntry.InsertManualEntry_Group(DateTime.Parse(Time), inInDateTime, txt_ShiftIn.Text, strINPunchType, inOutDateTime, txt_ShiftOut.Text, strOutPunchType, InReaderId, OutReaderId, txt_Reason.Text.Trim().Replace("'", "''"), RouteID, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), gintUserId, this.ViewState["YearSettings_Id"].ToString(), sw2.ToString());
+            objManualEntry.InsertManualEntry_Group(DateTime.Parse(strEntryDate), inInDateTime, txt_ShiftIn.Text, strINPunchType, inOutDateTime, txt_ShiftOut.Text, strOutPunchType, InReaderId, OutReaderId, txt_Reason.Text.Trim().Replace("'", "''"), RouteID, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), gintUserId, this.ViewState["YearSettings_Id"].ToString(), sw2.ToString());
         }
 
         Session["EmpDetails"] = null;
@@ -1657,8 +1651,6 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
 
     public void AddManualEntryDetails_GroupEntry(DataTable dtEmpDetails)
     {
-        DataSet dsManualEntry = new DataSet();
-
         int InReaderId = 0;
         int OutReaderId = 0;
         int RouteID = rbtBusLate.Checked ? Int32.Parse(ddlRouteName.SelectedValue) : 0;
@@ -1784,7 +1776,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
             OutReaderId = 0;
         }
 
-        string Time = objCommon.DateConvertion(gstrDateFormat, lbl_EntryDate.Text);
+        string strEntryDate = objCommon.DateConvertion(gstrDateFormat, lbl_EntryDate.Text);
 
 
         if (txt_ShiftIn.Text != string.Empty)
@@ -1841,7 +1833,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
             System.IO.StringWriter sw2 = new System.IO.StringWriter();
             ds.WriteXml(sw2);
 
-            objManualEntry.InsertManualEntry_Group(DateTime.Parse(Time), inInDateTime, txt_ShiftIn.Text, strINPunchType, inOutDateTime, txt_ShiftOut.Text, strOutPunchType, InReaderId, OutReaderId, txt_Reason.Text.Trim().Replace("'", "''"), RouteID, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), gintUserId, this.ViewState["YearSettings_Id"].ToString(), sw2.ToString());
+            objManualEntry.InsertManualEntry_Group(DateTime.Parse(strEntryDate), inInDateTime, txt_ShiftIn.Text, strINPunchType, inOutDateTime, txt_ShiftOut.Text, strOutPunchType, InReaderId, OutReaderId, txt_Reason.Text.Trim().Replace("'", "''"), RouteID, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), gintUserId, this.ViewState["YearSettings_Id"].ToString(), sw2.ToString());
         }
 
         Session["EmpDetails"] = null;
@@ -2008,8 +2000,8 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         inInDateTime = objCommon.DateConvertion(gstrDateFormat, txt_InDate.Text);
         inOutDateTime = objCommon.DateConvertion(gstrDateFormat, txt_OutDate.Text);
 
-        DateTime inDateValid = new DateTime();
-        DateTime outDateValid = new DateTime();
+        DateTime dtYearFromDate = new DateTime();
+        DateTime dtYearToDate = new DateTime();
 
         //To Validate between Year Settings
 
@@ -2021,11 +2013,11 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         {
             if (dsDetails.Tables[0].Rows[0]["FromDate"] != DBNull.Value)
             {
-                inDateValid = DateTime.Parse(dsDetails.Tables[0].Rows[0]["FromDate"].ToString());
+                dtYearFromDate = DateTime.Parse(dsDetails.Tables[0].Rows[0]["FromDate"].ToString());
             }
             if (dsDetails.Tables[0].Rows[0]["ToDate"] != DBNull.Value)
             {
-                outDateValid = DateTime.Parse(dsDetails.Tables[0].Rows[0]["ToDate"].ToString());
+                dtYearToDate = DateTime.Parse(dsDetails.Tables[0].Rows[0]["ToDate"].ToString());
             }
             this.ViewState["YearSettings_Id"] = dsDetails.Tables[0].Rows[0]["YearSettings_Id"].ToString();
         }
@@ -2036,7 +2028,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         if (txt_InDate.Text != string.Empty)
         {
             DateTime CheckIn = DateTime.Parse(inInDateTime);
-            if (!(inDateValid <= CheckIn && CheckIn <= outDateValid))
+            if (!(dtYearFromDate <= CheckIn && CheckIn <= dtYearToDate))
             {
                 ScriptManager.RegisterStartupScript(this, GetType(), "Alert", "alert('" + rm.GetString("Msg_ActiveYear", ci) + "');", true);
 
@@ -2084,7 +2076,7 @@ public class Transactions_TA_UI_Transactions_ManualTimeEntryAdd : Base.BasePage
         {
             DateTime CheckOut = DateTime.Parse(inOutDateTime);
 
-            if (!(inDateValid <= CheckOut && CheckOut <= outDateValid))
+            if (!(dtYearFromDate <= CheckOut && CheckOut <= dtYearToDate))
             {
                 ScriptManager.RegisterStartupScript(this, GetType(), "Alert", "alert('" + rm.GetString("Msg_OutdateSetting", ci) + "');", true);
 

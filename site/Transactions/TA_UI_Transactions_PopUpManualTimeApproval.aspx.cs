@@ -170,20 +170,20 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
             string strModule = string.Empty;
             string strScript = "";
             strScript = "<script language='javascript'>";
-            bool my = true;
+            bool blnParentCheck = true;
             strModule = "ManualEntry";
             if (Session["parentLevelId"] == null)
             {
-                my = false;
+                blnParentCheck = false;
             }
             else
             {
                 if (Convert.ToInt32(Session["parentLevelId"]) == 0)
                 {
-                    my = false;
+                    blnParentCheck = false;
                 }
             }
-            if (my == false)
+            if (blnParentCheck == false)
             {
                 Div1.Visible = false;
                 strScript = strScript + "alert('" + rm.GetString("Alert_SelectCompany", ci) + "');parent.$('#myModal').modal('hide');";
@@ -438,24 +438,24 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
     protected void GenerateMenu()
     {
         cls_Common objclscommon = new cls_Common();
-        DataSet dsCompany = new DataSet();
+        DataSet dsActiveYearSetting = new DataSet();
         string strSearchPeriod = string.Empty;
+        string strFromYear = string.Empty;
+        string strToYear = string.Empty;
         string strFromMonth = string.Empty;
         string strToMonth = string.Empty;
-        string strFromDay = string.Empty;
-        string strToDay = string.Empty;
-        dsCompany = objclscommon.GetYearsetting();
-        if (dsCompany.Tables[0].Rows.Count > 0)
+        dsActiveYearSetting = objclscommon.GetYearsetting();
+        if (dsActiveYearSetting.Tables[0].Rows.Count > 0)
         {
-            Session["YearSettingsId"] = Convert.ToInt32(dsCompany.Tables[0].Rows[0]["YearSettings_Id"]);
-            Session["YearSettingFromDate"] = Convert.ToString(dsCompany.Tables[0].Rows[0]["YearSettingFromDate"]);
-            Session["YearSettingToDate"] = Convert.ToString(dsCompany.Tables[0].Rows[0]["YearSettingToDate"]);
-            strFromMonth = dsCompany.Tables[0].Rows[0]["StartYear"].ToString();
-            strFromDay = dsCompany.Tables[0].Rows[0]["StartMonth"].ToString();
-            strToMonth = dsCompany.Tables[0].Rows[0]["EndYear"].ToString();
-            strToDay = dsCompany.Tables[0].Rows[0]["EndMonth"].ToString();
-            Session["SearchFromDate"] = Convert.ToDateTime(dsCompany.Tables[0].Rows[0]["FromDate"]);
-            strSearchPeriod = strFromDay + " " + strFromMonth + " - " + strToDay + " " + strToMonth;
+            Session["YearSettingsId"] = Convert.ToInt32(dsActiveYearSetting.Tables[0].Rows[0]["YearSettings_Id"]);
+            Session["YearSettingFromDate"] = Convert.ToString(dsActiveYearSetting.Tables[0].Rows[0]["YearSettingFromDate"]);
+            Session["YearSettingToDate"] = Convert.ToString(dsActiveYearSetting.Tables[0].Rows[0]["YearSettingToDate"]);
+            strFromYear = dsActiveYearSetting.Tables[0].Rows[0]["StartYear"].ToString();
+            strFromMonth = dsActiveYearSetting.Tables[0].Rows[0]["StartMonth"].ToString();
+            strToYear = dsActiveYearSetting.Tables[0].Rows[0]["EndYear"].ToString();
+            strToMonth = dsActiveYearSetting.Tables[0].Rows[0]["EndMonth"].ToString();
+            Session["SearchFromDate"] = Convert.ToDateTime(dsActiveYearSetting.Tables[0].Rows[0]["FromDate"]);
+            strSearchPeriod = strFromMonth + " " + strFromYear + " - " + strToMonth + " " + strToYear;
             string cacheValue = Convert.ToString(Cache["ActiveYearSetting"]);
             if (cacheValue == null || cacheValue == string.Empty)
             {
@@ -572,14 +572,14 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
 
         if (Convert.ToString(Session["UserGroupName"]) == "SuperAdmin" || Convert.ToString(Session["HasSpecialRights"]) == "True")
         {
-            dtManualEntrySanctionView = objManualEntryEventData.GetManualEntrySanctionDetailsForSuperAdmin(Convert.ToInt32(Session["EmpAutoId"]), LevelId, Status, EmployeeID, EmployeeName, EmployeeCategory, EmployeeType, From_Date, To_Date, strSwipeCard, Convert.ToString(Session["UserGroupName"]), (Int16)Convert.ToInt16(Session["parentLevelId"]));
+            dtManualEntrySanctionView = objManualEntryEventData.GetManualEntrySanctionDetailsForSuperAdmin(Convert.ToInt32(Session["EmpAutoId"]), LevelId, Status, EmployeeID, EmployeeName, EmployeeCategory, EmployeeType, From_Date, To_Date, strSwipeCard, Convert.ToString(Session["UserGroupName"]), Convert.ToInt16(Session["parentLevelId"]));
 
             Session["TotalEmployees"] = dtManualEntrySanctionView.Rows.Count; 
             Session["DataManualEntrySanction"] = dtManualEntrySanctionView;
         }
         else
         {
-            dtManualEntrySanctionView = objManualEntryEventData.GetManualEntrySanctionDetails(Convert.ToInt32(Session["EmpAutoId"]), LevelId, Status, EmployeeID, EmployeeName, EmployeeCategory, EmployeeType, Convert.ToDateTime(From_Date), Convert.ToDateTime(To_Date), strSwipeCard, Convert.ToString(Session["UserGroupName"]), (Int16)Convert.ToInt16(Session["parentLevelId"]));
+            dtManualEntrySanctionView = objManualEntryEventData.GetManualEntrySanctionDetails(Convert.ToInt32(Session["EmpAutoId"]), LevelId, Status, EmployeeID, EmployeeName, EmployeeCategory, EmployeeType, Convert.ToDateTime(From_Date), Convert.ToDateTime(To_Date), strSwipeCard, Convert.ToString(Session["UserGroupName"]), Convert.ToInt16(Session["parentLevelId"]));
 
             Session["TotalEmployees"] = dtManualEntrySanctionView.Rows.Count; 
             Session["DataManualEntrySanction"] = dtManualEntrySanctionView;
@@ -748,7 +748,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                     dsEmailIdOfSanctionAuthority = objPermissionEventData.SelectMailIdOfSanctionAuthority(EmployeeAutoId);
                     dsGetInsertedValue = objManualEntryGetBack.SelectInsertedValueGetBack("", DateTime.Parse(strEntryDate), "", "", Convert.ToString(intManulTimeEntryApplicationId));
                     string ParentID = Convert.ToString(dsGetInsertedValue.Tables[0].Rows[0]["ParentID"]);
-                    string intManulTimeEntryEmailID = Convert.ToString(dsGetInsertedValue.Tables[0].Rows[0]["EmailId"]);
+                    string strManulTimeEntryEmailID = Convert.ToString(dsGetInsertedValue.Tables[0].Rows[0]["EmailId"]);
                     string strInDatelink = Convert.ToString(dsGetInsertedValue.Tables[0].Rows[0]["ManualTimeEntry_InDate"]);
                     string strOutDatelink = Convert.ToString(dsGetInsertedValue.Tables[0].Rows[0]["ManualTimeEntry_OutDate"]);
 
@@ -876,7 +876,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                         }
                     }
 
-                    SendMail(intManulTimeEntryApplicationId, intManulTimeEntryEmailID, strEmailIdReportingTo, strEmailIdSanctioningAuthority, EmployeeId, strEmployeeName, strEntryDate, strInDate, strInDatelink, strOutDate, strOutDatelink, txt_Reason, Status, ParentID,strRemarks, InDate, InTime, InPunchType, OutDate, OutTime, OutPunchType);
+                    SendMail(intManulTimeEntryApplicationId, strManulTimeEntryEmailID, strEmailIdReportingTo, strEmailIdSanctioningAuthority, EmployeeId, strEmployeeName, strEntryDate, strInDate, strInDatelink, strOutDate, strOutDatelink, txt_Reason, Status, ParentID,strRemarks, InDate, InTime, InPunchType, OutDate, OutTime, OutPunchType);
                     blnAllMailed = blnAllMailed && blnCheckEmail;
                 }
                 if (dsUpdateStatus.Tables[0].Rows.Count > 0)
@@ -925,7 +925,7 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
         }
     }
 
-    private void SendMail(int intManulTimeEntryApplicationId, string intManulTimeEntryEmailID, string strEmailIdReportingTo, string strEmailIdSanctioningAuthority, string EmployeeId, string strEmployeeName, string strEntryDate, string strInDate, string strInDatelink, string strOutDate, string OutDateLink, string txt_Reason, string strManualTimeEntryStatus, string ParentID, string strRemarks, string InDate, string InTime, string InPuchType, string OutDate, string OutTime, string OutPuchType)
+    private void SendMail(int intManulTimeEntryApplicationId, string strManulTimeEntryEmailID, string strEmailIdReportingTo, string strEmailIdSanctioningAuthority, string EmployeeId, string strEmployeeName, string strEntryDate, string strInDate, string strInDatelink, string strOutDate, string OutDateLink, string txt_Reason, string strManualTimeEntryStatus, string ParentID, string strRemarks, string InDate, string InTime, string InPuchType, string OutDate, string OutTime, string OutPuchType)
     {
         string strLink = string.Empty;
         MailMessage objmail = new MailMessage();
@@ -955,93 +955,93 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                         {
                             objmail.To.Add(new MailAddress(strEmailIdReportingTo));
                             objmail.CC.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                            if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                            if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                             {
-                                objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                                objmail.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                         else if ((strManualTimeEntryStatus == "Forwarded") && (strEmailIdReportingTo == strEmailIdSanctioningAuthority))
                         {
                             objmail.To.Add(new MailAddress(strEmailIdReportingTo));
-                            if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                            if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                             {
-                                objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                                objmail.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                         else if ((strManualTimeEntryStatus == "Approved") && (strEmailIdReportingTo == strEmailIdSanctioningAuthority))
                         {
                             objmail.CC.Add(new MailAddress(strEmailIdReportingTo));
-                            if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                            if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                             {
-                                objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                                objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                         else if ((strManualTimeEntryStatus == "Rejected") && (strEmailIdReportingTo == strEmailIdSanctioningAuthority))
                         {
                             objmail.CC.Add(new MailAddress(strEmailIdReportingTo));
-                            if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                            if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                             {
-                                objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                                objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                         else if ((strManualTimeEntryStatus == "Forwarded") && (strEmailIdReportingTo != strEmailIdSanctioningAuthority))
                         {
                             objmail.CC.Add(new MailAddress(strEmailIdReportingTo));
                             objmail.To.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                            if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                            if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                             {
-                                objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                                objmail.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                         else if ((strManualTimeEntryStatus == "Approved") && (strEmailIdReportingTo != strEmailIdSanctioningAuthority))
                         {
                             objmail.CC.Add(new MailAddress(strEmailIdReportingTo));
                             objmail.CC.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                            if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                            if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                             {
-                                objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                                objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                         else if ((strManualTimeEntryStatus == "Rejected") && (strEmailIdReportingTo != strEmailIdSanctioningAuthority))
                         {
                             objmail.CC.Add(new MailAddress(strEmailIdReportingTo));
                             objmail.CC.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                            if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                            if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                             {
-                                objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                                objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                             }
                         }
                     }
                     else if ((strManualTimeEntryStatus == "Pending"))
                     {
                         objmail.To.Add(new MailAddress(strEmailIdReportingTo));
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                     else if ((strManualTimeEntryStatus == "Forwarded"))
                     {
                         objmail.To.Add(new MailAddress(strEmailIdReportingTo));
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                     else if ((strManualTimeEntryStatus == "Approved"))
                     {
                         objmail.CC.Add(new MailAddress(strEmailIdReportingTo));
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                     else if ((strManualTimeEntryStatus == "Rejected"))
                     {
                         objmail.CC.Add(new MailAddress(strEmailIdReportingTo));
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                 }
@@ -1050,33 +1050,33 @@ public partial class Transactions_PopUpManualTimeEntryApproval : Base.BasePage
                     if ((strManualTimeEntryStatus == "Pending"))
                     {
                         objmail.To.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                     else if ((strManualTimeEntryStatus == "Forwarded"))
                     {
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.CC.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.CC.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                         objmail.To.Add(new MailAddress(strEmailIdSanctioningAuthority));
                     }
                     else if ((strManualTimeEntryStatus == "Approved"))
                     {
                         objmail.CC.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                     else if ((strManualTimeEntryStatus == "Rejected"))
                     {
                         objmail.CC.Add(new MailAddress(strEmailIdSanctioningAuthority));
-                        if ((intManulTimeEntryEmailID != "") & (intManulTimeEntryEmailID != string.Empty))
+                        if ((strManulTimeEntryEmailID != "") & (strManulTimeEntryEmailID != string.Empty))
                         {
-                            objmail.To.Add(new MailAddress(intManulTimeEntryEmailID));
+                            objmail.To.Add(new MailAddress(strManulTimeEntryEmailID));
                         }
                     }
                 }
