@@ -179,15 +179,15 @@ public class Transactions_GetEmailIds : BasePage
     private void loadcss()
     {
        
-        string sss = Convert.ToString(Session["Session_ActiveLanguage"]);
+        string strCultureName = Convert.ToString(Session["Session_ActiveLanguage"]);
 
-        rm = new System.Resources.ResourceManager(sss, System.Reflection.Assembly.Load("App_GlobalResources"));
+        rm = new System.Resources.ResourceManager(strCultureName, System.Reflection.Assembly.Load("App_GlobalResources"));
         System.Globalization.CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentCulture;
         Tran_htmlGetEmail.Attributes.Add("dir", rm.GetString("Direction", ci));
 
 
 
-        if (sss == "Resources.Resource_AR")
+        if (strCultureName == "Resources.Resource_AR")
         {
             stylebootstrap.Href = "../bootstrap/css/bootstrap-rtl.min.css";
             stylefontawesome.Href = "../bootstrap/font-awesome/css/font-awesome-rtl.css";
@@ -220,9 +220,8 @@ public class Transactions_GetEmailIds : BasePage
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
             CheckBox deletethis = (CheckBox)e.Row.Cells[0].FindControl("deletethis");
-            // Despite the variable name, this holds the e-mail label text, not the employee code.
-            string employeeCode = Convert.ToString(((Label)e.Row.Cells[0].FindControl("lbl_EmailId")).Text);
-            if (employeeCode == string.Empty)
+            string emailId = Convert.ToString(((Label)e.Row.Cells[0].FindControl("lbl_EmailId")).Text);
+            if (emailId == string.Empty)
             {
                 deletethis.Enabled = false;
                 deletethis.ToolTip = "No Email Id for this Employee";
@@ -326,11 +325,11 @@ public class Transactions_GetEmailIds : BasePage
         {
             Session["EmployeeIds"] = string.Empty;
         }
-        string Empcode;
+        string emailId;
         foreach (GridViewRow gvr in grv_Employee.Rows)
         {
-            Empcode = Convert.ToString(((Label)gvr.Cells[0].FindControl("lbl_EmailId")).Text);
-            if (Empcode != string.Empty)
+            emailId = Convert.ToString(((Label)gvr.Cells[0].FindControl("lbl_EmailId")).Text);
+            if (emailId != string.Empty)
             {
 
                 ch = (CheckBox)gvr.Cells[0].FindControl("deletethis");

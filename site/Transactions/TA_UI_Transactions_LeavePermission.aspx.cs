@@ -218,7 +218,7 @@ public partial class Transactions_TA_UI_Transactions_LeavePermission : Base.Base
         string gstrDateFormat = System.Convert.ToString(Session["MDateFormat"]);
         fromDate = objClassCommon.DateConvertion(gstrDateFormat, fromDate);
         toDate = objClassCommon.DateConvertion(gstrDateFormat, toDate);
-        bool flag = true;
+        bool restoreDefault = true;
         string strCardNo = "";
         strCardNo = txtSwipeCard.Text.ToString().Trim().Replace("'", "''");
         if (empName == string.Empty && employeeId == string.Empty && fromDate == string.Empty && toDate == string.Empty && strCardNo == string.Empty && ViewState["GroupName"].ToString() == "SuperAdmin")
@@ -229,7 +229,7 @@ public partial class Transactions_TA_UI_Transactions_LeavePermission : Base.Base
 
         if (fromDate == string.Empty && toDate == string.Empty)
         {
-            flag = false;
+            restoreDefault = false;
         }
         else if (fromDate != string.Empty && toDate != string.Empty)
         {
@@ -241,7 +241,7 @@ public partial class Transactions_TA_UI_Transactions_LeavePermission : Base.Base
                 grv_Permission.DataSourceID = "";
                 return;
             }
-            flag = false;
+            restoreDefault = false;
         }
         else
         {
@@ -249,7 +249,7 @@ public partial class Transactions_TA_UI_Transactions_LeavePermission : Base.Base
             return;
         }
 
-        if (flag)
+        if (restoreDefault)
         {
             grid_RestoreDefault();
         }
@@ -334,10 +334,10 @@ public partial class Transactions_TA_UI_Transactions_LeavePermission : Base.Base
             string ToDateString = e.GetValue("Permission_ToTime").ToString();
             string FromDateString = Convert.ToString(e.GetValue("Permission_FromTime"));
             Label lblDate = (Label)grv_Permission.FindRowCellTemplateControl(e.VisibleIndex, null, "AppDate");
-            DateTime dt1 = System.DateTime.Parse(ToDateString);
-            ToDateString = dt1.ToString(Session["MTimeFormat"].ToString());
-            DateTime dt2 = System.DateTime.Parse(FromDateString);
-            string FromDateString1 = dt2.ToString(Session["MDateFormat"].ToString());
+            DateTime toDateTime = System.DateTime.Parse(ToDateString);
+            ToDateString = toDateTime.ToString(Session["MTimeFormat"].ToString());
+            DateTime fromDateTime = System.DateTime.Parse(FromDateString);
+            string FromDateString1 = fromDateTime.ToString(Session["MDateFormat"].ToString());
             string permissionFromDateTime = FromDateString1 + "&nbsp;" + (System.DateTime.Parse(FromDateString)).ToString(Session["MTimeFormat"].ToString());
             ToDateString = permissionFromDateTime + " To " + ToDateString;
 

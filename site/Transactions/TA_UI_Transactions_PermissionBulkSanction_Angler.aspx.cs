@@ -423,16 +423,16 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             source_Language = Convert.ToString(Session["Session_ActiveLanguage"]);
             rm = new System.Resources.ResourceManager(source_Language, Assembly.Load("App_GlobalResources"));
             ci = System.Threading.Thread.CurrentThread.CurrentCulture;
-            string pget = (string)e.GetValue("Permission_AppliedDate");
+            string appliedDate = (string)e.GetValue("Permission_AppliedDate");
             string From = e.GetValue("Permission_FromTime").ToString();
             string To = e.GetValue("Permission_ToTime").ToString();
             string DateString, status;
 
-            DateTime datetime1 = DateTime.Parse(To);
-            To = datetime1.ToString(Session["MTimeFormat"].ToString());
+            DateTime toDateTime = DateTime.Parse(To);
+            To = toDateTime.ToString(Session["MTimeFormat"].ToString());
 
-            DateTime datetime = DateTime.Parse(From);
-            DateString = datetime.ToString(Session["MDateFormat"].ToString()) + "&nbsp;" + DateTime.Parse(From).ToString(Session["MTimeFormat"].ToString());
+            DateTime fromDateTime = DateTime.Parse(From);
+            DateString = fromDateTime.ToString(Session["MDateFormat"].ToString()) + "&nbsp;" + DateTime.Parse(From).ToString(Session["MTimeFormat"].ToString());
 
             Label lbl = (Label)gdPermissionSanctionView.FindRowCellTemplateControl(e.VisibleIndex, null, "lblPermissionStatus");
             if (lbl.Text == "Approved")
@@ -606,13 +606,12 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
         TimeSpan t;
         startTime = objClassCommon.DateConvertion(gstrDateFormat, startTime);
         EndTime = objClassCommon.DateConvertion(gstrDateFormat, EndTime);
-        DateTime dt1 = DateTime.Parse(startTime);
+        DateTime dtStart = DateTime.Parse(startTime);
         // Subtract Both Dates 
-        t = DateTime.Parse(EndTime).Subtract(dt1);
+        t = DateTime.Parse(EndTime).Subtract(dtStart);
         String temp = t.ToString();
         int index = temp.LastIndexOf(':');
-        String t1 = temp.Remove(index);
-        return t1;
+        return temp.Remove(index);
     }
     #endregion
 
@@ -786,9 +785,7 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
     }
     private string[] SplitCCTo(string CCTo)
     {
-        string str = CCTo;
-        string[] CCIds = str.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-        return CCIds;
+        return CCTo.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
     }
     private void SendMail(int FirstLevelAuthorityId, int SecondLevelAuthorityId, string strEmailIdReportingTo, string strEmailIdSanctionAuthority, string ApplicantEmailId, string Status, string EmployeeCodeId, string EmployeeName, string Remarks, string TotalHours, string levelName, string ApprovalCC, string lbl_EmployeeName, string lblPermissionDate, string lblPermissionFromTime, string lblPermissionToTime, string lblReason)
     {
@@ -946,26 +943,26 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             }
 
             //To remove duplicate Mail Ids from To and CC collection
-            Hashtable FromList = new Hashtable();
-            Hashtable ToList = new Hashtable();
+            Hashtable ToAddresses = new Hashtable();
+            Hashtable CCAddresses = new Hashtable();
 
             int toCount = 0;
             int ccCount = 0;
             foreach (MailAddress to in message.To)
             {
-                if (!FromList.ContainsValue(to))
+                if (!ToAddresses.ContainsValue(to))
                 {
-                    FromList.Add(toCount++, to);
+                    ToAddresses.Add(toCount++, to);
                 }
             }
 
             foreach (MailAddress cc in message.CC)
             {
-                if (!ToList.ContainsValue(cc))
+                if (!CCAddresses.ContainsValue(cc))
                 {
-                    if (!FromList.ContainsValue(cc))
+                    if (!ToAddresses.ContainsValue(cc))
                     {
-                        ToList.Add(ccCount++, cc);
+                        CCAddresses.Add(ccCount++, cc);
                     }
                 }
             }
@@ -973,12 +970,12 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
             message.To.Clear();
             message.CC.Clear();
 
-            foreach (DictionaryEntry email in FromList)
+            foreach (DictionaryEntry email in ToAddresses)
             {
                 message.To.Add(email.Value.ToString());
             }
 
-            foreach (DictionaryEntry ccmail in ToList)
+            foreach (DictionaryEntry ccmail in CCAddresses)
             {
                 message.CC.Add(ccmail.Value.ToString());
             }
@@ -1252,8 +1249,8 @@ public partial class Transactions_TA_UI_Transactions_PermissionBulkSanction_Angl
     /// <param name="e">EventArgs</param>
     public void GetEmptyText(object sender, System.EventArgs e)
     {
-        Label lbl1 = (Label)sender;
-        lbl1.Text = rm.GetString("Alert_Norecordsfound", ci);
+        Label lblEmpty = (Label)sender;
+        lblEmpty.Text = rm.GetString("Alert_Norecordsfound", ci);
     }
 
     #endregion GetEmptyText
