@@ -102,10 +102,10 @@ public partial class Transactions_PopUp_LeaveAvailedQuota : Base.BasePage
     {
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
-            Label l_Status = (Label)e.Row.FindControl("lbl_NumberofDays");
-            if (l_Status != null && l_Status.Text != "")
+            Label lblNumberOfDays = (Label)e.Row.FindControl("lbl_NumberofDays");
+            if (lblNumberOfDays != null && lblNumberOfDays.Text != "")
             {
-                dblTotalDays += Convert.ToDouble(l_Status.Text);                
+                dblTotalDays += Convert.ToDouble(lblNumberOfDays.Text);                
             }
         }
         if (e.Row.RowType == DataControlRowType.Footer)

@@ -98,8 +98,7 @@ public partial class Transactions_NumberofRemainingHoursCount : Base.BasePage
             double TotalHours = ConvertHoursMinsToMinutes(MaxPermitHours);
             double HoursAlreadyTaken = ConvertHoursMinsToMinutes(ds_HoursAlreadyTaken.Tables[0].Rows[0]["HoursTakenInMinutes"].ToString());
             double NumberOfHours = TotalHours - HoursAlreadyTaken;
-            string strCheckNumberOfHours = (NumberOfHours < 0 ? "-" : "") + ConvertMinutesToHoursMins(Math.Abs(NumberOfHours));
-            string strNumberOfHours = strCheckNumberOfHours;
+            string strNumberOfHours = (NumberOfHours < 0 ? "-" : "") + ConvertMinutesToHoursMins(Math.Abs(NumberOfHours));
             Response.Clear();
             Response.Write(strNumberOfHours + "," + MaxPermitHours);
             Response.End();

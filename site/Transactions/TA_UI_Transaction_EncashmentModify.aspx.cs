@@ -150,16 +150,16 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
             }
 
 
-            double dblNumberOfDays = 0;
+            double dblChangeInDays = 0;
 
             if (dNumberOfDays > dblNumberOfdays || dNumberOfDays < dblNumberOfdays)
             {
-                dblNumberOfDays = dblNumberOfdays - dNumberOfDays;
+                dblChangeInDays = dblNumberOfdays - dNumberOfDays;
             }
 
             else if (dNumberOfDays == dblNumberOfdays)
             {
-                dblNumberOfDays = 0;
+                dblChangeInDays = 0;
             }
 
             //******************Implementing Encashment Functionality************
@@ -167,7 +167,7 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
             try
             {
                 ObjEncashmentEventData.UpdateEncashmentDetails(intEncashmentId, dblNumberOfdays, txtReason.Text);
-                objLeaveApplicationEventData.updateYearclosureEncashment(intEmpId.ToString(), dblNumberOfDays, intLeaveTypeId);
+                objLeaveApplicationEventData.updateYearclosureEncashment(intEmpId.ToString(), dblChangeInDays, intLeaveTypeId);
             }
             catch (Exception ex)
             {
@@ -185,12 +185,12 @@ public partial class Transactions_TA_UI_Transaction_EncashmentModify : Base.Base
 
 
 
-            string LeaveApplied2 = "";
-            LeaveApplied2 += "<script language='javascript'>";
-            LeaveApplied2 = LeaveApplied2 + "alert('" + rm.GetString("Alert_EncashmentApplicationUpdatedSuccessfully", ci) + "');";
-            LeaveApplied2 += "location.replace('TA_UI_Transaction_Encashment.aspx');";
-            LeaveApplied2 += "</script>";
-            this.Page.RegisterStartupScript("AlertEncashMod99623866", LeaveApplied2);
+            string AlertEncashmentUpdated = "";
+            AlertEncashmentUpdated += "<script language='javascript'>";
+            AlertEncashmentUpdated = AlertEncashmentUpdated + "alert('" + rm.GetString("Alert_EncashmentApplicationUpdatedSuccessfully", ci) + "');";
+            AlertEncashmentUpdated += "location.replace('TA_UI_Transaction_Encashment.aspx');";
+            AlertEncashmentUpdated += "</script>";
+            this.Page.RegisterStartupScript("AlertEncashMod99623866", AlertEncashmentUpdated);
 
 
         }

@@ -403,34 +403,32 @@ public partial class Transactions_TA_UI_Transactions_View : BasePage, IRequiresS
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
             Label l1 = (Label)e.Row.Cells[1].FindControl("Label1");
-            String startDate;
-            startDate = Convert.ToDateTime(l1.Text).ToString(Session["MDateFormat"].ToString());
-            l1.Text = startDate;
+            l1.Text = Convert.ToDateTime(l1.Text).ToString(Session["MDateFormat"].ToString());
             e.Row.Cells[1].Controls.Add(l1);
             Label l3 = (Label)e.Row.Cells[1].FindControl("Label3");
             String[] dateCls = l3.Text.Split(" - ".ToCharArray());
-           String str1 = Convert.ToDateTime(dateCls[0]).ToString(Session["MDateFormat"].ToString());
-           String str3 = Convert.ToDateTime(dateCls[3]).ToString(Session["MDateFormat"].ToString());
-            l3.Text = str1 + " - " + str3;
+           String strFromDate = Convert.ToDateTime(dateCls[0]).ToString(Session["MDateFormat"].ToString());
+           String strToDate = Convert.ToDateTime(dateCls[3]).ToString(Session["MDateFormat"].ToString());
+            l3.Text = strFromDate + " - " + strToDate;
 
             e.Row.Cells[2].Controls.Add(l3);
 
-            Label lbl1 = (Label)e.Row.Cells[1].FindControl("Label2");
-            if (lbl1.Text == "Approved")
+            Label lblStatus = (Label)e.Row.Cells[1].FindControl("Label2");
+            if (lblStatus.Text == "Approved")
             {
-                lbl1.Text = rm.GetString("btn_Approved", ci);
+                lblStatus.Text = rm.GetString("btn_Approved", ci);
             }
-            else if (lbl1.Text == "Forwarded")
+            else if (lblStatus.Text == "Forwarded")
             {
-                lbl1.Text = rm.GetString("btn_Forwarded", ci);
+                lblStatus.Text = rm.GetString("btn_Forwarded", ci);
             }
-            else if (lbl1.Text == "Pending")
+            else if (lblStatus.Text == "Pending")
             {
-                lbl1.Text = rm.GetString("btn_Pending", ci);
+                lblStatus.Text = rm.GetString("btn_Pending", ci);
             }
-            else if (lbl1.Text == "Rejected")
+            else if (lblStatus.Text == "Rejected")
             {
-                lbl1.Text = rm.GetString("btn_Reject", ci);
+                lblStatus.Text = rm.GetString("btn_Reject", ci);
             }
 
         }
@@ -490,34 +488,32 @@ public partial class Transactions_TA_UI_Transactions_View : BasePage, IRequiresS
         LoadStrings(ci);
 
         Label l1 = (Label)gdLeaveSanctionView.FindRowCellTemplateControl(e.VisibleIndex, null, "Label1");
-        String startDate;
-        startDate = Convert.ToDateTime(l1.Text).ToString(Session["MDateFormat"].ToString());
-        l1.Text = startDate;
+        l1.Text = Convert.ToDateTime(l1.Text).ToString(Session["MDateFormat"].ToString());
         e.Row.Cells[1].Controls.Add(l1);
         Label l3 = (Label)gdLeaveSanctionView.FindRowCellTemplateControl(e.VisibleIndex, null, "Label3");
         String[] dateCls = l3.Text.Split(" - ".ToCharArray());
-         String str1 = Convert.ToDateTime(dateCls[0]).ToString(Session["MDateFormat"].ToString());
-        String str3 = Convert.ToDateTime(dateCls[3]).ToString(Session["MDateFormat"].ToString());
-        l3.Text = str1 + " - " + str3;
+         String strFromDate = Convert.ToDateTime(dateCls[0]).ToString(Session["MDateFormat"].ToString());
+        String strToDate = Convert.ToDateTime(dateCls[3]).ToString(Session["MDateFormat"].ToString());
+        l3.Text = strFromDate + " - " + strToDate;
 
         e.Row.Cells[2].Controls.Add(l3);
 
-        Label lbl1 = (Label)gdLeaveSanctionView.FindRowCellTemplateControl(e.VisibleIndex, null, "Label2");
-        if (lbl1.Text == "Approved")
+        Label lblStatus = (Label)gdLeaveSanctionView.FindRowCellTemplateControl(e.VisibleIndex, null, "Label2");
+        if (lblStatus.Text == "Approved")
         {
-            lbl1.Text = rm.GetString("btn_Approved", ci);
+            lblStatus.Text = rm.GetString("btn_Approved", ci);
         }
-        else if (lbl1.Text == "Forwarded")
+        else if (lblStatus.Text == "Forwarded")
         {
-            lbl1.Text = rm.GetString("btn_Forwarded", ci);
+            lblStatus.Text = rm.GetString("btn_Forwarded", ci);
         }
-        else if (lbl1.Text == "Pending")
+        else if (lblStatus.Text == "Pending")
         {
-            lbl1.Text = rm.GetString("btn_Pending", ci);
+            lblStatus.Text = rm.GetString("btn_Pending", ci);
         }
-        else if (lbl1.Text == "Rejected")
+        else if (lblStatus.Text == "Rejected")
         {
-            lbl1.Text = rm.GetString("btn_Reject", ci);
+            lblStatus.Text = rm.GetString("btn_Reject", ci);
         }
     }
     #endregion

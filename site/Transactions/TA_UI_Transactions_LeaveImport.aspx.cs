@@ -123,10 +123,10 @@ public partial class Transactions_TA_UI_Transactions_LeaveImport : Base.BasePage
                                         grvImportDetails.DataSource = null;
                                         grvImportDetails.DataBind();
 
-                                        int intEmpCnt = ds.Tables.Count;
-                                        if (intEmpCnt > 0)
+                                        int intTableCount = ds.Tables.Count;
+                                        if (intTableCount > 0)
                                         {
-                                            string strmsgnew = Convert.ToString(ds.Tables[intEmpCnt - 1].Rows[0]["Message"]);
+                                            string strmsgnew = Convert.ToString(ds.Tables[intTableCount - 1].Rows[0]["Message"]);
                                             strScript = "<script language='javascript'>";
                                             strScript += "alert('" + (strmsgnew.Contains("Msg:") ? "Leave data imported successfully" : "Leave data not imported successfully") + "');";
                                             strScript += "</script>";
@@ -233,10 +233,10 @@ public partial class Transactions_TA_UI_Transactions_LeaveImport : Base.BasePage
         string strReadAhead;
         string[] strColumns;
         char[] chrDelimiter = { ',' };
-        string[] strFile;
+        string[] strColumnNames;
         DataSet ds = new DataSet("dsLeave");
         DataTable dt = ds.Tables.Add("dtLeave");
-        strFile = new string[] { "Sl.no",
+        strColumnNames = new string[] { "Sl.no",
                                  "Employee_Code_Id",
                                  "FromDate",
                                  "ToDate",
@@ -244,7 +244,7 @@ public partial class Transactions_TA_UI_Transactions_LeaveImport : Base.BasePage
                                  "NumberOfDays",
                                  "Reason"
                                                                  };
-        foreach (string strCurCol in strFile)
+        foreach (string strCurCol in strColumnNames)
         {
             dt.Columns.Add(strCurCol);
         }
