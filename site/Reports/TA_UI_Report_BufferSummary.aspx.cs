@@ -63,10 +63,10 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
             //Message Box in javascript
             String strMsg = "";
             strMsg = "<script language='javascript'>";
-            strMsg += (String)("MaxLengthh('" + rm.GetString("Alert_MaximumLengthis", ci) + "');");
-            strMsg += (String)("SetAlertMessages('" + rm.GetString("Alert_EnterDate", ci) +
-            "','" + rm.GetString("Alert_EnterToDate", ci) + "');");
-            strMsg += (String)("SetAlertCheckDate('" + rm.GetString("Alert_Validmonthdatefourdigit", ci) +
+            strMsg += "MaxLengthh('" + rm.GetString("Alert_MaximumLengthis", ci) + "');";
+            strMsg += "SetAlertMessages('" + rm.GetString("Alert_EnterDate", ci) +
+            "','" + rm.GetString("Alert_EnterToDate", ci) + "');";
+            strMsg += "SetAlertCheckDate('" + rm.GetString("Alert_Validmonthdatefourdigit", ci) +
             "','" + rm.GetString("Alert_Validdatemonthfourdigit", ci)
             + "','" + rm.GetString("Alert_Invalidyearentry", ci) + "','" + rm.GetString("Alert_Invalidmonthentry", ci)
             + "','" + rm.GetString("Alert_Invaliddateentry", ci) + "','" + rm.GetString("Alert_IncorrectdateformatDDMONYYYY", ci)
@@ -75,7 +75,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
             + "','" + rm.GetString("Alert_PleaseentervalidDateandTime", ci) + "','" + rm.GetString("Alert_ValiddatemonthMMDDYYHHMM", ci)
             + "','" + rm.GetString("Alert_ValiddatemonthMMDDYYHHMMTT", ci) + "','" + rm.GetString("Alert_PleaseentervalidDateandTime", ci) +
             "','" + rm.GetString("Alert_Invalidvalueforhours", ci) + "','" + rm.GetString("Alert_Invalidvalueforminites", ci)
-            + "');");
+            + "');";
             strMsg += "</script>";
             Page.RegisterStartupScript("SetAlertMessages", strMsg);
             Session.Remove("DetailedAttendanceData");
@@ -135,28 +135,28 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
             else if (Convert.ToString(Session["hdnReportFilters"]) != string.Empty)
             {
 
-                String sStartdate;
-                String[] sSplitAppendStartdate = new String[50];
-                String[] sSplitVarStartdate = new String[50];
+                String sFilters;
+                String[] sFilterPairs = new String[50];
+                String[] sFilterValues = new String[50];
 
-                sStartdate = Convert.ToString(Session["hdnReportFilters"]);
+                sFilters = Convert.ToString(Session["hdnReportFilters"]);
                 String sWageType;
 
-                sSplitAppendStartdate = sStartdate.Split(',');
-                for (int j = 0; j < sSplitAppendStartdate.Length; j++)
+                sFilterPairs = sFilters.Split(',');
+                for (int j = 0; j < sFilterPairs.Length; j++)
                 {
                     String[] sFields = new String[5];
-                    sFields = sSplitAppendStartdate[j].Split('=');
-                    sSplitVarStartdate[j] = sFields[1];
+                    sFields = sFilterPairs[j].Split('=');
+                    sFilterValues[j] = sFields[1];
                 }
 
-                txtEmployeeName.Text = Convert.ToString(sSplitVarStartdate[3]).Replace("~", ",");
-                txtEmpId.Text = Convert.ToString(sSplitVarStartdate[2]).Replace("~", ",");
-                ddlEmpCatagory.SelectedValue = Convert.ToString(sSplitVarStartdate[8]);
-                ddlEmpType.SelectedValue = Convert.ToString(sSplitVarStartdate[9]);
-                ddlDesignation.SelectedValue = Convert.ToString(sSplitVarStartdate[11]);
-                ddlGender.SelectedValue = Convert.ToString(sSplitVarStartdate[13]);
-                Session["EMailParentId"] = Convert.ToString(sSplitVarStartdate[10]);
+                txtEmployeeName.Text = Convert.ToString(sFilterValues[3]).Replace("~", ",");
+                txtEmpId.Text = Convert.ToString(sFilterValues[2]).Replace("~", ",");
+                ddlEmpCatagory.SelectedValue = Convert.ToString(sFilterValues[8]);
+                ddlEmpType.SelectedValue = Convert.ToString(sFilterValues[9]);
+                ddlDesignation.SelectedValue = Convert.ToString(sFilterValues[11]);
+                ddlGender.SelectedValue = Convert.ToString(sFilterValues[13]);
+                Session["EMailParentId"] = Convert.ToString(sFilterValues[10]);
             }
 
             if (Session["parentLevelId"] != null || Convert.ToInt16(Session["parentLevelId"])!=0)
@@ -350,10 +350,10 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
 
             strFromdate = objCommon.DateConvertion(gstrDateFormat, strFromdate);
 
-            DateTime dtpToday = DateTime.Parse(strTodate);
+            DateTime dtpToDate = DateTime.Parse(strTodate);
             DateTime dtptxtDate = DateTime.Parse(strFromdate);
 
-            TimeSpan ts = dtpToday.Subtract(dtptxtDate);
+            TimeSpan ts = dtpToDate.Subtract(dtptxtDate);
 
             int count = ts.Days;
             if (count >= 0)
@@ -476,8 +476,8 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 }
                 if (txtToDate.Text != "")
                 {
-                    DateTime sFromDate = DateTime.ParseExact(txtToDate.Text, "MMM-yy", CultureInfo.InvariantCulture);
-                    DateTime sCurrentDate = new DateTime(sFromDate.Year, sFromDate.Month, DateTime.DaysInMonth(sFromDate.Year, sFromDate.Month));
+                    DateTime sToDate = DateTime.ParseExact(txtToDate.Text, "MMM-yy", CultureInfo.InvariantCulture);
+                    DateTime sCurrentDate = new DateTime(sToDate.Year, sToDate.Month, DateTime.DaysInMonth(sToDate.Year, sToDate.Month));
                     strTodate = sCurrentDate.ToString(gstrDateFormat);
                     strTodate = objCommon.DateConvertion(gstrDateFormat, strTodate);
                 }
@@ -495,8 +495,8 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 {
                     String strTemp = Convert.ToString(txtEmployeeName.Text);
                     strEmpId = Convert.ToString(txtEmpId.Text).Trim();
-                    strEmpName = (String)(txtEmployeeName.Text).Replace("'", "''");
-                    strLevelID = rptcommon.getNodes((int)Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
+                    strEmpName = txtEmployeeName.Text.Replace("'", "''");
+                    strLevelID = rptcommon.getNodes(Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
                 }
 
                 if (rbtNormalReport.Checked)
@@ -512,7 +512,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
 
                 string strViewerUrl = "TA_UI_Report_ReportViewer.aspx?ReportName=Buffersummary" + "&dtFrom=" + HttpUtility.UrlEncode(strFromdate) + "&dtTo=" + HttpUtility.UrlEncode(strTodate)
                                                                   + "&empid=" + HttpUtility.UrlEncode(strEmpId)
-                                                                  + "&shft=" + (int)0
+                                                                  + "&shft=" + 0
                                                                   + "&EmpName=" + HttpUtility.UrlEncode(strEmpName)
 
                                                                   + "&Level=" + HttpUtility.UrlEncode(strLevelID)
@@ -561,8 +561,8 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 {
                     String strTemp = Convert.ToString(txtEmployeeName.Text);
                     strEmpId = Convert.ToString(txtEmpId.Text).Trim();
-                    strEmpName = (String)(txtEmployeeName.Text).Replace("'", "''");
-                    strLevelID = rptcommon.getNodes((int)Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
+                    strEmpName = txtEmployeeName.Text.Replace("'", "''");
+                    strLevelID = rptcommon.getNodes(Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
 
                     if (strLevelID.Contains(","))
                         strLevelID = strLevelID.Replace(",", "~");
@@ -582,7 +582,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 relativeURL.Append("@LevelID=" + strLevelID + ",");
                 relativeURL.Append("@UserGroupName=" + Convert.ToString(Session["UserGroupName"]) + ",");
                 relativeURL.Append("@GradeLevel=" + Convert.ToString(Session["GradeLevel"]) + ",");
-                relativeURL.Append("@EmpSwipeCard=" + (String)(txtSwipeCard.Text).Trim().Replace("'", "''") + ",");
+                relativeURL.Append("@EmpSwipeCard=" + txtSwipeCard.Text.Trim().Replace("'", "''") + ",");
                 relativeURL.Append("@EmployeeCategory=" + ddlEmpCatagory.SelectedValue + ",");
                 relativeURL.Append("@EmployeeType=" + ddlEmpType.SelectedValue + ",");
                 relativeURL.Append("@ParentId=" + Convert.ToInt32(Session["parentLevelId"]) + ",");
@@ -594,7 +594,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 Session["hdnReportFilters"] = relativeURL;
 
                 String strScript = "<script language=\"javascript\">";
-                strScript += (String)("{window.top.parent.document.getElementById('ctl00_BodyContentPH_hdnFilters').value='" + HttpUtility.JavaScriptStringEncode(relativeURL.ToString()) + "'; window.top.parent.document.getElementById('ctl00_BodyContentPH_hdnCompanyId').value='" + Convert.ToInt32(Session["parentLevelId"]) + "';}");
+                strScript += "{window.top.parent.document.getElementById('ctl00_BodyContentPH_hdnFilters').value='" + HttpUtility.JavaScriptStringEncode(relativeURL.ToString()) + "'; window.top.parent.document.getElementById('ctl00_BodyContentPH_hdnCompanyId').value='" + Convert.ToInt32(Session["parentLevelId"]) + "';}";
                 strScript += "parent.$('#myModalReport').modal('hide');";
 
 
@@ -611,7 +611,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
     protected void btnBack_Click(object sender, EventArgs e)
     {
         string strMsg = "<script language='javascript'>";
-        strMsg += (String)("parent.$('#myModalReport').modal('hide');");
+        strMsg += "parent.$('#myModalReport').modal('hide');";
         strMsg += "</script>";
 
         Page.RegisterStartupScript("close report window", strMsg);
@@ -675,8 +675,8 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
         }
         if (txtToDate.Text != "")
         {
-            DateTime sFromDate = DateTime.ParseExact(txtToDate.Text, "MMM-yy", CultureInfo.InvariantCulture);
-            DateTime sCurrentDate = new DateTime(sFromDate.Year, sFromDate.Month, DateTime.DaysInMonth(sFromDate.Year, sFromDate.Month));
+            DateTime sToDate = DateTime.ParseExact(txtToDate.Text, "MMM-yy", CultureInfo.InvariantCulture);
+            DateTime sCurrentDate = new DateTime(sToDate.Year, sToDate.Month, DateTime.DaysInMonth(sToDate.Year, sToDate.Month));
             strTodate = sCurrentDate.ToString(gstrDateFormat);
             strTodate = objCommon.DateConvertion(gstrDateFormat, strTodate);
         }
@@ -694,8 +694,8 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
         {
             String strTemp = Convert.ToString(txtEmployeeName.Text);
             strEmpId = Convert.ToString(txtEmpId.Text).Trim();
-            strEmpName = (String)(txtEmployeeName.Text).Replace("'", "''");
-            strLevelID = rptcommon.getNodes((int)Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
+            strEmpName = txtEmployeeName.Text.Replace("'", "''");
+            strLevelID = rptcommon.getNodes(Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
         }
 
         if (rbtNormalReport.Checked)
@@ -706,7 +706,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
 
         objCommon.CheckPageExistsInLicense(185);
         dsEmp = rptEmp.SelectBufferSummary(strFromdate, strTodate, strEmpId, strEmpName, strLevelID,
-                Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), txtSwipeCard.Text, (int)Convert.ToInt16(Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, (int)Convert.ToInt16(ddlEmpCatagory.SelectedValue)
+                Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), txtSwipeCard.Text, Convert.ToInt16(Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, Convert.ToInt16(ddlEmpCatagory.SelectedValue)
                 , Convert.ToInt32(ddlEmpType.SelectedValue), Convert.ToInt32(Session["EmpAutoID"])
                     );
 
@@ -750,8 +750,8 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                 {
                     String strTemp = Convert.ToString(txtEmployeeName.Text);
                     strEmpId = Convert.ToString(txtEmpId.Text).Trim();
-                    strEmpName = (String)(txtEmployeeName.Text).Replace("'", "''");
-                    strLevelID = rptcommon.getNodes((int)Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
+                    strEmpName = txtEmployeeName.Text.Replace("'", "''");
+                    strLevelID = rptcommon.getNodes(Convert.ToInt16(Session["parentLevelId"]), Convert.ToString(Session["LevelRights"]));
                 }
 
                 if (rbtNormalReport.Checked)
@@ -760,7 +760,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
                     blnNormal = false;
 
                 dsEmp = rptEmp.Select_DetailAttendanceforExportTally(strFromdate, strTodate, strEmpId, strEmpName, strLevelID,
-                    Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), txtSwipeCard.Text, (int)Convert.ToInt16(Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, (int)Convert.ToInt16(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue)
+                    Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), txtSwipeCard.Text, Convert.ToInt16(Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, Convert.ToInt16(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue)
                     , Convert.ToInt32(Session["EmpAutoID"])
                     );
                 DataTable dt2 = new DataTable();
@@ -936,7 +936,7 @@ public partial class Reports_TA_UI_Report_BufferSummary : Base.BasePage, System.
         if (dsDetailedAttendanceData != null && dsDetailedAttendanceData.Tables.Count > 0)
         {
             DataTable newdt = new DataTable();
-            int columnsCount = dsDetailedAttendanceData.Tables[0].Rows.Count;
+            int rowsCount = dsDetailedAttendanceData.Tables[0].Rows.Count;
             newdt.Columns.Add(dsDetailedAttendanceData.Tables[0].Columns["Date"].ToString(), typeof(string));
             newdt.Columns.Add(dsDetailedAttendanceData.Tables[0].Columns["Month_YY"].ToString(), typeof(string));
             newdt.Columns.Add(dsDetailedAttendanceData.Tables[0].Columns["Employee Id"].ToString(), typeof(string));

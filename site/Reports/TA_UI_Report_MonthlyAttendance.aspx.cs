@@ -69,8 +69,8 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
     {
         base.Page_Load(sender, e);
         this.gvData.Styles.CssFilePath = Convert.ToString(Session["GridCSS"]);
-        string ss = Convert.ToString(Session["Session_ActiveLanguage"]);
-        rm = new System.Resources.ResourceManager(ss, System.Reflection.Assembly.Load("App_GlobalResources"));
+        string strCulture = Convert.ToString(Session["Session_ActiveLanguage"]);
+        rm = new System.Resources.ResourceManager(strCulture, System.Reflection.Assembly.Load("App_GlobalResources"));
         ci = Thread.CurrentThread.CurrentCulture;
 
         site.SiteMapProvider = Convert.ToString(Session["SiteMapProvider"]);
@@ -211,7 +211,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
 
         if (this.ViewState["vsintIndividualUser"] != null)
         {
-            intIndividualUser = (int)Convert.ToInt16(this.ViewState["vsintIndividualUser"]);
+            intIndividualUser = Convert.ToInt16(this.ViewState["vsintIndividualUser"]);
         }
         else
         {
@@ -573,17 +573,17 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
             {
                 if (Convert.ToString(Session["ElletixMonthlyDetailedAttendanceFlag"]) != string.Empty && Convert.ToString(Session["ElletixMonthlyAttendanceFlag"]) == string.Empty)
                 {
-                    dsAttendanceData = rptEmp.SelectElletixMonthlyAttendanceReport("Proc_TA_RptElletixDetailedMonthlyAttendance", MinWorkHours, dtFrom, dtTo, empName, Level, empId, Convert.ToInt32(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue), Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), strSwipeCard, (int)Convert.ToInt16(this.Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, shift, Convert.ToInt32(ddlDataLoading.SelectedValue), Convert.ToInt64(strEmpAutoId), 0);
+                    dsAttendanceData = rptEmp.SelectElletixMonthlyAttendanceReport("Proc_TA_RptElletixDetailedMonthlyAttendance", MinWorkHours, dtFrom, dtTo, empName, Level, empId, Convert.ToInt32(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue), Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), strSwipeCard, Convert.ToInt16(this.Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, shift, Convert.ToInt32(ddlDataLoading.SelectedValue), Convert.ToInt64(strEmpAutoId), 0);
                 }
                 else
                 {
-                    dsAttendanceData = rptEmp.SelectElletixMonthlyAttendanceReport("Proc_TA_RptElletixMonthlyAttendance", MinWorkHours, dtFrom, dtTo, empName, Level, empId, Convert.ToInt32(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue), Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), strSwipeCard, (int)Convert.ToInt16(this.Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, shift, Convert.ToInt32(ddlDataLoading.SelectedValue), Convert.ToInt64(strEmpAutoId), 0);
+                    dsAttendanceData = rptEmp.SelectElletixMonthlyAttendanceReport("Proc_TA_RptElletixMonthlyAttendance", MinWorkHours, dtFrom, dtTo, empName, Level, empId, Convert.ToInt32(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue), Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), strSwipeCard, Convert.ToInt16(this.Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, shift, Convert.ToInt32(ddlDataLoading.SelectedValue), Convert.ToInt64(strEmpAutoId), 0);
                 }
             }
         }
         else
         {
-            dsAttendanceData = rptEmp.SelectMonthlyAttendanceDetailReport(MinWorkHours, dtFrom, dtTo, employeeName, Level, empId, Convert.ToInt32(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue), Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), strSwipeCard, (int)Convert.ToInt16(this.Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, shift, Convert.ToInt32(ddlDataLoading.SelectedValue), Convert.ToInt32(Session["EmpAutoID"]));
+            dsAttendanceData = rptEmp.SelectMonthlyAttendanceDetailReport(MinWorkHours, dtFrom, dtTo, employeeName, Level, empId, Convert.ToInt32(ddlEmpCatagory.SelectedValue), Convert.ToInt32(ddlEmpType.SelectedValue), Convert.ToString(Session["UserGroupName"]), Convert.ToString(Session["GradeLevel"]), strSwipeCard, Convert.ToInt16(this.Session["parentLevelId"]), Convert.ToInt32(ddlDesignation.SelectedValue), ddlGender.SelectedValue, shift, Convert.ToInt32(ddlDataLoading.SelectedValue), Convert.ToInt32(Session["EmpAutoID"]));
         }
         return dsAttendanceData;
     }
@@ -1162,7 +1162,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
 
 
         pageheaderFont.Boldweight = (short)FontBoldWeight.Bold;
-        pageheaderFont.Color = (short)25;
+        pageheaderFont.Color = HSSFColor.Maroon.Index;
         pageheaderFont.FontHeightInPoints = 16;
         MainStyle.SetFont(pageheaderFont);
         MainStyle.Alignment = HorizontalAlignment.Center;
@@ -1177,7 +1177,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
         empDetailStyle.FillPattern = FillPattern.SolidForeground;
         HSSFFont empfont = (HSSFFont)workbook.CreateFont();
         empfont.Boldweight = (short)FontBoldWeight.Bold;
-        empfont.Color = (short)HSSFColor.Black.Index;
+        empfont.Color = HSSFColor.Black.Index;
         empfont.FontHeightInPoints = 12;
         empDetailStyle.SetFont(empfont);
 
@@ -1192,7 +1192,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
         fieldHeaderStyle.FillPattern = FillPattern.SolidForeground;
         HSSFFont fieldfont = (HSSFFont)workbook.CreateFont();
         fieldfont.Boldweight = (short)FontBoldWeight.Bold;
-        fieldfont.Color = (short)HSSFColor.White.Index;
+        fieldfont.Color = HSSFColor.White.Index;
         fieldfont.FontHeightInPoints = 10;
         fieldHeaderStyle.SetFont(fieldfont);
 
@@ -1250,7 +1250,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
         totalStyle = (HSSFCellStyle)workbook.CreateCellStyle();
 
         pageheaderFont.Boldweight = (short)FontBoldWeight.Bold;
-        pageheaderFont.Color = (short)25;
+        pageheaderFont.Color = HSSFColor.Maroon.Index;
         pageheaderFont.FontHeightInPoints = 16;
         MainStyle.SetFont(pageheaderFont);
         MainStyle.Alignment = HorizontalAlignment.Center;
@@ -1265,7 +1265,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
         empDetailStyle.FillPattern = FillPattern.SolidForeground;
         HSSFFont empfont = (HSSFFont)workbook.CreateFont();
         empfont.Boldweight = (short)FontBoldWeight.Bold;
-        empfont.Color = (short)HSSFColor.Black.Index;
+        empfont.Color = HSSFColor.Black.Index;
         empfont.FontHeightInPoints = 12;
         empDetailStyle.SetFont(empfont);
 
@@ -1280,7 +1280,7 @@ public partial class Reports_TA_UI_Report_MonthlyAttendance : Base.BasePage, Sys
         fieldHeaderStyle.FillPattern = FillPattern.SolidForeground;
         HSSFFont fieldfont = (HSSFFont)workbook.CreateFont();
         fieldfont.Boldweight = (short)FontBoldWeight.Bold;
-        fieldfont.Color = (short)HSSFColor.White.Index;
+        fieldfont.Color = HSSFColor.White.Index;
         fieldfont.FontHeightInPoints = 10;
         fieldHeaderStyle.SetFont(fieldfont);
 
